@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class MobileVisible : MonoBehaviour
+{
+	public bool visible;
+
+	void Awake()
+	{		
+		gameObject.SetActive( visible );
+	}
+}

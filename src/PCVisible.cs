@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class PCVisible : MonoBehaviour
+{
+	public bool visible;
+
+	void Awake()
+	{		
+		// Active when visible is false.
+		gameObject.SetActive( !visible );
+	}
+}
