@@ -34,6 +34,16 @@ public class UIGiftOfferPanel : UIBasePanel
     public bool isWaitResult;
 
     /// <summary>
+    /// The offer types that GetOfferType returns.
+    /// </summary>
+    public static class Type
+    {
+        public const int FB_ACC = 0;
+        public const int INVITE_FB = 1;
+        public const int SHARE_FB = 2;
+    }
+
+    /// <summary>
     /// Offers come in order: login, then invite, then share. int.MaxValue means none is left.
     /// </summary>
     public int GetOfferType()

@@ -18,7 +18,7 @@ public class UIMsgPanel : UIBasePanel
         inst = this;
     }
 
-    public void Set(string tile, string msg, System.Action callback)
+    public void Set(string tile, string msg, System.Action callback = null)
     {
         _tile = tile;
         _msg = msg;

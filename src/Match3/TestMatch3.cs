@@ -87,14 +87,6 @@ public enum PriorityStep : int
     Bot = 50
 }
 
-public enum ScreenOrient : int
-{
-    Portrait,
-    Landscape,
-    iPadPortrait,
-    iPadLandscape
-}
-
 namespace Match3
 {
         /// <summary>
