@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using UnityEngine;
 using Random = UnityEngine.Random;
 
@@ -163,6 +164,154 @@ namespace Match3
         {
             Release();
             flag = CellFlag.None;
+        }
+    }
+
+    /// <summary>
+    /// The board's cells. itr is column-major: itr = i * rows + j, i the column, j the row from the top.
+    /// </summary>
+    public class Field
+    {
+        Cell[] _cells = new Cell[0];
+        int _cols;
+        int _rows;
+
+        public int cols { get { return _cols; } }
+        public int rows { get { return _rows; } }
+        public int numCells { get { return _cells.Length; } }
+
+        public void Init(int cols, int rows)
+        {
+            _cols = cols;
+            _rows = rows;
+            _cells = new Cell[cols * rows];
+            for (int itr = 0; itr < _cells.Length; itr++)
+                _cells[itr] = new Cell();
+        }
+
+        public void Clear()
+        {
+            foreach (var cell in _cells)
+                cell.Clear();
+        }
+
+        public Cell GetCell(int itr)
+        {
+            return _cells[itr];
+        }
+
+        public int GetType(int itr)
+        {
+            return _cells[itr].type;
+        }
+
+        public void SetType(int itr, int type)
+        {
+            _cells[itr].type = type;
+        }
+
+        public BonusType GetBonus(int itr)
+        {
+            return _cells[itr].bonus;
+        }
+
+        public void SetBonus(int itr, BonusType bonus)
+        {
+            _cells[itr].bonus = bonus;
+        }
+
+        /// <summary> A cell that can hold a jewel but has none </summary>
+        public bool IsEmpty(int itr)
+        {
+            return _cells[itr].type == -1 && !IsBlank(itr);
+        }
+
+        /// <summary> A hole: never holds a jewel, falls pass over it </summary>
+        public bool IsBlank(int itr)
+        {
+            return IsState(itr, CellFlag.Blank);
+        }
+
+        public bool IsState(int itr, CellFlag flag)
+        {
+            if (itr < 0 || itr >= _cells.Length)
+                return false;
+            return (_cells[itr].flag & flag) != 0;
+        }
+
+        public bool IsState(Index index, CellFlag flag)
+        {
+            if (!IsValidIndex(index))
+                return false;
+            return IsState(IndexToItr(index), flag);
+        }
+
+        public void AddState(int itr, CellFlag flag)
+        {
+            _cells[itr].flag |= flag;
+        }
+
+        public void RemoveState(int itr, CellFlag flag)
+        {
+            _cells[itr].flag &= ~flag;
+        }
+
+        public bool IsValidIndex(Index index)
+        {
+            return index.IsValid(_rows, _cols);
+        }
+
+        public int IndexToItr(Index index)
+        {
+            return index.ToItr(_rows);
+        }
+
+        public Index ItrToIndex(int itr, Index result = null)
+        {
+            if (result == null)
+                result = new Index();
+            result.FromItr(itr, _rows);
+            return result;
+        }
+
+        public bool IsNext(Index a, Index b)
+        {
+            return Mathf.Abs(a.i - b.i) + Mathf.Abs(a.j - b.j) == 1;
+        }
+
+        public bool IsNext(int itr1, int itr2)
+        {
+            return IsNext(ItrToIndex(itr1), ItrToIndex(itr2));
+        }
+
+        /// <summary> Returns the itrs of every cell of this type </summary>
+        public List<int> GetIndexesByType(int type)
+        {
+            List<int> result = new List<int>();
+            for (int itr = 0; itr < _cells.Length; itr++)
+                if (_cells[itr].type == type)
+                    result.Add(itr);
+            return result;
+        }
+
+        public int GetFirstItrByState(CellFlag flag)
+        {
+            for (int itr = 0; itr < _cells.Length; itr++)
+                if (IsState(itr, flag))
+                    return itr;
+            return -1;
+        }
+
+        public void Swap(int itr1, int itr2)
+        {
+            var cell = _cells[itr1];
+            var cell2 = _cells[itr2];
+            int type = cell.type;
+            BonusType bonus = cell.bonus;
+            cell.type = cell2.type;
+            cell.bonus = cell2.bonus;
+            cell2.type = type;
+            cell2.bonus = bonus;
         }
     }
 

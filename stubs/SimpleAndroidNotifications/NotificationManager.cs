@@ -1,0 +1,23 @@
+// Stand-in for the Simple Android Notifications plug-in: scheduled notifications are kept in a list and logged.
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace SimpleAndroidNotifications
+{
+	public static class NotificationManager
+	{
+		public static List<NotificationParams> scheduled = new List<NotificationParams>();
+
+		public static int SendCustom(NotificationParams notificationParams)
+		{
+			scheduled.Add(notificationParams);
+			Debug.Log("Notification " + notificationParams.Id + " in " + notificationParams.Delay + ": " + notificationParams.Title + " " + notificationParams.Message);
+			return notificationParams.Id;
+		}
+
+		public static void CancelAll()
+		{
+			scheduled.Clear();
+		}
+	}
+}

@@ -1,0 +1,8 @@
+// Stand-in for Unity's MeshFilter.
+namespace UnityEngine
+{
+	public class MeshFilter : Component
+	{
+		public Mesh mesh;
+	}
+}
