@@ -74,7 +74,7 @@ public class UIPreloader : MonoBehaviour
 		playBtn.SetActive(false);
 		OnChangeOrientation (ScreenOrientationsController.curScreenOrientation);
 
-		_isInit = true;
+		StartCoroutine(Init());
 	}
 
 	IEnumerator Init()

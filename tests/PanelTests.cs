@@ -9,12 +9,10 @@ public class PanelTests
 	public void PanelsQueueSwapAndTakeTheBackKey()
 	{
 		EngineHost.Reset();
-		GameObject gc = null;
 		UIMsgPanel msg = null;
 		EngineHost.RegisterScene("Map", () =>
 		{
-			gc = new GameObject("GameController");
-			gc.AddComponent<GameController>();
+			new GameObject("GameController").AddComponent<GameController>();
 			new GameObject("ExitConfirmPanel").AddComponent<UIConfirmPanel>();
 			msg = new GameObject("MsgPanel").AddComponent<UIMsgPanel>();
 			msg._tileText = new GameObject("Title").AddComponent<Text>();
@@ -25,14 +23,15 @@ public class PanelTests
 		Assert.False(msg.gameObject.activeSelf);
 
 		// Back with nothing focused opens the (hidden) exit confirmation.
-		gc.SendMessage("OnKeyBack");
+		EngineHost.PressKey(KeyCode.Escape);
+		EngineHost.Frame();
 		var confirm = PanelManager.GetPanel("ExitConfirmPanel");
 		Assert.True(confirm.visible);
 		Assert.Same(confirm, PanelManager.focus);
 
 		// ShowQueue over the focused confirmation: it steps aside and waits for the message to hide.
 		bool closed = false;
-		msg.Set("title_error", "msg_no_reward", () => closed = true);
+		msg.Set("title_error", "msg_no_reward", () => closed = !msg.gameObject.activeSelf);
 		msg.ShowQueue();
 		EngineHost.Frames(2);
 		Assert.Equal("msg_no_reward", msg._msgText.text);
@@ -41,8 +40,7 @@ public class PanelTests
 		Assert.True(PanelManager.haveQueue);
 
 		// Back reaches the focused message; its callback runs once the hide is over.
-		gc.SendMessage("OnKeyBack");
-		Assert.False(closed);
+		EngineHost.PressKey(KeyCode.Escape);
 		EngineHost.Frames(2);
 		Assert.True(closed);
 		Assert.Same(confirm, PanelManager.focus);

@@ -1,0 +1,363 @@
+using System;
+using System.Collections.Generic;
+using I2.Loc;
+using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.UI;
+
+public static partial class Scenes
+{
+	/// <summary>
+	/// The Map scene: MapUI with a button per level (from a prefab), the map HUD and every panel that
+	/// the map opens.
+	/// </summary>
+	static void BuildMap()
+	{
+		Persistent();
+
+		var map = Add<MapUI>(null, "Map");
+		var root = map.transform;
+		Add<Camera>(root, "Main Camera");
+		map.levels = Node("Levels", root).transform;
+		map.levelPrefab = MapLevelPrefab();
+		map.taskLevelMark = Node("TaskLevelMark", root);
+
+		// HUD and panels
+		var panels = Node("Panels", root).transform;
+		var player = Add<UIPlayerPanel>(root, "PlayerPanel");
+		var mainPanel = Add<UIMapMainPanel>(root, "MainPanel");
+		var portrait = Node("Portrait", mainPanel.transform).transform;
+		mainPanel.Portrait = portrait.gameObject;
+		mainPanel.Landscape = Node("Landscape", mainPanel.transform);
+		mainPanel.MobileLandscape = Node("MobileLandscape", mainPanel.transform);
+
+		var startPanel = StartLevelPanel(panels);
+		map.startLevelPanel = startPanel;
+		var taskPanel = GameTaskPanel(panels);
+		map.taskPanel = taskPanel;
+
+		// lives
+		var lifesOut = Add<UILifesOutPanel>(panels, "LifesOutPanel");
+		Txt(lifesOut.transform, "Timer").gameObject.AddComponent<UIGotLifeTime>();
+		Btn(lifesOut.transform, "Wait", lifesOut.OnWaitClick);
+		Btn(lifesOut.transform, "Buy", lifesOut.OnBuyClick);
+
+		var lifesShop = Add<UILifesShopPanel>(panels, "LifesShopPanel");
+		lifesShop.oneLifePrice = Txt(Btn(lifesShop.transform, "BuyOne", lifesShop.OnBuyClick).transform, "Price", "10");
+		lifesShop.refillLifePrice = Txt(Btn(lifesShop.transform, "Refill", lifesShop.OnRefillClick).transform, "Price", "40");
+		lifesShop.watchVideoBtn = Btn(lifesShop.transform, "WatchVideo", lifesShop.OnWatchVideoClick);
+		lifesShop.timerText = Txt(lifesShop.transform, "Timer", "{0}");
+		Close(lifesShop);
+
+		// coins
+		var coinsShop = Add<UICoinsShopPanel>(panels, "CoinsShopPanel");
+		var offer = Node("Offer", coinsShop.transform);
+		Set(coinsShop, "_offerGroup", offer);
+		Set(coinsShop, "_offerTimerText", Txt(offer.transform, "Timer", "{0}"));
+		var ad = Node("Ad", coinsShop.transform);
+		Set(coinsShop, "_adGroup", ad);
+		Btn(ad.transform, "WatchVideo", coinsShop.OnWatchVideoClick);
+		Set(coinsShop, "_coinsNumGroup", Node("CoinsNum", coinsShop.transform));
+		for (int i = 1; i <= 4; i++)
+		{
+			var item = Add<UIPurchaseCoinsItem>(coinsShop.transform, "Pack" + i);
+			item.purchaseID = "coins_" + i;
+			item.purchaseSaleID = "coins_" + i + "_sale";
+			item.textCoins = Txt(item.transform, "Coins");
+			item.groupSale = Node("Sale", item.transform);
+			item.textCoinsSale = Txt(item.groupSale.transform, "Coins");
+			item.textCoinsOld = Txt(item.groupSale.transform, "OldCoins");
+			item.textPrise = Txt(Btn(item.transform, "Buy", item.OnClickBuyBtn).transform, "Price");
+		}
+		Close(coinsShop);
+		Close(Msg(panels, "MsgBuySeccessPanel", "msg_buy_success"));
+		Close(Msg(panels, "MsgBuyFailPanel", "msg_buy_fail"));
+
+		// bonus chest, roulette, boosters
+		var hunt = Add<UIBonusHuntPanel>(panels, "BonusHuntPanel");
+		hunt.ches = Add<Animator>(hunt.transform, "Chest").transform;
+		hunt.prizeContainer = Node("Prize", hunt.transform).transform;
+		Node("shine", hunt.prizeContainer);
+		hunt.itemName = Term(hunt.transform, "ItemName");
+		hunt.itemDescription = Term(hunt.transform, "ItemDescription");
+		hunt.getBtn = Btn(hunt.transform, "Get", hunt.OnClickGetBtn).gameObject;
+		hunt.unlockBtn = Btn(hunt.transform, "Unlock", hunt.TryUnlock).gameObject;
+		hunt.costUnlock = Txt(hunt.unlockBtn.transform, "Cost");
+		hunt.thanksBtn = Btn(hunt.transform, "Thanks", hunt.AcceptPrize).gameObject;
+		Txt(hunt.transform, "Opened").gameObject.AddComponent<UITextStat>().statName = "s_openBox";
+		Json(hunt, "BonusHuntAwards");
+		Close(hunt);
+
+		var roulette = Add<UIRoulettePanel>(panels, "RoulettePanel");
+		Close(roulette);
+
+		var buyBonus = Add<UIBuyBonusPanel>(panels, "BuyBonusPanel");
+		buyBonus.textName = Term(buyBonus.transform, "Name");
+		buyBonus.textDesc = Term(buyBonus.transform, "Description");
+		buyBonus.textCount = Txt(buyBonus.transform, "Count");
+		buyBonus.icon = Add<Image>(buyBonus.transform, "Icon");
+		buyBonus.textPrice = Txt(Btn(buyBonus.transform, "Buy", buyBonus.OnClickBuy).transform, "Price");
+		Btn(buyBonus.transform, "Video", buyBonus.OnClickPlayVideo);
+		Close(buyBonus);
+
+		var unlockBonus = Add<UIUnlockBonusPanel>(panels, "UnlockBonusPanel");
+		unlockBonus.gameObject.AddComponent<Animator>();
+		unlockBonus.bonuses = Node("Bonuses", unlockBonus.transform).transform;
+		foreach (RewardType type in new[] { RewardType.Steps, RewardType.Twist, RewardType.Mix, RewardType.Firework, RewardType.Del,
+			RewardType.Broom, RewardType.Boer, RewardType.Bomb, RewardType.FireworkGame })
+			Node(type.ToString(), unlockBonus.bonuses);
+		Btn(unlockBonus.transform, "Ok", unlockBonus.Hide);
+
+		// settings and profiles
+		var settings = Add<UISettingsPanel>(panels, "SettingsPanel");
+		Tgl(settings.transform, "Music", !GameSave.inst.musicMute, v => GameSave.inst.musicMute = !v);
+		Tgl(settings.transform, "Sound", !GameSave.inst.sfxMute, v => GameSave.inst.sfxMute = !v);
+		Tgl(settings.transform, "FullScreen", GameSave.inst.fullScreen, v => GameSave.inst.fullScreen = v);
+		var languages = Add<ToggleGroup>(settings.transform, "Languages");
+		foreach (var language in LocalizationManager.GetAllLanguages())
+		{
+			var lt = Tgl(languages.transform, language, false);
+			lt.group = languages;
+			lt.gameObject.AddComponent<SetLanguage>()._Language = language;
+			lt.onValueChanged.AddListener(lt.gameObject.AddComponent<UIToggleChangeLanguge>().OnValueChanged);
+		}
+		Txt(settings.transform, "Version").gameObject.AddComponent<UIVersion>();
+		Close(settings);
+
+		var changeUser = Add<UIChangeUserPanel>(panels, "ChangeUserPanel");
+		changeUser.scroll = Add<ScrollRect>(changeUser.transform, "Scroll");
+		changeUser.users = Add<ToggleGroup>(changeUser.scroll.transform, "Users").transform;
+		var userItem = Add<UIUserNameItem>(changeUser.users, "User");
+		userItem.textName = Txt(userItem.transform, "Name");
+		userItem.toggle = Tgl(userItem.transform, "Toggle", false, userItem.OnChangedValue);
+		userItem.toggle.group = changeUser.users.GetComponent<ToggleGroup>();
+		changeUser.createBtn = Btn(changeUser.transform, "Create", changeUser.OnClickCreatePlayerBtn);
+		changeUser.deleteBtn = Btn(changeUser.transform, "Delete", changeUser.OnClickDeletePlayerBtn);
+		Btn(changeUser.transform, "Ok", changeUser.OnClickOkBtn);
+		Close(changeUser, changeUser.OnClickCloseBtn);
+
+		var enterName = Add<UIEnterNamePanel>(panels, "EnterNamePanel");
+		enterName.input = Add<InputField>(enterName.transform, "Name");
+		enterName.input.onValueChanged.AddListener(enterName.OnNameChanged);
+		enterName.okBtn = Btn(enterName.transform, "Ok", enterName.OnClickBtnOk);
+		enterName.closeBtn = Close(enterName);
+
+		Confirm(panels, "DeleteUserConfirmPanel", "Delete the player?");
+		Confirm(panels, "ExitConfirmPanel", "Exit the game?");
+
+		// rate, feedback, support, gift offer
+		var rate = Add<UIRatePanel>(panels, "RatePanel");
+		rate.stars = Stars(rate.transform, rate.OnClickStars);
+		rate.btnPanels = Node("Buttons", rate.transform);
+		Btn(rate.btnPanels.transform, "RateNow", rate.OnClickRateNow);
+		Btn(rate.btnPanels.transform, "Later", rate.OnClickRateLater);
+
+		var feedback = Add<UIFeedbackPanel>(panels, "FeedbackPanel");
+		feedback.stars = Stars(feedback.transform, feedback.OnClickStars);
+		feedback.input = Add<InputField>(feedback.transform, "Message");
+		Btn(feedback.transform, "Send", feedback.Send);
+		Close(feedback);
+
+		var support = Add<UISupportPanel>(panels, "SupportPanel");
+		support.txtTile = Add<InputField>(support.transform, "Title");
+		support.txtBody = Add<InputField>(support.transform, "Body");
+		Btn(support.transform, "Send", support.Send);
+		Close(support);
+
+		var gift = Add<UIGiftOfferPanel>(panels, "GiftOfferPanel");
+		Set(gift, "_offersGroup", new List<GameObject> {
+			Btn(gift.transform, "Login", gift.OnClickLoginBtn).gameObject,
+			Btn(gift.transform, "Invite", gift.OnClickInviteBtn).gameObject,
+			Btn(gift.transform, "Share", gift.OnClickShareBtn).gameObject });
+		Close(gift);
+
+		// messages
+		var msg = Add<UIMsgPanel>(panels, "MsgPanel");
+		msg._tileText = Txt(msg.transform, "Title");
+		msg._msgText = Txt(msg.transform, "Text");
+		Btn(msg.transform, "Ok", msg.Hide);
+
+		var choice = Add<UIChoiceVersionData>(panels, "ChoiceVersionDataPanel");
+		choice.localLevelText = Txt(choice.transform, "LocalLevel");
+		choice.localDateText = Txt(choice.transform, "LocalDate");
+		choice.serverLevelText = Txt(choice.transform, "ServerLevel");
+		choice.serverDateText = Txt(choice.transform, "ServerDate");
+		Btn(choice.transform, "Local", choice.OnLocalClick);
+		Btn(choice.transform, "Server", choice.OnServerClick);
+
+		var notif = Add<UIMsgIOSConfirmNotifPanel>(panels, "MsgIOSConfirmNotifPanel");
+		Btn(notif.transform, "Ok", notif.Hide);
+
+		// the player panel: coins, lives, name, social login
+		Set(player, "_visible", true);
+		player.useFocus = false;
+		var coins = Node("Coins", player.transform).transform;
+		Node("icon", coins);
+		player.moneyText = Txt(coins, "Count");
+		player.moneyText.gameObject.AddComponent<UIPlayerDataText>().dataName = "prem";
+		player.moneyPlusBtn = Btn(coins, "Plus", player.OnClickPremPlus).gameObject;
+		var lifes = Add<UILifeBinding>(player.transform, "Lifes");
+		lifes.life = Node("Life", lifes.transform);
+		Txt(lifes.life.transform, "Count").gameObject.AddComponent<UIPlayerDataText>().dataName = "life";
+		lifes.unlim = Node("Unlim", lifes.transform);
+		Txt(lifes.transform, "Timer").gameObject.AddComponent<UIGotLifeTime>();
+		player.lifePlusBtn = Btn(lifes.transform, "Plus", player.OnClickLifePlus).gameObject;
+		Txt(player.transform, "UserName").gameObject.AddComponent<UITextUserName>();
+		var social = Add<UIFacebookState>(player.transform, "Facebook");
+		social.LoggedInState = Btn(social.transform, "Logout", player.OnClickLogout).gameObject;
+		social.LoggedOutState = Btn(social.transform, "Login", player.OnClickLogin).gameObject;
+
+		// the map menu
+		var tasks = Btn(portrait, "Tasks", taskPanel.ShowQueue);
+		Add<UIGameTaskWarn>(tasks.transform, "Warn").warn = Node("Badge", tasks.transform);
+		MenuTimerBtn(portrait, "Chest", hunt.ShowQueue, false);
+		MenuTimerBtn(portrait, "Roulette", roulette.ShowQueue, true);
+		var offerState = Add<UIOfferState>(portrait, "Offer");
+		offerState.Content = Btn(offerState.transform, "Sale", coinsShop.ShowQueue).gameObject;
+		var offerTimer = Txt(offerState.Content.transform, "Timer").gameObject.AddComponent<UIOfferCoinsTimer>();
+		Set(offerTimer, "_group", offerState.Content);
+		Btn(portrait, "Settings", settings.ShowQueue);
+		Btn(portrait, "Profiles", changeUser.ShowQueue);
+		Btn(portrait, "Feedback", feedback.ShowQueue);
+		Btn(portrait, "Support", support.ShowQueue);
+		Btn(portrait, "Rate", rate.ShowQueue);
+		Btn(portrait, "Exit", player.OnClickExit);
+	}
+
+	/// <summary>A level button: locked, current and star states, the number and the friend avatar.</summary>
+	static UIMapLevel MapLevelPrefab()
+	{
+		var level = Prefab("Level", typeof(UIMapLevel), typeof(Button)).GetComponent<UIMapLevel>();
+		var t = level.transform;
+		level.GetComponent<Button>().onClick.AddListener(level.OnClick);
+		level.disabled = Node("Disabled", t);
+		level.current = Node("Current", t);
+		level.star1 = Node("Star1", t);
+		level.star2 = Node("Star2", t);
+		level.star3 = Node("Star3", t);
+		level.shane = Node("Shine", t);
+		level.reward = Node("Reward", t);
+		level.numLabel = Txt(t, "Num");
+		level.playerAvatar = Add<Image>(Node("Avatar", t, false).transform, "Photo");
+		return level;
+	}
+
+	/// <summary>The level start: the goals of the selected level and the boosters to take along.</summary>
+	static UITipBonusPanel StartLevelPanel(Transform panels)
+	{
+		var panel = Add<UITipBonusPanel>(panels, "StartLevelPanel");
+		Set(panel, "bonusesElems", new GameObject[0]);
+		var goals = Add<UITaskBar>(panel.transform, "Goals");
+		goals.gameObject.AddComponent<GridLayoutGroup>();
+		var goal = Prefab("Goal", typeof(UITaskItem)).GetComponent<UITaskItem>();
+		goal.icon = Add<Image>(goal.transform, "Icon");
+		goal.num = Txt(goal.transform, "Num");
+		Set(goals, "TaskPrefab", goal);
+
+		panel.bonuses = Node("Bonuses", panel.transform).GetComponent<RectTransform>();
+		foreach (var type in new[] { ItemManager.ItemType.Steps, ItemManager.ItemType.Twist, ItemManager.ItemType.Firework })
+		{
+			var tip = Add<UIBonusTip>(panel.bonuses, type.ToString());
+			tip.gameObject.AddComponent<Toggle>();
+			tip.itemType = type;
+			tip.count = Txt(tip.transform, "Count").gameObject;
+			tip.count.AddComponent<UIBonusText>().itemType = type;
+			tip.tick = Node("Tick", tip.transform);
+			// the plus buys more of the booster
+			var info = Add<UIBonusInfo>(tip.transform, "Info");
+			info.itemType = type;
+			info.ActiveGr = Node("Active", info.transform);
+			info.LockGr = Node("Lock", info.transform);
+			info.plus = Btn(info.ActiveGr.transform, "Plus", info.OnClick).gameObject;
+		}
+		Set(panel, "_priceText", Txt(panel.transform, "Price"));
+		Btn(panel.transform, "Play", panel.OnPlayClick);
+		Close(panel, panel.OnCloseClick);
+		return panel;
+	}
+
+	/// <summary>The tasks: a header, then the first task item that the panel copies for more.</summary>
+	static UIGameTaskPanel GameTaskPanel(Transform panels)
+	{
+		var panel = Add<UIGameTaskPanel>(panels, "GameTaskPanel");
+		panel.Container = Add<ToggleGroup>(panel.transform, "Tasks").transform;
+		panel.Container.GetComponent<ToggleGroup>().allowSwitchOff = true;
+		Txt(panel.Container, "Header");
+		var item = Add<UIGameTaskItem>(panel.Container, "Task");
+		var t = item.transform;
+		var toggle = item.gameObject.AddComponent<Toggle>();
+		toggle.group = panel.Container.GetComponent<ToggleGroup>();
+		toggle.onValueChanged.AddListener(item.OnValueChanged);
+		item.layoutElement = item.gameObject.AddComponent<LayoutElement>();
+		item.icon = Add<Image>(t, "Icon");
+		item.description = Txt(t, "Description");
+		item.progress = Txt(t, "Progress");
+		item.levelNumText = Txt(t, "Level");
+		item.completeState = Node("Complete", t, false);
+		item.rewardObj = Node("Reward", t);
+		item.rewardIcon = Add<Image>(Node("Icon", item.rewardObj.transform).transform, "Image");
+		item.rewardCountText = Txt(item.rewardObj.transform, "Count");
+		item.rewardTileText = Txt(item.rewardObj.transform, "Title");
+		item.rewardGetBtn = Btn(item.rewardObj.transform, "Get", item.OnClickReciveBtn);
+		item.actionBtn = Btn(item.rewardObj.transform, "Action", item.OnClickActionBtn);
+		Close(panel);
+		return panel;
+	}
+
+	/// <summary>A menu button that is locked until its level and shows its timer (chest or roulette).</summary>
+	static void MenuTimerBtn(Transform parent, string name, UnityAction onClick, bool isRoulette)
+	{
+		var btn = Btn(parent, name, onClick).transform;
+		var lockBtn = Add<UILockBtn>(btn, "Lock");
+		lockBtn.isRoulette = isRoulette;
+		lockBtn.isChest = !isRoulette;
+		var timer = Node("Timer", btn);
+		var text = Add<UIBonusHuntText>(timer.transform, "Text");
+		text.isRoulette = isRoulette;
+		Set(text, "container", timer);
+	}
+
+	static Button Close(UIBasePanel panel, UnityAction onClick = null)
+	{
+		return Btn(panel.transform, "Close", onClick ?? panel.Hide);
+	}
+
+	/// <summary>A text whose Localize term the code sets.</summary>
+	static Text Term(Transform parent, string name)
+	{
+		var text = Txt(parent, name);
+		text.gameObject.AddComponent<Localize>();
+		return text;
+	}
+
+	/// <summary>A plain message with its term and a Close button.</summary>
+	static UIBasePanel Msg(Transform parent, string name, string term)
+	{
+		var panel = Add<UIBasePanel>(parent, name);
+		Term(panel.transform, "Text").GetComponent<Localize>().Term = term;
+		return panel;
+	}
+
+	static void Confirm(Transform parent, string name, string body)
+	{
+		var panel = Add<UIConfirmPanel>(parent, name);
+		panel.textTile = Txt(panel.transform, "Title");
+		panel.textBody = Txt(panel.transform, "Body", body);
+		Btn(panel.transform, "Ok", panel.OnOkClick);
+		Btn(panel.transform, "Cancel", panel.OnCancelClick);
+	}
+
+	/// <summary>Five stars that ShowStars turns on, and a button for each (zero-based).</summary>
+	static Transform Stars(Transform parent, UnityAction<int> onClick)
+	{
+		var stars = Node("Stars", parent).transform;
+		var buttons = Node("StarButtons", parent).transform;
+		for (int i = 0; i < 5; i++)
+		{
+			int star = i;
+			Node("Star" + (i + 1), stars);
+			Btn(buttons, "Star" + (i + 1), () => onClick(star));
+		}
+		return stars;
+	}
+}

@@ -1,0 +1,83 @@
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+public class MapTests
+{
+	// The persistent managers with a save of two levels done (3 and 1 stars), then the map.
+	static void OpenMap(int lifesLost = 0, int newLevel = -1)
+	{
+		EngineHost.Reset();
+		Scenes.RegisterAll();
+		Scenes.Persistent();
+		MapUI.ResetStatic();
+		GameSave.inst.Debug_SetCurrLevel(2);
+		GameSave.inst.GetResultLevelData(0).st = 3;
+		GameSave.inst.GetResultLevelData(1).st = 1;
+		for (int i = 0; i < lifesLost; i++)
+			GameSave.inst.RobLife();
+		if (newLevel > 0)
+		{
+			GameSave.inst.Debug_SetCurrLevel(newLevel);
+			GameSave.inst.newLevelIndex = newLevel;
+		}
+		SceneManager.LoadScene("Map");
+		EngineHost.Frames(3);
+	}
+
+	static UIMapLevel Btn(int level)
+	{
+		return MapUI.current.GetLevelBtn(level);
+	}
+
+	[Fact]
+	public void MapShowsAButtonPerLevelWithStarsAndTheCurrentLevel()
+	{
+		OpenMap();
+		Assert.Equal(LevelManager.inst.countLevels, MapUI.current.levels.childCount);
+		Assert.True(Btn(0).star3.activeSelf);
+		Assert.True(Btn(1).star1.activeSelf && !Btn(1).star3.activeSelf);
+		Assert.True(Btn(2).current.activeSelf && !Btn(2).disabled.activeSelf && Btn(2).enabledLevel);
+		Assert.True(Btn(3).disabled.activeSelf && !Btn(3).enabledLevel);
+		Assert.Equal("3", Btn(2).numLabel.text);
+		// the map opens on the current level
+		Assert.Equal(-Btn(2).transform.localPosition.y, MapUI.current.levels.localPosition.y);
+		Assert.True(UIMapMainPanel.inst.Portrait.activeSelf);
+	}
+
+	[Fact]
+	public void SelectingALevelOpensItsStartPanelOrLivesOut()
+	{
+		OpenMap();
+		Btn(1).GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+		EngineHost.Frames(2);
+		var start = PanelManager.GetPanel("StartLevelPanel");
+		Assert.Equal(1, LevelManager.inst.selectLevel);
+		Assert.Same(start, PanelManager.focus);
+		var goal = start.GetComponentInChildren<UITaskItem>();
+		var req = LevelManager.inst.selectLevelData.requirements.Find(r => r.stat != "t_steps");
+		Assert.Equal(req.need.ToString(), goal.num.text);
+		// a locked level does nothing
+		start.Hide();
+		EngineHost.Frames(2);
+		Btn(3).OnClick();
+		Assert.False(PanelManager.haveFocus);
+
+		OpenMap(lifesLost: 5);
+		Btn(2).OnClick();
+		EngineHost.Frames(2);
+		Assert.Same(UILifesOutPanel.current, PanelManager.focus);
+		Assert.False(PanelManager.GetPanel("StartLevelPanel").visible);
+	}
+
+	[Fact]
+	public void AWonLevelUnlocksOnceOnTheMap()
+	{
+		OpenMap(newLevel: 3);
+		Assert.Equal(-1, GameSave.inst.newLevelIndex);
+		Assert.False(Btn(3).enabledLevel);
+		EngineHost.Seconds(3f);
+		Assert.True(Btn(3).enabledLevel && Btn(3).current.activeSelf);
+		Assert.Equal(3, MapUI.lastCurrentLevel);
+	}
+}
