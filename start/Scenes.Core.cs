@@ -103,6 +103,11 @@ public static partial class Scenes
 		var migrate = Add<UIMigrateRewardPanel>(tr, "UIMigrateRewardPanel");
 		migrate.rewardText = Txt(Node("Reward", migrate.transform).transform, "Count", "0");
 
+		// the start-bonus icons fly in on the map and are used in the level
+		var bonuses = Add<UIMigrateBonuses>(tr, "UIMigrateBonuses");
+		foreach (var type in new[] { ItemManager.ItemType.Steps, ItemManager.ItemType.Firework, ItemManager.ItemType.Bomb, ItemManager.ItemType.Twist })
+			Add<UIStartBonus>(bonuses.transform, "StartBonus" + type).itemType = type;
+
 		Add<ProcessDelay>(tr, "ProcessDelay");
 		Add<ScreenOrientationsController>(tr, "ScreenOrientationsController");
 
@@ -229,8 +234,10 @@ public static partial class Scenes
 		preloader.Portrait = Node("Portrait", root);
 		Sld(preloader.Portrait.transform, "progress", 0f, 1f, 0f);
 		preloader.playBtn = Btn(root, "Play", preloader.OnClickPlayBtn, "Play").gameObject;
+		// the play button starts the game, and clears the start comics once they are seen
+		preloader.canWaitClick = true;
 		Add<Text>(root, "Version").gameObject.AddComponent<UIVersion>();
-		Add<Camera>(root, "Main Camera");
+		Add<Camera>(root, "Main Camera").tag = "MainCamera";
 	}
 
 	public static void BuildComicsStart()
@@ -248,7 +255,7 @@ public static partial class Scenes
 	{
 		Persistent();
 		var root = Node("Comics").transform;
-		Add<Camera>(root, "Main Camera");
+		Add<Camera>(root, "Main Camera").tag = "MainCamera";
 		var comics = Node("ComicsInteractive", root);
 		comics.AddComponent<Animator>();
 		var c = comics.AddComponent<ComicsInteractive>();

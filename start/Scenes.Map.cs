@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using I2.Loc;
 using UnityEngine;
@@ -110,9 +109,9 @@ public static partial class Scenes
 
 		// settings and profiles
 		var settings = Add<UISettingsPanel>(panels, "SettingsPanel");
-		Tgl(settings.transform, "Music", !GameSave.inst.musicMute, v => GameSave.inst.musicMute = !v);
-		Tgl(settings.transform, "Sound", !GameSave.inst.sfxMute, v => GameSave.inst.sfxMute = !v);
-		Tgl(settings.transform, "FullScreen", GameSave.inst.fullScreen, v => GameSave.inst.fullScreen = v);
+		Tgl(settings.transform, "Music", true, v => GameSave.inst.musicMute = !v);
+		Tgl(settings.transform, "Sound", true, v => GameSave.inst.sfxMute = !v);
+		Tgl(settings.transform, "FullScreen", false, v => GameSave.inst.fullScreen = v);
 		var languages = Add<ToggleGroup>(settings.transform, "Languages");
 		foreach (var language in LocalizationManager.GetAllLanguages())
 		{
@@ -230,13 +229,13 @@ public static partial class Scenes
 		var level = Prefab("Level", typeof(UIMapLevel), typeof(Button)).GetComponent<UIMapLevel>();
 		var t = level.transform;
 		level.GetComponent<Button>().onClick.AddListener(level.OnClick);
-		level.disabled = Node("Disabled", t);
-		level.current = Node("Current", t);
-		level.star1 = Node("Star1", t);
-		level.star2 = Node("Star2", t);
-		level.star3 = Node("Star3", t);
-		level.shane = Node("Shine", t);
-		level.reward = Node("Reward", t);
+		level.disabled = Add<Image>(t, "Disabled").gameObject;
+		level.current = Add<Image>(t, "Current").gameObject;
+		level.star1 = Add<Image>(t, "Star1").gameObject;
+		level.star2 = Add<Image>(t, "Star2").gameObject;
+		level.star3 = Add<Image>(t, "Star3").gameObject;
+		level.shane = Add<Image>(t, "Shine").gameObject;
+		level.reward = Add<Image>(t, "Reward").gameObject;
 		level.numLabel = Txt(t, "Num");
 		level.playerAvatar = Add<Image>(Node("Avatar", t, false).transform, "Photo");
 		return level;
@@ -355,7 +354,7 @@ public static partial class Scenes
 		for (int i = 0; i < 5; i++)
 		{
 			int star = i;
-			Node("Star" + (i + 1), stars);
+			Add<Image>(stars, "Star" + (i + 1));
 			Btn(buttons, "Star" + (i + 1), () => onClick(star));
 		}
 		return stars;

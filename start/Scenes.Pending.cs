@@ -3,7 +3,4 @@ public static partial class Scenes
 {
 	public static void BuildGame() { Persistent(); }
 	public static void BuildTestMatch3() { Persistent(); }
-	public static void BuildEditor() { Persistent(); }
-	public static void BuildBot() { Persistent(); }
-	public static void BuildBotGraph() { Persistent(); }
 }

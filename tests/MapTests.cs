@@ -49,7 +49,7 @@ public class MapTests
 	public void SelectingALevelOpensItsStartPanelOrLivesOut()
 	{
 		OpenMap();
-		Btn(1).GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+		Program.Run("click Map/Levels/Level2");
 		EngineHost.Frames(2);
 		var start = PanelManager.GetPanel("StartLevelPanel");
 		Assert.Equal(1, LevelManager.inst.selectLevel);
@@ -60,11 +60,11 @@ public class MapTests
 		// a locked level does nothing
 		start.Hide();
 		EngineHost.Frames(2);
-		Btn(3).OnClick();
+		Program.Run("click Map/Levels/Level4");
 		Assert.False(PanelManager.haveFocus);
 
 		OpenMap(lifesLost: 5);
-		Btn(2).OnClick();
+		Program.Run("click Map/Levels/Level3");
 		EngineHost.Frames(2);
 		Assert.Same(UILifesOutPanel.current, PanelManager.focus);
 		Assert.False(PanelManager.GetPanel("StartLevelPanel").visible);

@@ -21,7 +21,6 @@ namespace UnityEngine.UI
 			{
 				if (_isOn == value)
 					return;
-				bool prev = _isOn;
 				_isOn = value;
 				// In an active group the last toggle stays on unless the group allows switching off.
 				if (_group != null && _group.isActiveAndEnabled && isActiveAndEnabled)
@@ -32,7 +31,7 @@ namespace UnityEngine.UI
 						_group.NotifyToggleOn(this);
 					}
 				}
-				if (prev != _isOn)
+				if (_isOn == value)
 					onValueChanged.Invoke(_isOn);
 			}
 		}
@@ -40,17 +39,31 @@ namespace UnityEngine.UI
 		public ToggleGroup group
 		{
 			get { return _group; }
-			set
+			set { SetToggleGroup(value, true); }
+		}
+
+		// An active toggle belongs to its group's list, as in Unity; a disabled one leaves it.
+		void OnEnable()
+		{
+			SetToggleGroup(_group, false);
+		}
+
+		void OnDisable()
+		{
+			SetToggleGroup(null, false);
+		}
+
+		void SetToggleGroup(ToggleGroup newGroup, bool setMemberValue)
+		{
+			if (_group != null)
+				_group.UnregisterToggle(this);
+			if (setMemberValue)
+				_group = newGroup;
+			if (newGroup != null && isActiveAndEnabled)
 			{
-				if (_group != null)
-					_group.UnregisterToggle(this);
-				_group = value;
-				if (_group != null)
-				{
-					_group.RegisterToggle(this);
-					if (_isOn && isActiveAndEnabled)
-						_group.NotifyToggleOn(this);
-				}
+				newGroup.RegisterToggle(this);
+				if (_isOn)
+					newGroup.NotifyToggleOn(this);
 			}
 		}
 	}
