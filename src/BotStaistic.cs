@@ -251,7 +251,7 @@ public class BotStaistic : MonoBehaviour {
 			_runCount++;
 			if (_runCount >= _pass.passCount) {
 				_runCount = 0;
-				if (LevelManager.inst.selectLevel >= _pass.levelEnd) {
+				if (LevelManager.inst.selectLevel >= Mathf.Min(_pass.levelEnd, LevelManager.inst.countLevels - 1)) {
 					// The pass is done; the scene shows its last record.
 					isPlayBot = false;
 				} else {

@@ -20,6 +20,8 @@ public class GameField : MonoBehaviour
     Index _selectIndex;
     Match3Logic _m3Logic;
     Match3Analize _analize;
+    bool _isBatle;
+    bool _isEnemyStep;
 
     [HideInInspector]
     public Texture2D _tempTextuteFieldDigger;
@@ -93,6 +95,9 @@ public class GameField : MonoBehaviour
         LoadFieldData(level);
         algorithm.Reset();
         RefreshChanceByLevel();
+        // The mode swaps its jewel 7 before the level's jewels are made; not while edited.
+        if (enabled)
+            AddModeLogic((Match3LevelMode)level.mode);
 
         for (int itr = 0; itr < field.numCells; itr++)
         {
@@ -126,6 +131,65 @@ public class GameField : MonoBehaviour
         var digger = GetComponent<DiggerLogic>();
         if (digger)
             digger.Init();
+    }
+
+    /// <summary> The component of the level's mode, once; the down elements are there before it </summary>
+    void AddModeLogic(Match3LevelMode mode)
+    {
+        if (m3Logic.jdLogic == null)
+            gameObject.AddComponent<JewelDownLogic>();
+        switch (mode)
+        {
+            case Match3LevelMode.Pyramid:
+                AddMode<PyramidLogic>();
+                break;
+            case Match3LevelMode.Pyramid2:
+                // Half a pyramid to build.
+                AddMode<PyramidLogic>().part = 0.5f;
+                break;
+            case Match3LevelMode.Well:
+                AddMode<WellLogic>();
+                break;
+            case Match3LevelMode.Sfinks:
+                AddMode<SfinksLogic>();
+                break;
+            case Match3LevelMode.Totem:
+                AddMode<TotemLogic>();
+                break;
+            case Match3LevelMode.Rock:
+                AddMode<RockLogic>();
+                break;
+            case Match3LevelMode.Batle:
+                if (!_isBatle)
+                {
+                    _isBatle = true;
+                    m3Logic.OnStepEvent += OnStepHandler;
+                    m3Logic.PreCompleteAllActionEvent.AddListener(OnEnemyStep, (int)PriorityStep.Battle);
+                }
+                break;
+        }
+    }
+
+    T AddMode<T>() where T : MonoBehaviour
+    {
+        var mode = GetComponent<T>();
+        if (mode == null)
+            mode = gameObject.AddComponent<T>();
+        return mode;
+    }
+
+    void OnStepHandler()
+    {
+        _isEnemyStep = true;
+    }
+
+    /// <summary> Batle: the enemy steps after each player step </summary>
+    void OnEnemyStep()
+    {
+        if (!_isEnemyStep || m3Logic.haveActions)
+            return;
+        _isEnemyStep = false;
+        UICharEnemyAnims.inst.Step();
     }
 
     /// <summary> The colour weights of the level: chances[type], 0 keeps the type out </summary>
@@ -256,6 +320,12 @@ public class GameField : MonoBehaviour
         Index index = WorldPointToIndex(GetMousePosition());
         if (!field.IsValidIndex(index))
             return;
+        // A board booster picked in the HUD goes on the tapped cell.
+        if (ItemManager.inst && ItemManager.inst.isSelectItem)
+        {
+            UseSelectItem(field.IndexToItr(index));
+            return;
+        }
         // A tap on a neighbour of the selected cell swaps; any other tap selects.
         if (_selectIndex != null && index.Equals(_selectIndex) == false && field.IsNext(_selectIndex, index))
         {
@@ -264,6 +334,21 @@ public class GameField : MonoBehaviour
         }
         else
             _selectIndex = index;
+    }
+
+    /// <summary> The picked booster on the tapped jewel, charged once applied: Del takes the jewel, Broom its row, Boer its column </summary>
+    void UseSelectItem(int itr)
+    {
+        var type = ItemManager.inst.selectItemType;
+        if (!GetJewel(itr) || field.GetCell(itr).isLock)
+            return;
+        if (type == ItemManager.ItemType.Broom)
+            m3Logic.TurnJewelInBonus(itr, BonusType.HLine, false);
+        else if (type == ItemManager.ItemType.Boer)
+            m3Logic.TurnJewelInBonus(itr, BonusType.VLine, false);
+        m3Logic.DestroyJewel(itr, 0);
+        GameSfx.UseItem(type);
+        ItemManager.inst.IncSelectBonus();
     }
 
     /// <summary> The editor's tool on the tapped cell: a jewel type, a flag to toggle, or (-1, None) to clear it </summary>

@@ -87,7 +87,9 @@ public static partial class Scenes
 		Add<DBProc>(tr, "DBProc");
 		// Flurry.Instance makes its own DontDestroyOnLoad object on first use
 		Add<GameAnalytics>(tr, "GameAnalytics");
-		// TODO ADManager, InAppPurchase, SweetHouseServer (services helper)
+		Add<ADManager>(tr, "ADManager");
+		Json(Add<InAppPurchase>(tr, "InAppPurchase"), "InAppPurchase");
+		Add<SweetHouseServer>(tr, "SweetHouseServer");
 
 		var loading = Add<UILoadingPanel>(tr, "UILoadingPanel");
 		loading.OnStartLoadScene = new UnityEvent();

@@ -23,8 +23,8 @@ public static partial class Scenes
 	{
 		Persistent();
 		var root = Node("Editor").transform;
-		Add<Camera>(root, "Main Camera");
-		var gf = EditorBoard(root);
+		Add<Camera>(root, "Main Camera").gameObject.tag = "MainCamera";
+		var gf = MakeGameField(root);
 		var editor = gf.gameObject.AddComponent<EditorField>();
 		editor.gf = gf;
 
@@ -94,6 +94,24 @@ public static partial class Scenes
 		analize.outText = Txt(analize.transform, "Text");
 	}
 
+	/// <summary>
+	/// The developer's panel of a level (UIEditGame, hidden at its start): speed, complexity, and
+	/// the way back to the editor or to the next, previous or same level. For the Game scene.
+	/// </summary>
+	public static UIEditGame EditGamePanel(Transform parent)
+	{
+		var edit = Add<UIEditGame>(parent, "EditGame");
+		var tr = edit.transform;
+		edit.numLevelText = Txt(tr, "Level");
+		Sld(tr, "Speed", 0.1f, 20f, 1f, edit.SliderValueChanged);
+		edit.sliderComplexity = Sld(tr, "Complexity", 0f, 1f, 0f, edit.DefSliderValueChanged);
+		Btn(tr, "Edit", edit.EditCurLevel, "Edit");
+		Btn(tr, "Prev", edit.EditPrevLevel, "<");
+		Btn(tr, "Next", edit.EditNextLevel, ">");
+		Btn(tr, "Replay", edit.EditReplayLevel, "Replay");
+		return edit;
+	}
+
 	static UISettingLevelPanel SettingLevelPanel(Transform root)
 	{
 		var panel = Add<UISettingLevelPanel>(root, "Settings");
@@ -141,29 +159,6 @@ public static partial class Scenes
 		return panel;
 	}
 
-	/// <summary>
-	/// The GameField object of the editor and the bot, built as the Game scene's: the board with
-	/// its rules, analysis, specials, ladybugs and snake, and the Spawner with the board's prefabs.
-	/// </summary>
-	static GameField EditorBoard(Transform root)
-	{
-		var spawner = Node("Spawner", root);
-		var assets = spawner.AddComponent<Assets>();
-		BoardPrefabs(assets);
-		if (assets.GetPrefab("Bug") == null)
-			assets.data.Add(new Assets.Data { name = "Bug", prefab = BugPrefab() });
-		spawner.AddComponent<Spawner>();
-
-		var go = Node("GameField", root);
-		var gf = go.AddComponent<GameField>();
-		go.AddComponent<Match3Logic>();
-		go.AddComponent<Match3Analize>();
-		go.AddComponent<SpecialController>();
-		go.AddComponent<LadybugController>();
-		go.AddComponent<SnakeController>();
-		return gf;
-	}
-
 	/// <summary>The ladybug: a jewel whose Bug shows the child of its colour.</summary>
 	static GameObject BugPrefab()
 	{
@@ -203,8 +198,8 @@ public static partial class Scenes
 		Persistent();
 		Node("BotStaistic").AddComponent<BotStaistic>();
 		var root = Node("Bot").transform;
-		Add<Camera>(root, "Main Camera");
-		var gf = EditorBoard(root);
+		Add<Camera>(root, "Main Camera").gameObject.tag = "MainCamera";
+		var gf = MakeGameField(root);
 		var bot = gf.gameObject.AddComponent<Match3Bot>();
 
 		var level = Add<Level>(root, "Level");
@@ -225,7 +220,7 @@ public static partial class Scenes
 		Btn(tr, "Next", ui.EditNextLevel, ">");
 		Btn(tr, "Edit", ui.EditCurLevel, "Edit");
 		Btn(tr, "Graph", () => ui.GotoScene("BotGraph"), "Graph");
-		ui.timeSlider = Sld(tr, "Speed", 0f, 1f, 1f, ui.OnSpeedSliderChanged);
+		ui.timeSlider = Sld(tr, "Speed", 0.1f, 20f, 1f, ui.OnSpeedSliderChanged);
 		// at the bot's own default, so a saved value other than it reaches the bot
 		ui.passBotDifSlider = Sld(tr, "BotDif", 0f, 1f, bot.botDif, ui.OnBotDifChanged);
 		Btn(tr, "StartSimple", ui.OnClickStartSimple, "Start");
@@ -258,7 +253,7 @@ public static partial class Scenes
 		Persistent();
 		Node("BotStaistic").AddComponent<BotStaistic>();
 		var root = Node("BotGraph").transform;
-		Add<Camera>(root, "Main Camera");
+		Add<Camera>(root, "Main Camera").gameObject.tag = "MainCamera";
 
 		var image = Add<Image>(root, "Graph");
 		image.rectTransform.sizeDelta = new Vector2(800, 600);

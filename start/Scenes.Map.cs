@@ -88,6 +88,13 @@ public static partial class Scenes
 		Close(hunt);
 
 		var roulette = Add<UIRoulettePanel>(panels, "RoulettePanel");
+		roulette.wheel = Add<Animator>(roulette.transform, "Wheel").transform;
+		roulette.prizeContainer = Node("Prize", roulette.transform).transform;
+		roulette.itemName = Term(roulette.transform, "ItemName");
+		roulette.itemDescription = Term(roulette.transform, "ItemDescription");
+		roulette.spinBtn = Btn(roulette.transform, "Spin", roulette.OnClickSpinBtn).gameObject;
+		roulette.thanksBtn = Btn(roulette.transform, "Thanks", roulette.AcceptPrize).gameObject;
+		Txt(roulette.transform, "Spins").gameObject.AddComponent<UITextStat>().statName = "s_spinRoul";
 		Close(roulette);
 
 		var buyBonus = Add<UIBuyBonusPanel>(panels, "BuyBonusPanel");

@@ -29,6 +29,8 @@ namespace Match3
         public event Action<int> OnDestroyElementEvent = delegate { };
         public event Action<int, int> OnFallElementEvent = delegate { };
         public event Action<int> OnNewElementEvent = delegate { };
+        /// <summary> A layer of the cell was hit: the flag it lost (a two-layer flag turns into the plain one) </summary>
+        public event Action<int, CellFlag> OnDamageCellEvent = delegate { };
 
         #region Properties
         public Field field { get { return _field; } }
@@ -60,7 +62,8 @@ namespace Match3
         public bool CanSwap(int itr1, int itr2)
         {
             return field.GetType(itr1) >= 0 && field.GetType(itr2) >= 0 && field.IsNext(itr1, itr2)
-                && !field.GetCell(itr1).isLock && !field.GetCell(itr2).isLock;
+                && !field.GetCell(itr1).isLock && !field.GetCell(itr2).isLock
+                && !field.IsState(itr1, CellFlag.Freeze | CellFlag.Freeze2) && !field.IsState(itr2, CellFlag.Freeze | CellFlag.Freeze2);
         }
 
         /// <summary>
@@ -303,6 +306,48 @@ namespace Match3
             if (bonuses != null)
                 foreach (var pair in bonuses)
                     field.SetBonus(pair.Key, pair.Value);
+            DamageCells(destroy);
+        }
+
+        /// <summary> Ice and backing of the destroyed cells take a hit, bricks and soil beside them too (once a step) </summary>
+        void DamageCells(List<int> destroy)
+        {
+            HashSet<int> near = new HashSet<int>();
+            Index index = new Index();
+            Index n = new Index();
+            foreach (int itr in destroy)
+            {
+                DamageCell(itr, CellFlag.Freeze2, CellFlag.Freeze);
+                DamageCell(itr, CellFlag.Backing2, CellFlag.Backing);
+                field.ItrToIndex(itr, index);
+                for (int d = -1; d <= 1; d += 2)
+                {
+                    if (field.IsValidIndex(index.CopyTo(n, d, 0)))
+                        near.Add(field.IndexToItr(n));
+                    if (field.IsValidIndex(index.CopyTo(n, 0, d)))
+                        near.Add(field.IndexToItr(n));
+                }
+            }
+            foreach (int itr in near)
+            {
+                DamageCell(itr, CellFlag.Brick2, CellFlag.Brick);
+                DamageCell(itr, CellFlag.Box2, CellFlag.Box);
+            }
+        }
+
+        void DamageCell(int itr, CellFlag layer2, CellFlag layer)
+        {
+            if (field.IsState(itr, layer2))
+            {
+                field.RemoveState(itr, layer2);
+                field.AddState(itr, layer);
+                OnDamageCellEvent(itr, layer2);
+            }
+            else if (field.IsState(itr, layer))
+            {
+                field.RemoveState(itr, layer);
+                OnDamageCellEvent(itr, layer);
+            }
         }
 
         void AddBonusReach(int itr, List<int> destroy)

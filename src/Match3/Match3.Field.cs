@@ -226,10 +226,10 @@ namespace Match3
             return _cells[itr].type == -1 && !IsBlank(itr);
         }
 
-        /// <summary> A hole: never holds a jewel, falls pass over it </summary>
+        /// <summary> A hole, a brick or soil: never holds a jewel, falls pass over it </summary>
         public bool IsBlank(int itr)
         {
-            return IsState(itr, CellFlag.Blank);
+            return IsState(itr, CellFlag.Blank | CellFlag.Brick | CellFlag.Brick2 | CellFlag.Box | CellFlag.Box2);
         }
 
         public bool IsState(int itr, CellFlag flag)

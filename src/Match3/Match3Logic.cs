@@ -103,6 +103,7 @@ namespace Match3
             algorithm.OnDestroyElementEvent += OnDestroyElement;
             algorithm.OnFallElementEvent += OnFallElement;
             algorithm.OnNewElementEvent += OnNewElement;
+            algorithm.OnDamageCellEvent += OnDamageCell;
         }
 
         void Update()
@@ -424,8 +425,14 @@ namespace Match3
             var special = GetComponent<SpecialController>();
             if (special)
                 special.SpecialDestroyJewel(itr);
+            var ladybug = GetComponent<LadybugController>();
+            if (ladybug)
+                ladybug.BugDestroyJewel(itr);
             if (!jewel)
                 return;
+
+            if (jewel.isSpecial)
+                GameStatistic.SendVar(StatID.MatchSpecial);
 
             if (Algorithm.IsValidType(jewel.type))
                 GameStatistic.SendMatchElem(jewel.type);
@@ -459,9 +466,42 @@ namespace Match3
                 _newIndex.j = algorithm.GetTopCell(idx.i).j;
             }
             idx.j = --_newIndex.j;
+            if (jdLogic)
+                jdLogic.CheckSpawn(itr);
             var jewel = gf.CreateJewel(itr);
             FallFx(jewel, gf.IndexToWorldPoint(idx), jewel.transform.localPosition);
             SendMessage("OnNewJewel", jewel, SendMessageOptions.DontRequireReceiver);
+        }
+
+        /// <summary> Ice, brick and backing count each hit; soil counts when it is cleared </summary>
+        private void OnDamageCell(int itr, CellFlag flag)
+        {
+            var digger = GetComponent<DiggerLogic>();
+            switch (flag)
+            {
+                case CellFlag.Freeze:
+                case CellFlag.Freeze2:
+                    GameStatistic.SendVar(StatID.MatchFreeze);
+                    break;
+                case CellFlag.Brick:
+                case CellFlag.Brick2:
+                    GameStatistic.SendVar(StatID.MatchBrick);
+                    break;
+                case CellFlag.Backing:
+                case CellFlag.Backing2:
+                    GameStatistic.SendVar(StatID.MatchUnder);
+                    break;
+                case CellFlag.Box2:
+                    if (digger)
+                        digger.damageIters.Add(itr);
+                    break;
+                case CellFlag.Box:
+                    GameStatistic.SendVar(StatID.MatchBox);
+                    if (digger)
+                        digger.destroyIters.Add(itr);
+                    break;
+            }
+            gf.RefreshTile(itr);
         }
         #endregion
 

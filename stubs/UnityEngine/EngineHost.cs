@@ -123,7 +123,8 @@ namespace UnityEngine
 			if (OnFrame != null) Guard(() => OnFrame(Time.deltaTime));
 
 			foreach (Behaviour b in _behaviours.ToArray())
-				if (!b.m_Started && b.m_EnableCalled && !b.m_Destroyed)
+				// a script destroyed before its first frame never starts
+				if (!b.m_Started && b.m_EnableCalled && !b.m_Destroyed && !_toDestroy.Contains(b) && !_toDestroy.Contains(b.gameObject))
 				{
 					b.m_Started = true;
 					IEnumerator routine = Call(b, "Start") as IEnumerator;

@@ -5,14 +5,11 @@ namespace UnityEngine.Purchasing
 	{
 		public ProductDefinition definition { get; private set; }
 		public ProductMetadata metadata { get; private set; }
-		public bool availableToPurchase { get; private set; }
-		public string transactionID { get; internal set; }
 
 		public Product(ProductDefinition definition, ProductMetadata metadata)
 		{
 			this.definition = definition;
 			this.metadata = metadata;
-			availableToPurchase = true;
 		}
 	}
 }

@@ -1,0 +1,100 @@
+using System;
+using System.Collections;
+using UnityEngine;
+
+/// <summary>
+/// The game's server: level updates, the player's save in the cloud, support and feedback mail.
+/// </summary>
+public class SweetHouseServer : MonoBehaviour
+{
+	public static SweetHouseServer inst { get; private set; }
+
+	public bool isOnline { get; private set; }
+
+	/// <summary>
+	/// The save on the server belongs to this device's current profile.
+	/// </summary>
+	string userId
+	{
+		get { return SystemInfo.deviceUniqueIdentifier + "_" + UsersController.currentUserName; }
+	}
+
+	void Awake()
+	{
+		if (inst != null)
+			return;
+
+		inst = this;
+	}
+
+	public IEnumerator CheckConnect()
+	{
+		yield return null;
+		isOnline = GameServer.Server.Ping();
+		Debug.Log("SweetHouseServer.CheckConnect " + isOnline);
+	}
+
+	public IEnumerator LoadUpdate()
+	{
+		yield return null;
+		var updates = GameServer.Server.GetLevelUpdates(GameSave.BuildVersion);
+		Debug.Log("SweetHouseServer.LoadUpdate " + updates.Length);
+	}
+
+	/// <summary>
+	/// When the server's save of this profile differs from the local one the player chooses which to keep;
+	/// the chosen one is loaded and both sides get it.
+	/// </summary>
+	public IEnumerator Init()
+	{
+		yield return null;
+		string serverStr = GameServer.Server.LoadSave(userId);
+		string localStr = FileData.LoadDataFromFile(UsersController.currentUserName);
+		if (string.IsNullOrEmpty(serverStr) || serverStr == localStr)
+			yield break;
+
+		bool isLocal = false;
+		if (!string.IsNullOrEmpty(localStr))
+		{
+			var choice = UIChoiceVersionData.inst;
+			yield return choice.ChoiseVersion(JsonUtility.FromJson<GameSave.DataRoot>(serverStr), JsonUtility.FromJson<GameSave.DataRoot>(localStr));
+			isLocal = choice.isLocal;
+		}
+
+		if (isLocal)
+		{
+			SavePlayerDataToServer(localStr);
+		}
+		else
+		{
+			GameSave.inst.Load(serverStr);
+			GameSave.inst.SaveToLocal(serverStr);
+		}
+	}
+
+	public void SavePlayerDataToServer(string json)
+	{
+		GameServer.Server.StoreSave(userId, json);
+	}
+
+	public void SendSupportMail(string title, string body, Action<string> onSuccess, Action onFail)
+	{
+		StartCoroutine(SendMail("support", title, body, onSuccess, onFail));
+	}
+
+	public void SendFeedbackMail(string subject, string message, Action<string> onSuccess, Action onFail)
+	{
+		StartCoroutine(SendMail("feedback", subject, message, onSuccess, onFail));
+	}
+
+	IEnumerator SendMail(string kind, string subject, string body, Action<string> onSuccess, Action onFail)
+	{
+		yield return null;
+		if (!GameServer.Server.Ping())
+		{
+			onFail();
+			yield break;
+		}
+		onSuccess(GameServer.Server.StoreMail(kind, userId, subject, body));
+	}
+}

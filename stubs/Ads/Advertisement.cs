@@ -1,0 +1,25 @@
+// Stand-in for an ad network's SDK (Unity Ads shape): always has an ad ready; a shown ad plays for a short
+// while (real time) and then reports that it was watched to the end.
+using UnityEngine;
+
+namespace Ads
+{
+	public static class Advertisement
+	{
+		// how long an ad "plays", in seconds of real time
+		public const float adLength = 2f;
+
+		public static bool isShowing { get { return AdPlayer.playing != null; } }
+
+		public static bool IsReady(string placementId)
+		{
+			return !isShowing;
+		}
+
+		public static void Show(string placementId, ShowOptions options)
+		{
+			Debug.Log("Ads: show " + placementId);
+			AdPlayer.Play(placementId, options);
+		}
+	}
+}

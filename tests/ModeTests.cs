@@ -1,0 +1,423 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Match3;
+using Index = Match3.Index;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+/// <summary>
+/// Issue 8: each mode and obstacle of the shipped levels advances its goal. Until the start's Game
+/// scene exists, Board() builds the board as that scene would: the GameField object with its rules,
+/// specials, ladybugs, snake and digger, the Spawner with the board's prefabs and the modes' HUD.
+/// </summary>
+public class ModeTests
+{
+    class StatDefs
+    {
+        public GameStatistic.StatDef[] stats;
+    }
+
+    // The Statistic is one per process: stats that an earlier test left out are added.
+    static void NeedStats()
+    {
+        var defs = JsonUtility.FromJson<StatDefs>(Resources.Load<TextAsset>("Statistics").text).stats;
+        if (GameStatistic.inst == null)
+        {
+            var go = new GameObject("GameStatistic");
+            go.SetActive(false);
+            go.AddComponent<GameStatistic>().stats = defs;
+            go.SetActive(true);
+        }
+        foreach (var def in defs)
+        {
+            if (GameStatistic.GetStat(def.name) == null)
+                GameStatistic.inst.AddStat(GameStatistic.StatIDToString(def.id), new Exp.Stat(def.name, Exp.Stat.Summ, def.temporary, 0));
+        }
+        GameStatistic.inst.Reset();
+    }
+
+    static float Stat(string name)
+    {
+        return GameStatistic.inst.GetStatValue(name);
+    }
+
+    static RectTransform Rect(Transform parent, string name)
+    {
+        return (RectTransform)Scenes.Node(name, parent).transform;
+    }
+
+    static GameObject Prefab(string name, params Type[] components)
+    {
+        return Scenes.Prefab(name, components);
+    }
+
+    /// <summary> The modes' HUD, all active, as UIGameMode would show the level's one </summary>
+    static void Hud()
+    {
+        var hud = Scenes.Node("HUD").transform;
+        var pyramid = Scenes.Add<UIPyramid>(hud, "Pyramid");
+        var sfinks = Scenes.Add<UISfinksLogic>(hud, "Sfinks");
+        for (int i = 0; i < 8; i++)
+        {
+            Scenes.Add<Image>(pyramid.transform, "Part" + i);
+            Scenes.Node("Part" + i, sfinks.transform);
+        }
+
+        var totem = Scenes.Add<UITotemLogic>(hud, "Totem");
+        totem.girl = Scenes.Node("Girl", totem.transform);
+        totem.totems = new GameObject[3];
+        for (int i = 0; i < 3; i++)
+        {
+            totem.totems[i] = Scenes.Node("Totem" + i, totem.transform);
+            Scenes.Add<Image>(totem.totems[i].transform, "Eye");
+            Scenes.Node("Key", totem.totems[i].transform);
+        }
+
+        var well = Scenes.Add<UIWellLogic>(hud, "Well");
+        well.girl = Scenes.Node("Girl", well.transform);
+        well.rope = Rect(well.transform, "Rope");
+        well.bucket = Rect(well.transform, "Bucket");
+        well.ropeBucket = Rect(well.transform, "RopeBucket");
+        var rock = Scenes.Add<UIRockLogic>(hud, "Rock");
+        rock.girl = Scenes.Node("Girl", rock.transform);
+        rock.rope = Rect(rock.transform, "Rope");
+        rock.weight = Rect(rock.transform, "Weight");
+        rock.ropeWeight = Rect(rock.transform, "RopeWeight");
+
+        var enemy = Scenes.Add<Animator>(hud, "Enemy").gameObject.AddComponent<UICharEnemyAnims>();
+        enemy.hartAnimator = Scenes.Add<Animator>(enemy.transform, "Hart");
+        enemy.hpSlider = Scenes.Sld(enemy.transform, "Hp", 0, 1, 1);
+    }
+
+    static void Digger(DiggerLogic digger)
+    {
+        digger.partMask = new Texture2D(16, 16);
+        digger.diggerBG = new Texture2D(112, 112);
+        digger.diggerFrame = new Texture2D(8, 8);
+        digger.alphaPartTexs = new[] { new Texture2D(4, 4), new Texture2D(4, 4), new Texture2D(4, 4) };
+        digger.sprite = Scenes.Add<SpriteRenderer>(digger.transform, "Soil");
+        digger.PartPrefab = Prefab("DiggerPart", typeof(SpriteRenderer));
+        for (int i = 0; i < 3; i++)
+            Scenes.Node(i.ToString(), digger.PartPrefab.transform);
+        digger.GrassPrefab = Prefab("Grass");
+        for (int i = 0; i < 2; i++)
+            Scenes.Add<SpriteRenderer>(digger.GrassPrefab.transform, i.ToString());
+    }
+
+    /// <summary>
+    /// Shipped level number n, selected as the map does, then the scene opened and the level loaded
+    /// on its board as Level.Start does, and filled.
+    /// </summary>
+    static GameField Board(int n)
+    {
+        EngineHost.Reset();
+        NeedStats();
+        var managers = new GameObject("Managers");
+        UnityEngine.Object.DontDestroyOnLoad(managers);
+        managers.AddComponent<Params>();
+        managers.AddComponent<LevelManager>().selectLevel = n - 1;
+
+        EngineHost.RegisterScene("ModeTestsGame", BuildGame);
+        UnityEngine.SceneManagement.SceneManager.LoadScene("ModeTestsGame");
+        EngineHost.Frame();
+        var gf = UnityEngine.Object.FindObjectOfType<GameField>();
+        gf.LoadLevel();
+        EngineHost.Seconds(3);
+        return gf;
+    }
+
+    static void BuildGame()
+    {
+        Scenes.Add<Camera>(null, "Main Camera").tag = "MainCamera";
+        Hud();
+
+        var spawner = new GameObject("Spawner");
+        var assets = spawner.AddComponent<Assets>();
+        Scenes.BoardPrefabs(assets);
+        // PyramidLogic flies the sprite of the part's graphics
+        foreach (Transform gr in assets.GetPrefab("PyramidPart").GetComponent<Jewel>().GetGraphics().transform)
+            gr.gameObject.AddComponent<SpriteRenderer>();
+        var bug = Prefab("Bug");
+        var graphics = Scenes.Node("graphics", bug.transform);
+        var types = new GameObject[7];
+        for (int i = 0; i < types.Length; i++)
+            types[i] = Scenes.Node(i.ToString(), graphics.transform);
+        bug.AddComponent<Jewel>();
+        var b = bug.AddComponent<Bug>();
+        b.types = types;
+        b.animator = bug.AddComponent<Animator>();
+        assets.data.Add(new Assets.Data { name = "Bug", prefab = bug });
+        assets.data.Add(new Assets.Data { name = "DownArrow", prefab = Prefab("DownArrow") });
+        spawner.AddComponent<Spawner>();
+
+        var go = new GameObject("GameField");
+        go.AddComponent<GameField>();
+        go.AddComponent<Match3Logic>();
+        go.AddComponent<Match3Analize>();
+        go.AddComponent<SpecialController>();
+        go.AddComponent<LadybugController>();
+        go.AddComponent<SnakeController>();
+        Digger(go.AddComponent<DiggerLogic>());
+    }
+
+    static int Itr(GameField gf, int i, int j)
+    {
+        return gf.field.IndexToItr(new Index(i, j));
+    }
+
+    /// <summary> The cells turn to colour 6, which the levels never spawn, so only they match </summary>
+    static void Paint(GameField gf, params int[] itrs)
+    {
+        foreach (int itr in itrs)
+            gf.m3Logic.TurnJewelToJewel(itr, 6);
+    }
+
+    /// <summary>
+    /// Cells (i, j..j + 2) match in colour 6; the cells above alternate 5 and 6, so their fall makes
+    /// no other match.
+    /// </summary>
+    static void MatchColumn(GameField gf, int i, int j)
+    {
+        for (int y = 0; y < j + 3; y++)
+        {
+            int itr = Itr(gf, i, y);
+            int type = y >= j ? 6 : 5 + (j - 1 - y) % 2;
+            if (gf.GetJewel(itr) && gf.field.GetType(itr) != type)
+                gf.m3Logic.TurnJewelToJewel(itr, type);
+        }
+    }
+
+    /// <summary> A player step at column i: cell (i, 0) swapped with (i + 1, 0) makes a column of colour 6 </summary>
+    static void Step(GameField gf, int i)
+    {
+        Paint(gf, Itr(gf, i, 1), Itr(gf, i, 2), Itr(gf, i + 1, 0));
+        EngineHost.Frames(2);
+        Assert.True(gf.m3Logic.SwapJewels(Itr(gf, i + 1, 0), Itr(gf, i, 0)));
+    }
+
+    /// <summary> The jewels under the down element go, so it falls to the bottom </summary>
+    static void DropDownElement(GameField gf)
+    {
+        int itr = gf.field.GetIndexesByType(7).Single();
+        var index = gf.field.ItrToIndex(itr);
+        for (int j = index.j + 1; j < gf.field.rows; j++)
+            gf.m3Logic.DestroyJewel(Itr(gf, index.i, j), 0);
+        EngineHost.Seconds(4);
+    }
+
+    [Theory]
+    [InlineData(12)]
+    [InlineData(16)]
+    public void PyramidPartCollectedAtTheBottom(int level)
+    {
+        var gf = Board(level);
+        var pyramid = gf.GetComponent<PyramidLogic>();
+        Assert.Equal(level == 16 ? 0.5f : 1f, pyramid.part);
+        var ui = UnityEngine.Object.FindObjectOfType<UIPyramid>();
+        int shown = ui.transform.Cast<Transform>().Count(t => t.gameObject.activeSelf);
+
+        DropDownElement(gf);
+        Assert.Equal(1, Stat("t_downElem"));
+        Assert.Equal(shown + 1, ui.transform.Cast<Transform>().Count(t => t.gameObject.activeSelf));
+        // the next one comes in from the top
+        Assert.Single(gf.field.GetIndexesByType(7));
+    }
+
+    [Fact]
+    public void SfinksPartShowsItsPiece()
+    {
+        var gf = Board(14);
+        var part = gf.GetJewel(gf.field.GetIndexesByType(7).Single()).GetComponent<SfinksPart>();
+        var ui = UnityEngine.Object.FindObjectOfType<UISfinksLogic>();
+
+        DropDownElement(gf);
+        Assert.Equal(1, Stat("t_downElem"));
+        Assert.True(ui.transform.GetChild(part.activeIndex).gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void TotemKeyHidesATotemAndAStepFiresTheLaser()
+    {
+        var gf = Board(17);
+        var ui = UnityEngine.Object.FindObjectOfType<UITotemLogic>();
+
+        DropDownElement(gf);
+        Assert.Equal(1, Stat("t_downElem"));
+        Assert.False(ui.totems[0].activeSelf);
+
+        Step(gf, 4);
+        bool laser = false;
+        for (int f = 0; f < 240 && !laser; f++)
+        {
+            EngineHost.Frame();
+            laser = GameObject.Find("TotemLaserFx1") != null;
+        }
+        Assert.True(laser);
+    }
+
+    [Theory]
+    [InlineData(13)]
+    [InlineData(18)]
+    public void RockAndWellReachTheBottom(int level)
+    {
+        var gf = Board(level);
+        Assert.True(gf.GetComponent<RockLogic>() || gf.GetComponent<WellLogic>());
+        Assert.Equal(0, Stat("t_downElem"));
+
+        DropDownElement(gf);
+        Assert.Equal(1, Stat("t_downElem"));
+        // the rock stays on the board; no other comes
+        Assert.Single(gf.field.GetIndexesByType(7));
+    }
+
+    [Fact]
+    public void BatleEnemyStepsAfterEachStep()
+    {
+        var gf = Board(15);
+        var enemy = UICharEnemyAnims.inst.GetComponent<Animator>();
+        Assert.NotEqual("step", enemy.currentState);
+
+        Step(gf, 2);
+        for (int f = 0; f < 180 && enemy.currentState != "step"; f++)
+            EngineHost.Frame();
+        Assert.Equal("step", enemy.currentState);
+    }
+
+    [Fact]
+    public void SnakeRingTurnsAfterAStep()
+    {
+        var gf = Board(10);
+        // the ring: column 1 down, row 5, column 5 up, row 1, as the snake walks it
+        var ring = new List<int>();
+        for (int itr = 0; itr < gf.field.numCells; itr++)
+            if (gf.field.IsState(itr, CellFlag.Snake))
+                ring.Add(itr);
+        // colours 5 and 6 on a checkerboard, so the turned ring makes no match
+        foreach (int itr in ring)
+        {
+            var index = gf.field.ItrToIndex(itr);
+            gf.m3Logic.TurnJewelToJewel(itr, 5 + (index.i + index.j) % 2);
+        }
+        var before = ring.ToDictionary(itr => itr, itr => gf.GetJewel(itr));
+
+        Step(gf, 0);
+        EngineHost.Seconds(2);
+        // every ring jewel moved to a neighbouring ring cell
+        foreach (int itr in ring)
+        {
+            int now = ring.Single(r => gf.GetJewel(r) == before[itr]);
+            Assert.True(gf.field.IsNext(itr, now));
+        }
+    }
+
+    [Fact]
+    public void SoilBesideAMatchIsCleared()
+    {
+        var gf = Board(9);
+        // soil on the three bottom rows
+        int soil = Itr(gf, 1, 4);
+        Assert.True(gf.field.IsState(soil, CellFlag.Box));
+        Assert.Null(gf.GetJewel(soil));
+
+        MatchColumn(gf, 1, 1);
+        EngineHost.Seconds(2);
+        Assert.Equal(1, Stat("t_box"));
+        Assert.False(gf.field.IsState(soil, CellFlag.Box));
+        Assert.NotNull(gf.GetJewel(soil));
+    }
+
+    [Fact]
+    public void SpecialDestroyedCounts()
+    {
+        var gf = Board(5);
+        int itr = Enumerable.Range(0, gf.field.numCells).First(i => gf.GetJewel(i) && gf.GetJewel(i).isSpecial);
+        var index = gf.field.ItrToIndex(itr);
+        int d = index.j < 2 ? 1 : -1;
+        int type = gf.field.GetType(itr);
+        gf.m3Logic.TurnJewelToJewel(Itr(gf, index.i, index.j + d), type);
+        gf.m3Logic.TurnJewelToJewel(Itr(gf, index.i, index.j + 2 * d), type);
+
+        EngineHost.Seconds(2);
+        Assert.True(Stat("t_special") >= 1);
+    }
+
+    [Fact]
+    public void LadybugMovesAndCountsWhenMatched()
+    {
+        var gf = Board(7);
+        var bugs = Enumerable.Range(0, gf.field.numCells).Where(i => gf.GetJewel(i) && gf.GetJewel(i).GetComponent<Bug>()).ToList();
+        Assert.Equal(3, bugs.Count);
+        Assert.All(bugs, i => Assert.True(Algorithm.IsValidType(gf.field.GetType(i))));
+
+        // a match of its colour takes the first bug: it turns colour 6 and the two cells above it too
+        var first = gf.GetJewel(bugs[0]);
+        first.type = 6;
+        first.GetComponent<Bug>().RefreshType(6);
+        gf.SetJewel(bugs[0], first);
+        var index = gf.field.ItrToIndex(bugs[0]);
+        MatchColumn(gf, index.i, index.j - 2);
+        EngineHost.Seconds(2);
+        Assert.Equal(1, Stat("t_bag"));
+
+        // after a step the others crawl to a neighbouring cell (where a match may take them too)
+        var others = bugs.Skip(1).Select(gf.GetJewel).ToList();
+        var moved = new HashSet<Jewel>();
+        Step(gf, 5);
+        for (int f = 0; f < 180; f++)
+        {
+            EngineHost.Frame();
+            moved.UnionWith(others.Where(j => j && j.GetComponent<Bug>().animator.currentState == "move"));
+        }
+        Assert.All(others, j => Assert.True(!j || moved.Contains(j)));
+        Assert.Equal(1 + others.Count(j => !j), Stat("t_bag"));
+    }
+
+    [Fact]
+    public void IceHoldsItsJewelUntilAMatchBreaksIt()
+    {
+        var gf = Board(4);
+        int ice = Itr(gf, 1, 3);
+        Assert.True(gf.field.IsState(ice, CellFlag.Freeze));
+        Assert.False(gf.m3Logic.SwapJewels(ice, Itr(gf, 0, 3)));
+
+        MatchColumn(gf, 2, 2);
+        EngineHost.Seconds(2);
+        Assert.Equal(3, Stat("t_freeze"));
+        Assert.False(gf.field.IsState(Itr(gf, 2, 3), CellFlag.Freeze));
+    }
+
+    [Fact]
+    public void BrickBesideAMatchBreaks()
+    {
+        var gf = Board(6);
+        int brick = Itr(gf, 0, 4);
+        Assert.True(gf.field.IsState(brick, CellFlag.Brick));
+        Assert.Null(gf.GetJewel(brick));
+
+        MatchColumn(gf, 0, 1);
+        EngineHost.Seconds(2);
+        Assert.Equal(1, Stat("t_brick"));
+        Assert.False(gf.field.IsState(brick, CellFlag.Brick));
+        Assert.NotNull(gf.GetJewel(brick));
+    }
+
+    [Fact]
+    public void BackingGoesWithItsJewelAndTwoLayersTakeTwoHits()
+    {
+        var gf = Board(11);
+        MatchColumn(gf, 1, 1);
+        EngineHost.Seconds(2);
+        Assert.Equal(3, Stat("t_under"));
+        Assert.False(gf.field.IsState(Itr(gf, 1, 2), CellFlag.Backing));
+
+        // Backing2, Freeze2, Backing2 down column 3
+        MatchColumn(gf, 3, 2);
+        EngineHost.Seconds(2);
+        Assert.Equal(5, Stat("t_under"));
+        Assert.Equal(1, Stat("t_freeze"));
+        Assert.Equal(CellFlag.Backing, gf.field.GetCell(Itr(gf, 3, 2)).flag);
+        Assert.Equal(CellFlag.Freeze, gf.field.GetCell(Itr(gf, 3, 3)).flag);
+    }
+}
