@@ -240,6 +240,15 @@ public static partial class Scenes
 		preloader.canWaitClick = true;
 		Add<Text>(root, "Version").gameObject.AddComponent<UIVersion>();
 		Add<Camera>(root, "Main Camera").tag = "MainCamera";
+
+		// SweetHouseServer.Init asks here when the server's save differs from the local one
+		var choice = Add<UIChoiceVersionData>(root, "ChoiceVersionDataPanel");
+		choice.localLevelText = Txt(choice.transform, "LocalLevel");
+		choice.localDateText = Txt(choice.transform, "LocalDate");
+		choice.serverLevelText = Txt(choice.transform, "ServerLevel");
+		choice.serverDateText = Txt(choice.transform, "ServerDate");
+		Btn(choice.transform, "Local", choice.OnLocalClick);
+		Btn(choice.transform, "Server", choice.OnServerClick);
 	}
 
 	public static void BuildComicsStart()

@@ -6,13 +6,21 @@ using Xunit;
 
 public class FxTests
 {
+	// a private serialised field, as the scene held it
+	static void Set(object target, string field, object value)
+	{
+		target.GetType().GetField(field, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(target, value);
+	}
+
 	// Sounds as the scene holds it, with no clips: FxPlaySound plays through it.
 	static void MakeSounds()
 	{
 		var go = new GameObject("Sounds");
 		go.SetActive(false);
 		Object.DontDestroyOnLoad(go);
-		JsonUtility.FromJsonOverwrite("{\"audioClips\":[],\"groups\":[]}", go.AddComponent<Sounds>());
+		var sounds = go.AddComponent<Sounds>();
+		Set(sounds, "audioClips", new AudioClip[0]);
+		JsonUtility.FromJsonOverwrite("{\"groups\":[]}", sounds);
 		go.SetActive(true);
 	}
 
@@ -72,7 +80,7 @@ public class FxTests
 		foreach (var part in new[] { "right", "hint", "progress", "left" })
 			new GameObject(part).transform.SetParent(panel.transform, false);
 		var loading = root.AddComponent<UILoadingPanel>();
-		typeof(UILoadingPanel).GetField("panel", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(loading, panel);
+		Set(loading, "panel", panel);
 		loading.OnStartLoadScene = new UnityEvent();
 		root.SetActive(true);
 		return loading;
@@ -139,10 +147,10 @@ public class FxTests
 	public void RewardFlyCountsTheCoinsLabelUpToTheBalance()
 	{
 		EngineHost.Reset();
-		MakeSounds();
-		new GameObject("LevelManager").AddComponent<LevelManager>();
-		new GameObject("GameSave").AddComponent<GameSave>();
-		GameSave.inst.AddPrem(120);
+		// GameSave's saves touch most of the persistent managers.
+		Scenes.Persistent();
+		GameSave.inst.AddPrem(20);
+		int balance = GameSave.inst.numPrem;
 		var go = new GameObject("PlayerPanel");
 		go.SetActive(false);
 		var panel = go.AddComponent<UIPlayerPanel>();
@@ -159,14 +167,14 @@ public class FxTests
 		var reward = new GameObject("Reward").transform;
 		reward.position = new Vector3(3f, -5f, 0f);
 
-		// A 20-coin reward: the label shows 100, waits 1 s, then counts to 120 over 1 s.
+		// A 20-coin reward: the label shows the old balance, waits 1 s, then counts up over 1 s.
 		panel.AddRewardFx(reward, 20, false);
 		EngineHost.Frame();
-		Assert.Equal("100", panel.moneyText.text);
+		Assert.Equal((balance - 20).ToString(), panel.moneyText.text);
 		EngineHost.Seconds(1.5f);
-		Assert.InRange(int.Parse(panel.moneyText.text), 105, 115);
+		Assert.InRange(int.Parse(panel.moneyText.text), balance - 15, balance - 5);
 		EngineHost.Seconds(0.6f);
-		Assert.Equal("120", panel.moneyText.text);
+		Assert.Equal(balance.ToString(), panel.moneyText.text);
 		// The flying copy has reached the coins and is gone.
 		Assert.Equal(1, go.transform.childCount);
 	}

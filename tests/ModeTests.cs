@@ -1,165 +1,30 @@
-using System;
 using System.Collections.Generic;
 using System.Linq;
 using Match3;
 using Index = Match3.Index;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// Issue 8: each mode and obstacle of the shipped levels advances its goal. Until the start's Game
-/// scene exists, Board() builds the board as that scene would: the GameField object with its rules,
-/// specials, ladybugs, snake and digger, the Spawner with the board's prefabs and the modes' HUD.
+/// Issue 8: each mode and obstacle of the shipped levels advances its goal, played through the
+/// start's Game scene.
 /// </summary>
 public class ModeTests
 {
-    class StatDefs
-    {
-        public GameStatistic.StatDef[] stats;
-    }
-
-    // The Statistic is one per process: stats that an earlier test left out are added.
-    static void NeedStats()
-    {
-        var defs = JsonUtility.FromJson<StatDefs>(Resources.Load<TextAsset>("Statistics").text).stats;
-        if (GameStatistic.inst == null)
-        {
-            var go = new GameObject("GameStatistic");
-            go.SetActive(false);
-            go.AddComponent<GameStatistic>().stats = defs;
-            go.SetActive(true);
-        }
-        foreach (var def in defs)
-        {
-            if (GameStatistic.GetStat(def.name) == null)
-                GameStatistic.inst.AddStat(GameStatistic.StatIDToString(def.id), new Exp.Stat(def.name, Exp.Stat.Summ, def.temporary, 0));
-        }
-        GameStatistic.inst.Reset();
-    }
-
     static float Stat(string name)
     {
         return GameStatistic.inst.GetStatValue(name);
     }
 
-    static RectTransform Rect(Transform parent, string name)
-    {
-        return (RectTransform)Scenes.Node(name, parent).transform;
-    }
-
-    static GameObject Prefab(string name, params Type[] components)
-    {
-        return Scenes.Prefab(name, components);
-    }
-
-    /// <summary> The modes' HUD, all active, as UIGameMode would show the level's one </summary>
-    static void Hud()
-    {
-        var hud = Scenes.Node("HUD").transform;
-        var pyramid = Scenes.Add<UIPyramid>(hud, "Pyramid");
-        var sfinks = Scenes.Add<UISfinksLogic>(hud, "Sfinks");
-        for (int i = 0; i < 8; i++)
-        {
-            Scenes.Add<Image>(pyramid.transform, "Part" + i);
-            Scenes.Node("Part" + i, sfinks.transform);
-        }
-
-        var totem = Scenes.Add<UITotemLogic>(hud, "Totem");
-        totem.girl = Scenes.Node("Girl", totem.transform);
-        totem.totems = new GameObject[3];
-        for (int i = 0; i < 3; i++)
-        {
-            totem.totems[i] = Scenes.Node("Totem" + i, totem.transform);
-            Scenes.Add<Image>(totem.totems[i].transform, "Eye");
-            Scenes.Node("Key", totem.totems[i].transform);
-        }
-
-        var well = Scenes.Add<UIWellLogic>(hud, "Well");
-        well.girl = Scenes.Node("Girl", well.transform);
-        well.rope = Rect(well.transform, "Rope");
-        well.bucket = Rect(well.transform, "Bucket");
-        well.ropeBucket = Rect(well.transform, "RopeBucket");
-        var rock = Scenes.Add<UIRockLogic>(hud, "Rock");
-        rock.girl = Scenes.Node("Girl", rock.transform);
-        rock.rope = Rect(rock.transform, "Rope");
-        rock.weight = Rect(rock.transform, "Weight");
-        rock.ropeWeight = Rect(rock.transform, "RopeWeight");
-
-        var enemy = Scenes.Add<Animator>(hud, "Enemy").gameObject.AddComponent<UICharEnemyAnims>();
-        enemy.hartAnimator = Scenes.Add<Animator>(enemy.transform, "Hart");
-        enemy.hpSlider = Scenes.Sld(enemy.transform, "Hp", 0, 1, 1);
-    }
-
-    static void Digger(DiggerLogic digger)
-    {
-        digger.partMask = new Texture2D(16, 16);
-        digger.diggerBG = new Texture2D(112, 112);
-        digger.diggerFrame = new Texture2D(8, 8);
-        digger.alphaPartTexs = new[] { new Texture2D(4, 4), new Texture2D(4, 4), new Texture2D(4, 4) };
-        digger.sprite = Scenes.Add<SpriteRenderer>(digger.transform, "Soil");
-        digger.PartPrefab = Prefab("DiggerPart", typeof(SpriteRenderer));
-        for (int i = 0; i < 3; i++)
-            Scenes.Node(i.ToString(), digger.PartPrefab.transform);
-        digger.GrassPrefab = Prefab("Grass");
-        for (int i = 0; i < 2; i++)
-            Scenes.Add<SpriteRenderer>(digger.GrassPrefab.transform, i.ToString());
-    }
-
-    /// <summary>
-    /// Shipped level number n, selected as the map does, then the scene opened and the level loaded
-    /// on its board as Level.Start does, and filled.
-    /// </summary>
+    /// <summary> Shipped level number n, picked before the Game scene loads, its board filled </summary>
     static GameField Board(int n)
     {
         EngineHost.Reset();
-        NeedStats();
-        var managers = new GameObject("Managers");
-        UnityEngine.Object.DontDestroyOnLoad(managers);
-        managers.AddComponent<Params>();
-        managers.AddComponent<LevelManager>().selectLevel = n - 1;
-
-        EngineHost.RegisterScene("ModeTestsGame", BuildGame);
-        UnityEngine.SceneManagement.SceneManager.LoadScene("ModeTestsGame");
-        EngineHost.Frame();
-        var gf = UnityEngine.Object.FindObjectOfType<GameField>();
-        gf.LoadLevel();
-        EngineHost.Seconds(3);
-        return gf;
-    }
-
-    static void BuildGame()
-    {
-        Scenes.Add<Camera>(null, "Main Camera").tag = "MainCamera";
-        Hud();
-
-        var spawner = new GameObject("Spawner");
-        var assets = spawner.AddComponent<Assets>();
-        Scenes.BoardPrefabs(assets);
-        // PyramidLogic flies the sprite of the part's graphics
-        foreach (Transform gr in assets.GetPrefab("PyramidPart").GetComponent<Jewel>().GetGraphics().transform)
-            gr.gameObject.AddComponent<SpriteRenderer>();
-        var bug = Prefab("Bug");
-        var graphics = Scenes.Node("graphics", bug.transform);
-        var types = new GameObject[7];
-        for (int i = 0; i < types.Length; i++)
-            types[i] = Scenes.Node(i.ToString(), graphics.transform);
-        bug.AddComponent<Jewel>();
-        var b = bug.AddComponent<Bug>();
-        b.types = types;
-        b.animator = bug.AddComponent<Animator>();
-        assets.data.Add(new Assets.Data { name = "Bug", prefab = bug });
-        assets.data.Add(new Assets.Data { name = "DownArrow", prefab = Prefab("DownArrow") });
-        spawner.AddComponent<Spawner>();
-
-        var go = new GameObject("GameField");
-        go.AddComponent<GameField>();
-        go.AddComponent<Match3Logic>();
-        go.AddComponent<Match3Analize>();
-        go.AddComponent<SpecialController>();
-        go.AddComponent<LadybugController>();
-        go.AddComponent<SnakeController>();
-        Digger(go.AddComponent<DiggerLogic>());
+        Scenes.Persistent();
+        LevelManager.inst.selectLevel = n - 1;
+        Program.Boot("Game");
+        Program.Run("wait 3");
+        return UnityEngine.Object.FindObjectOfType<GameField>();
     }
 
     static int Itr(GameField gf, int i, int j)
@@ -189,12 +54,15 @@ public class ModeTests
         }
     }
 
-    /// <summary> A player step at column i: cell (i, 0) swapped with (i + 1, 0) makes a column of colour 6 </summary>
+    /// <summary> A player step at column i: tapping (i + 1, 0) then (i, 0) makes a column of colour 6 </summary>
     static void Step(GameField gf, int i)
     {
         Paint(gf, Itr(gf, i, 1), Itr(gf, i, 2), Itr(gf, i + 1, 0));
-        EngineHost.Frames(2);
-        Assert.True(gf.m3Logic.SwapJewels(Itr(gf, i + 1, 0), Itr(gf, i, 0)));
+        Program.Run("frames 2");
+        float steps = Stat("t_steps");
+        Program.Run("tap " + (i + 1) + " 0");
+        Program.Run("tap " + i + " 0");
+        Assert.Equal(steps + 1, Stat("t_steps"));
     }
 
     /// <summary> The jewels under the down element go, so it falls to the bottom </summary>
@@ -276,13 +144,14 @@ public class ModeTests
     public void BatleEnemyStepsAfterEachStep()
     {
         var gf = Board(15);
-        var enemy = UICharEnemyAnims.inst.GetComponent<Animator>();
-        Assert.NotEqual("step", enemy.currentState);
+        Assert.True(UICharEnemyAnims.inst.isActiveAndEnabled);
+        // the enemy's step plays its sound (its clip may end under the damage the goals deal)
+        var sounds = Sounds.inst.GetComponent<AudioSource>().oneShots;
+        Assert.DoesNotContain(sounds, c => c.name == "grandmother_step");
 
         Step(gf, 2);
-        for (int f = 0; f < 180 && enemy.currentState != "step"; f++)
-            EngineHost.Frame();
-        Assert.Equal("step", enemy.currentState);
+        Program.Run("wait 3");
+        Assert.Contains(sounds, c => c.name == "grandmother_step");
     }
 
     [Fact]

@@ -1,0 +1,239 @@
+using System;
+using System.IO;
+using UnityEngine;
+using UnityEngine.Purchasing;
+using Xunit;
+
+/// <summary>
+/// The map's jobs around the services (ads, store, game server, roulette), run through the start as a player
+/// reaches them.
+/// </summary>
+public class ServiceTests
+{
+	// a fresh world with the persistent managers, the save at the given level, then the map
+	static void OpenMap(int level = 0)
+	{
+		EngineHost.Reset();
+		Scenes.RegisterAll();
+		Scenes.Persistent();
+		MapUI.ResetStatic();
+		if (level > 0)
+			GameSave.inst.Debug_SetCurrLevel(level);
+		Program.Boot("Map");
+		Program.Run("frames 3");
+	}
+
+	static string Screen()
+	{
+		return Program.Run("screen");
+	}
+
+	[Fact]
+	public void LivesGoAtLevelStartAndComeBackFromTheShopByCoinsOrVideo()
+	{
+		OpenMap();
+		Program.Run("click Map/Levels/Level1");
+		Program.Run("frames 2");
+		Program.Run("click Map/Panels/StartLevelPanel/Play");
+		Program.Run("wait 3");
+		Assert.Equal("Game", GameController.currentSceneName);
+		Assert.Equal(4, GameSave.inst.numLife);
+		Assert.True(GameSave.inst.timeNextLife > GameSave.GetRealTime());
+
+		OpenMap();
+		for (int i = 0; i < 5; i++)
+			GameSave.inst.RobLife();
+		Program.Run("click Map/Levels/Level1");
+		Program.Run("frames 2");
+		Assert.Same(UILifesOutPanel.current, PanelManager.focus);
+		Program.Run("click Map/Panels/LifesOutPanel/Buy");
+		Program.Run("frames 2");
+		Program.Run("click Map/Panels/LifesShopPanel/BuyOne");
+		Assert.Equal(1, GameSave.inst.numLife);
+		Assert.Equal(60, GameSave.inst.numPrem);
+
+		Program.Run("click Map/PlayerPanel/Lifes/Plus");
+		Program.Run("frames 2");
+		Program.Run("click Map/Panels/LifesShopPanel/WatchVideo");
+		Assert.Equal(1, GameSave.inst.numLife);
+		Program.Run("wait 3");
+		Assert.Equal(2, GameSave.inst.numLife);
+
+		// unlimited lives: no life is taken
+		GameSave.inst.ActiveUnlime(30);
+		GameSave.inst.RobLife();
+		Assert.Equal(2, GameSave.inst.numLife);
+	}
+
+	[Fact]
+	public void CoinsShopShowsCatalogPricesAndOnlyAPaidPurchaseAddsCoins()
+	{
+		OpenMap();
+		Program.Run("click Map/PlayerPanel/Coins/Plus");
+		Program.Run("frames 2");
+		string screen = Screen();
+		Assert.Contains("Map/Panels/CoinsShopPanel/Pack1/Buy/Price \"$0.99\"", screen);
+		Assert.Contains("Map/Panels/CoinsShopPanel/Pack4/Coins \"2500\"", screen);
+
+		// the store answers "not paid"
+		Program.Run("click Map/Panels/CoinsShopPanel/Pack1/Buy");
+		Program.Run("frames 2");
+		Assert.True(PanelManager.GetPanel("MsgBuyFailPanel").visible);
+		Assert.Equal(70, GameSave.inst.numPrem);
+		Assert.False(GameSave.GetData("InAppPurchase", false));
+
+		// a video for coins
+		Program.Run("click Map/Panels/MsgBuyFailPanel/Close");
+		Program.Run("click Map/PlayerPanel/Coins/Plus");
+		Program.Run("frames 2");
+		Program.Run("click Map/Panels/CoinsShopPanel/Ad/WatchVideo");
+		Program.Run("wait 3");
+		Assert.Equal(70 + Params.inst.videoAdCoins, GameSave.inst.numPrem);
+
+		// a purchase that the test's own store answers as paid
+		StandInStore.answerPaid = true;
+		try
+		{
+			Program.Run("click Map/PlayerPanel/Coins/Plus");
+			Program.Run("frames 2");
+			Program.Run("click Map/Panels/CoinsShopPanel/Pack2/Buy");
+			Program.Run("frames 2");
+		}
+		finally
+		{
+			StandInStore.answerPaid = false;
+		}
+		Assert.True(PanelManager.GetPanel("MsgBuySeccessPanel").visible);
+		Assert.Equal(70 + Params.inst.videoAdCoins + 550, GameSave.inst.numPrem);
+		Assert.True(GameSave.GetData("InAppPurchase", false));
+	}
+
+	[Fact]
+	public void CoinOffersStartAtLevels20And40And60AndTheShopShowsTheSaleWithItsTimer()
+	{
+		OpenMap(20);
+		var offers = Game.OffersManager.inst;
+		// a level's first completion reports its number
+		offers.OnLevelComplete(19);
+		Assert.Null(offers.GetCoinsOffer());
+		offers.OnLevelComplete(20);
+		Assert.Equal("coins_offer0", offers.GetCoinsOffer().name);
+
+		Program.Run("key back");
+		Program.Run("click Map/MainPanel/Portrait/Offer/Sale");
+		Program.Run("frames 2");
+		string screen = Screen();
+		Assert.Contains("Map/Panels/CoinsShopPanel/Offer/Timer \"11:59:", screen);
+		Assert.Contains("Map/Panels/CoinsShopPanel/Pack1/Sale/Coins \"150\"", screen);
+		Assert.Contains("Map/Panels/CoinsShopPanel/Pack1/Sale/OldCoins \"100\"", screen);
+		Assert.DoesNotContain("Map/Panels/CoinsShopPanel/Ad", screen);
+
+		// one offer at a time: level 40's starts once level 20's is over (its start 13 hours back)
+		offers.OnLevelComplete(40);
+		Assert.False(offers.GetOffer("coins_offer1").IsStarted());
+		GameSave.SetData("coins_offer0", GameController.timeNow.AddHours(-13).ToString());
+		offers.Load();
+		offers.OnLevelComplete(40);
+		Assert.Equal("coins_offer1", offers.GetCoinsOffer().name);
+		GameSave.SetData("coins_offer1", GameController.timeNow.AddHours(-13).ToString());
+		offers.Load();
+		offers.OnLevelComplete(60);
+		Assert.Equal("coins_offer2", offers.GetCoinsOffer().name);
+	}
+
+	// coins, lives, unlimited lives and boosters: every prize adds to it
+	static int Wealth()
+	{
+		int sum = GameSave.inst.numPrem + GameSave.inst.numLife + (GameSave.inst.IsUnlimitLife() ? 1 : 0);
+		foreach (ItemManager.ItemType type in Enum.GetValues(typeof(ItemManager.ItemType)))
+			sum += ItemManager.inst.GetCount(type);
+		return sum;
+	}
+
+	[Fact]
+	public void TheRouletteAndTheChestOpenFreeThenLockAndCreditThePrize()
+	{
+		OpenMap(25);
+		GameSave.inst.RobLife();
+		// the rate prompt of level 12 and later comes first
+		Program.Run("key back");
+		int wealth = Wealth();
+		Program.Run("click Map/MainPanel/Portrait/Roulette");
+		Program.Run("frames 2");
+		Program.Run("click Map/Panels/RoulettePanel/Spin");
+		Program.Run("frames 2");
+		Assert.Equal(1f, GameStatistic.inst.GetStatValue("s_spinRoul"));
+		Assert.True(Wealth() > wealth);
+		Assert.True(UIRoulettePanel.current.IsLockTimer());
+		Assert.Equal(UIRoulettePanel.current.GetUnlockDataTime().ToString(), GameSave.GetData("rl_time", ""));
+		Assert.InRange((UIRoulettePanel.current.GetUnlockDataTime() - GameController.timeNow).TotalMinutes, Params.inst.rouletteTimeSpinFree - 1, Params.inst.rouletteTimeSpinFree);
+		Program.Run("click Map/Panels/RoulettePanel/Thanks");
+		Assert.DoesNotContain("RoulettePanel/Spin", Screen());
+		Program.Run("click Map/Panels/RoulettePanel/Close");
+		Program.Run("frames 2");
+		Assert.Contains("Map/MainPanel/Portrait/Roulette/Timer/Text \"23:59:", Screen());
+
+		// the chest: free, then paid while its timer runs
+		Program.Run("click Map/MainPanel/Portrait/Chest");
+		Program.Run("frames 2");
+		wealth = Wealth();
+		Program.Run("click Map/Panels/BonusHuntPanel/Get");
+		Assert.True(Wealth() > wealth);
+		Program.Run("click Map/Panels/BonusHuntPanel/Thanks");
+		Assert.True(UIBonusHuntPanel.current.IsLockTimer());
+		Assert.Contains("Map/Panels/BonusHuntPanel/Unlock/Cost \"30\"", Screen());
+		Program.Run("click Map/Panels/BonusHuntPanel/Unlock");
+		Assert.Equal(2f, GameStatistic.inst.GetStatValue("s_openBox"));
+	}
+
+	[Fact]
+	public void FeedbackAndSupportMailIsStoredByTheServer()
+	{
+		OpenMap();
+		Program.Run("click Map/MainPanel/Portrait/Feedback");
+		Program.Run("frames 2");
+		Program.Run("click Map/Panels/FeedbackPanel/StarButtons/Star4");
+		Program.Run("input Map/Panels/FeedbackPanel/Message Nice game");
+		Program.Run("click Map/Panels/FeedbackPanel/Send");
+		Program.Run("frames 3");
+		Assert.Contains("Map/Panels/MsgPanel/Text \"msg_sended\"", Screen());
+		Program.Run("click Map/Panels/MsgPanel/Ok");
+
+		Program.Run("click Map/MainPanel/Portrait/Support");
+		Program.Run("frames 2");
+		Program.Run("input Map/Panels/SupportPanel/Title Lost coins");
+		Program.Run("input Map/Panels/SupportPanel/Body Where are they?");
+		Program.Run("click Map/Panels/SupportPanel/Send");
+		Program.Run("wait 16");
+		Assert.Contains("Map/Panels/MsgPanel/Text \"msg_sended\"", Screen());
+
+		var mail = Directory.GetFiles(Path.Combine(Application.persistentDataPath, "server", "mail"));
+		Assert.Equal(2, mail.Length);
+		string all = File.ReadAllText(mail[0]) + File.ReadAllText(mail[1]);
+		Assert.Contains("Subject: [****]", all);
+		Assert.Contains("Nice game", all);
+		Assert.Contains("Subject: Lost coins", all);
+	}
+
+	[Fact]
+	public void AServerSaveThatDiffersIsChosenAtThePreloader()
+	{
+		OpenMap(3);
+		GameSave.inst.Save();
+		// this device's local save falls behind the one on the server
+		GameSave.inst.Debug_SetCurrLevel(1);
+		GameSave.inst.SaveToLocal(GameSave.inst.GetSaveByString());
+
+		Program.Boot("Preloader");
+		Program.Run("frames 5");
+		Assert.Contains("Preloader/ChoiceVersionDataPanel/ServerLevel \"Level: 4\"", Screen());
+		Assert.Contains("Preloader/ChoiceVersionDataPanel/LocalLevel \"Level: 2\"", Screen());
+		Program.Run("click Preloader/ChoiceVersionDataPanel/Server");
+		Program.Run("frames 2");
+		Assert.Equal(3, GameSave.inst.currentLevel);
+		Program.Run("wait 6");
+		Program.Run("click Preloader/Play");
+		Program.Run("wait 2");
+		Assert.Equal("Map", GameController.currentSceneName);
+	}
+}
