@@ -11,6 +11,8 @@ public class SweetHouseServer : MonoBehaviour
 
 	public bool isOnline { get; private set; }
 
+	bool _isInit;
+
 	/// <summary>
 	/// The save on the server belongs to this device's current profile.
 	/// </summary>
@@ -42,38 +44,41 @@ public class SweetHouseServer : MonoBehaviour
 	}
 
 	/// <summary>
-	/// When the server's save of this profile differs from the local one the player chooses which to keep;
-	/// the chosen one is loaded and both sides get it.
+	/// When the server's save of this profile differs from the local one the player chooses which to keep
+	/// and the chosen one is loaded. Saves reach the server only after this, so that the server's save is
+	/// not overwritten before the choice.
 	/// </summary>
 	public IEnumerator Init()
 	{
 		yield return null;
 		string serverStr = GameServer.Server.LoadSave(userId);
 		string localStr = FileData.LoadDataFromFile(UsersController.currentUserName);
-		if (string.IsNullOrEmpty(serverStr) || serverStr == localStr)
-			yield break;
-
-		bool isLocal = false;
-		if (!string.IsNullOrEmpty(localStr))
+		if (!string.IsNullOrEmpty(serverStr) && serverStr != localStr)
 		{
-			var choice = UIChoiceVersionData.inst;
-			yield return choice.ChoiseVersion(JsonUtility.FromJson<GameSave.DataRoot>(serverStr), JsonUtility.FromJson<GameSave.DataRoot>(localStr));
-			isLocal = choice.isLocal;
+			bool isLocal = false;
+			if (!string.IsNullOrEmpty(localStr))
+			{
+				var choice = UIChoiceVersionData.inst;
+				yield return choice.ChoiseVersion(JsonUtility.FromJson<GameSave.DataRoot>(serverStr), JsonUtility.FromJson<GameSave.DataRoot>(localStr));
+				isLocal = choice.isLocal;
+			}
+			if (!isLocal)
+			{
+				GameSave.inst.Load(serverStr);
+				GameSave.inst.SaveToLocal(serverStr);
+			}
 		}
 
-		if (isLocal)
-		{
-			SavePlayerDataToServer(localStr);
-		}
-		else
-		{
-			GameSave.inst.Load(serverStr);
-			GameSave.inst.SaveToLocal(serverStr);
-		}
+		_isInit = true;
+		// the server gets the save that was kept
+		SavePlayerDataToServer(FileData.LoadDataFromFile(UsersController.currentUserName));
 	}
 
 	public void SavePlayerDataToServer(string json)
 	{
+		if (!_isInit || string.IsNullOrEmpty(json))
+			return;
+
 		GameServer.Server.StoreSave(userId, json);
 	}
 

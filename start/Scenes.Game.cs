@@ -16,14 +16,16 @@ public static partial class Scenes
 
 	#region Game
 	/// <summary>
-	/// The level of LevelManager.selectLevel. The HUD is made before the board, so that UIGameMode
-	/// shows the mode's HUD before the mode logic looks for it.
+	/// The level of LevelManager.selectLevel. The board and Level come first: Level's Start loads
+	/// the board, whose mode swaps its goal icon before the HUD's Start reads it.
 	/// </summary>
 	static void BuildGame()
 	{
 		Persistent();
 		var root = Node("Game").transform;
 		Add<Camera>(root, "Main Camera").gameObject.tag = "MainCamera";
+		MakeGameField(root);
+		var level = Add<Level>(root, "Level");
 
 		var hud = Node("HUD", root).transform;
 		var steps = Add<UIStepsCounter>(hud, "Steps");
@@ -46,11 +48,8 @@ public static partial class Scenes
 			Level.current.Pause(true);
 		});
 
-		MakeGameField(root);
-
 		var ui = Add<GameUI>(root, "GameUI");
 		var panels = ui.transform;
-		var level = Add<Level>(root, "Level");
 		var splash = Add<Animator>(hud, "FinishSplash", false);
 		splash.gameObject.AddComponent<UIFinishSplash>();
 		level.finishSplash = splash.gameObject;

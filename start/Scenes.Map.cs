@@ -318,8 +318,10 @@ public static partial class Scenes
 		lockBtn.isRoulette = isRoulette;
 		lockBtn.isChest = !isRoulette;
 		var timer = Node("Timer", btn);
-		var text = Add<UIBonusHuntText>(timer.transform, "Text");
+		// on the button, so that it keeps running while it hides its timer
+		var text = btn.gameObject.AddComponent<UIBonusHuntText>();
 		text.isRoulette = isRoulette;
+		Set(text, "text", Txt(timer.transform, "Text"));
 		Set(text, "container", timer);
 	}
 

@@ -6,22 +6,25 @@ using Xunit;
 // Issue 7's jobs, played through the start's Game scene with its commands.
 public class GameTests
 {
-    // The managers first, so the level can be picked before the Game scene loads.
+    // From the map, as its level-start panel opens the level (the loading panel's scene load).
     static void OpenLevel(int index, int steps = 0)
     {
         EngineHost.Reset();
-        Scenes.Persistent();
+        Program.Boot("Map");
+        Program.Run("wait 2");
         LevelManager.inst.selectLevel = index;
         if (steps > 0)
             LevelManager.inst.selectLevelData.requirements.Find(r => r.stat == "t_steps").need = steps;
-        Program.Boot("Game");
-        Program.Run("wait 2");
+        GameController.GotoGame();
+        Program.Run("wait 4");
+        Assert.Equal("Game", SceneManager.GetActiveScene().name);
     }
 
-    // The analysis' best move, as two taps, then the board settles.
+    // The best move of the board as it stands, as two taps, then the board settles.
     static void PlayBestMove()
     {
         var gf = Object.FindObjectOfType<GameField>();
+        gf.analize.Analize();
         var move = gf.analize.bestMove;
         var a = gf.field.ItrToIndex(move.from);
         var b = gf.field.ItrToIndex(move.to);
@@ -43,6 +46,7 @@ public class GameTests
     {
         OpenLevel(0);
         Assert.Equal(4, GameSave.inst.numLife);
+        int coins = GameSave.inst.numPrem;
         for (int i = 0; i < 20 && !Level.current.isCompleteAllReq; i++)
             PlayBestMove();
         Program.Run("wait 2");
@@ -53,7 +57,7 @@ public class GameTests
         Assert.Equal("Map", SceneManager.GetActiveScene().name);
         Assert.Equal(1, GameSave.inst.currentLevel);
         Assert.True(GameSave.inst.GetResultLevelData(0).st >= 1);
-        Assert.Equal(15, GameSave.inst.numPrem);
+        Assert.Equal(coins + 15, GameSave.inst.numPrem);
         Assert.Equal(5, GameSave.inst.numLife);
     }
 
@@ -61,12 +65,12 @@ public class GameTests
     public void OutOfStepsBuysStepsWithCoins()
     {
         OpenLevel(2, 2);
-        GameSave.inst.AddPrem(25);
+        int coins = GameSave.inst.numPrem;
         PlayOutOfSteps();
 
         Program.Run("click Game/GameUI/OutStepsPanel/Buy");
         Program.Run("wait 1");
-        Assert.Equal(15, GameSave.inst.numPrem);
+        Assert.Equal(coins - 10, GameSave.inst.numPrem);
         Assert.Equal(3, Level.current.stepsReq.leftVal);
         Assert.Contains("Game/HUD/Steps/Count \"3\"", Program.Run("screen"));
         PlayBestMove();

@@ -169,6 +169,8 @@ public class ModeTests
             var index = gf.field.ItrToIndex(itr);
             gf.m3Logic.TurnJewelToJewel(itr, 5 + (index.i + index.j) % 2);
         }
+        // a move kept out of the ring, so the settled board is not mixed
+        Paint(gf, Itr(gf, 6, 4), Itr(gf, 6, 5), Itr(gf, 5, 6));
         var before = ring.ToDictionary(itr => itr, itr => gf.GetJewel(itr));
 
         Step(gf, 0);

@@ -3,6 +3,7 @@ using System.IO;
 using UnityEngine;
 using UnityEngine.Purchasing;
 using Xunit;
+using Object = UnityEngine.Object;
 
 /// <summary>
 /// The map's jobs around the services (ads, store, game server, roulette), run through the start as a player
@@ -10,10 +11,13 @@ using Xunit;
 /// </summary>
 public class ServiceTests
 {
-	// a fresh world with the persistent managers, the save at the given level, then the map
+	// a fresh world (Facebook and the database too) with the persistent managers, the save at the given level,
+	// then the map
 	static void OpenMap(int level = 0)
 	{
 		EngineHost.Reset();
+		Facebook.Unity.FB.ResetForHost();
+		Firebase.Database.FirebaseDatabase.ResetForHost();
 		Scenes.RegisterAll();
 		Scenes.Persistent();
 		MapUI.ResetStatic();
@@ -168,7 +172,7 @@ public class ServiceTests
 		Assert.Equal(UIRoulettePanel.current.GetUnlockDataTime().ToString(), GameSave.GetData("rl_time", ""));
 		Assert.InRange((UIRoulettePanel.current.GetUnlockDataTime() - GameController.timeNow).TotalMinutes, Params.inst.rouletteTimeSpinFree - 1, Params.inst.rouletteTimeSpinFree);
 		Program.Run("click Map/Panels/RoulettePanel/Thanks");
-		Assert.DoesNotContain("RoulettePanel/Spin", Screen());
+		Assert.DoesNotContain("RoulettePanel/Spin [button]", Screen());
 		Program.Run("click Map/Panels/RoulettePanel/Close");
 		Program.Run("frames 2");
 		Assert.Contains("Map/MainPanel/Portrait/Roulette/Timer/Text \"23:59:", Screen());
@@ -216,24 +220,221 @@ public class ServiceTests
 	}
 
 	[Fact]
-	public void AServerSaveThatDiffersIsChosenAtThePreloader()
+	public void AfterAReinstallThePlayerTakesTheServersSaveAtThePreloader()
 	{
-		OpenMap(3);
-		GameSave.inst.Save();
-		// this device's local save falls behind the one on the server
-		GameSave.inst.Debug_SetCurrLevel(1);
-		GameSave.inst.SaveToLocal(GameSave.inst.GetSaveByString());
-
+		EngineHost.Reset();
 		Program.Boot("Preloader");
 		Program.Run("frames 5");
-		Assert.Contains("Preloader/ChoiceVersionDataPanel/ServerLevel \"Level: 4\"", Screen());
-		Assert.Contains("Preloader/ChoiceVersionDataPanel/LocalLevel \"Level: 2\"", Screen());
+		GameSave.inst.Debug_SetCurrLevel(3);
+		GameSave.inst.Save();
+
+		// the device loses its local data; the server keeps the save
+		string folder = Application.persistentDataPath;
+		EngineHost.Reset();
+		EngineHost.persistentDataPath = folder;
+		PlayerPrefs.DeleteAll();
+		Program.Boot("Preloader");
+		Program.Run("frames 5");
+		Assert.Equal(0, GameSave.inst.currentLevel);
+		string screen = Screen();
+		Assert.Contains("Preloader/ChoiceVersionDataPanel/LocalLevel \"Level: 1\"", screen);
+		Assert.Contains("Preloader/ChoiceVersionDataPanel/ServerLevel \"Level: 4\"", screen);
 		Program.Run("click Preloader/ChoiceVersionDataPanel/Server");
 		Program.Run("frames 2");
 		Assert.Equal(3, GameSave.inst.currentLevel);
-		Program.Run("wait 6");
-		Program.Run("click Preloader/Play");
+		Assert.Equal(3, JsonUtility.FromJson<GameSave.DataRoot>(FileData.LoadDataFromFile(UsersController.currentUserName)).cl);
+	}
+
+	[Fact]
+	public void TasksListProgressClaimBadgeAndActions()
+	{
+		OpenMap(6);
+		var badge = GameObject.Find("Badge");
+		Assert.True(badge.activeSelf);
+		Program.Run("click Map/MainPanel/Portrait/Tasks");
+		Program.Run("frames 2");
+		string screen = Screen();
+		Assert.Contains("Description \"task_roulette\"", screen);
+		Assert.Contains("Description \"task_fb_login\"", screen);
+
+		// level 3 is done: its reward is claimed
+		Program.Run("click Map/Panels/GameTaskPanel/Tasks/Task(Clone)/Reward/Get");
+		Program.Run("frames 2");
+		Assert.Equal(90, GameSave.inst.numPrem);
+		Assert.False(badge.activeSelf);
+
+		// the roulette task's action opens the roulette; a spin completes it
+		var items = Object.FindObjectsOfType<UIGameTaskItem>();
+		var roulette = System.Array.Find(items, it => it.description.text == "task_roulette");
+		Assert.Equal("0/1", roulette.progress.text);
+		roulette.actionBtn.onClick.Invoke();
+		Program.Run("frames 2");
+		Assert.Same(UIRoulettePanel.current, PanelManager.focus);
+		Program.Run("click Map/Panels/RoulettePanel/Spin");
+		Program.Run("click Map/Panels/RoulettePanel/Thanks");
+		Program.Run("click Map/Panels/RoulettePanel/Close");
+		Program.Run("frames 2");
+		Assert.True(badge.activeSelf);
+	}
+
+	[Fact]
+	public void ProfilesAreCreatedSelectedAndDeletedAndTheSaveFollows()
+	{
+		OpenMap(4);
+		string first = UsersController.currentUserName;
+		Program.Run("click Map/MainPanel/Portrait/Profiles");
+		Program.Run("frames 2");
+		Program.Run("click Map/Panels/ChangeUserPanel/Create");
+		Program.Run("frames 2");
+		Program.Run("input Map/Panels/EnterNamePanel/Name Bob");
+		Program.Run("click Map/Panels/EnterNamePanel/Ok");
+		Program.Run("frames 2");
+		Assert.Contains("Bob", UsersController.GetUsersList());
+		Program.Run("click Map/Panels/ChangeUserPanel/Ok");
 		Program.Run("wait 2");
+		Assert.Equal("Bob", UsersController.currentUserName);
+		Assert.Equal(0, GameSave.inst.currentLevel);
+
+		// the first profile is deleted after the confirmation
+		Program.Run("click Map/MainPanel/Portrait/Profiles");
+		Program.Run("frames 2");
+		Program.Run("toggle Map/Panels/ChangeUserPanel/Scroll/Users/User/Toggle on");
+		Program.Run("click Map/Panels/ChangeUserPanel/Delete");
+		Program.Run("frames 2");
+		Assert.Contains(first, UsersController.GetUsersList());
+		Program.Run("click Map/Panels/DeleteUserConfirmPanel/Ok");
+		Program.Run("frames 2");
+		Assert.DoesNotContain(first, UsersController.GetUsersList());
+		Assert.Equal("Bob", UsersController.currentUserName);
+
+		// the profiles live in a static list: the next tests get the first one back
+		UsersController.CreateUser(first);
+		UsersController.SelectUser(first);
+		UsersController.DeleteUser("Bob");
+	}
+
+	[Fact]
+	public void SettingsToggleLanguageMusicSoundAndFullScreenAndShowTheVersion()
+	{
+		OpenMap();
+		Program.Run("click Map/MainPanel/Portrait/Settings");
+		Program.Run("frames 2");
+		Assert.Contains("Map/Panels/SettingsPanel/Version \"ver. ", Screen());
+		Program.Run("toggle Map/Panels/SettingsPanel/Music off");
+		Program.Run("toggle Map/Panels/SettingsPanel/Sound off");
+		Program.Run("toggle Map/Panels/SettingsPanel/FullScreen on");
+		Assert.True(GameSave.inst.musicMute && GameSave.inst.sfxMute && GameSave.inst.fullScreen);
+		Program.Run("toggle Map/Panels/SettingsPanel/Languages/Russian on");
+		Program.Run("frames 2");
+		Assert.Equal("Russian", I2.Loc.LocalizationManager.CurrentLanguage);
+		Program.Run("toggle Map/Panels/SettingsPanel/Languages/English on");
+		Program.Run("frames 2");
+		Assert.Equal("English", I2.Loc.LocalizationManager.CurrentLanguage);
+	}
+
+	[Fact]
+	public void FacebookLoginShowsFriendsOnTheMapThenInviteShareAndLogout()
+	{
+		OpenMap(6);
+		// a friend's device has written the level reached
+		Firebase.Database.FirebaseDatabase.DefaultInstance.RootReference.UpdateChildrenAsync(new System.Collections.Generic.Dictionary<string, object> {
+			{ "/fb_users/100000000000002", new System.Collections.Generic.Dictionary<string, object> { { "score", 3 } } } });
+		Program.Run("click Map/PlayerPanel/Facebook/Login");
+		Program.Run("wait 2");
+		string screen = Screen();
+		Assert.Contains("Map/PlayerPanel/Facebook/Logout [button]", screen);
+		Assert.Contains("Map/Levels/Level4/Avatar/Photo", screen);
+		Assert.Contains("Map/Levels/Level7/Avatar/Photo", screen);
+		Assert.Equal(1f, GameStatistic.inst.GetStatValue("s_fbLogin"));
+
+		Program.Run("key back");
+		UIGiftOfferPanel.inst.ShowQueue();
+		Program.Run("frames 2");
+		Program.Run("click Map/Panels/GiftOfferPanel/Invite");
+		Program.Run("frames 2");
+		// one for each of the three friends invited
+		Assert.Equal(3f, GameStatistic.inst.GetStatValue("s_fbinvite"));
+		UIGiftOfferPanel.inst.ShowQueue();
+		Program.Run("frames 2");
+		Program.Run("click Map/Panels/GiftOfferPanel/Share");
+		Program.Run("frames 2");
+		Assert.Equal(1f, GameStatistic.inst.GetStatValue("s_fbshare"));
+
+		Program.Run("click Map/PlayerPanel/Facebook/Logout");
+		Program.Run("frames 2");
+		Assert.Contains("Map/PlayerPanel/Facebook/Login [button]", Screen());
+	}
+
+	[Fact]
+	public void NotificationsAreScheduledOnPauseAndCancelledOnResume()
+	{
+		OpenMap();
+		for (int i = 0; i < 3; i++)
+			GameSave.inst.RobLife();
+		Program.Run("pause");
+		var scheduled = SimpleAndroidNotifications.NotificationManager.scheduled;
+		// the lives are full again in an hour
+		Assert.Contains(scheduled, n => n.Delay.TotalMinutes > 59 && n.Delay.TotalMinutes <= 60);
+		Assert.True(scheduled.Count >= 6);
+		Program.Run("resume");
+		Assert.Empty(scheduled);
+	}
+
+	[Fact]
+	public void AnalyticsEventsReachFlurryAndUnityAnalytics()
+	{
+		var log = new StringWriter();
+		var err = System.Console.Error;
+		System.Console.SetError(log);
+		try
+		{
+			OpenMap();
+			Program.Run("click Map/PlayerPanel/Coins/Plus");
+			Program.Run("frames 2");
+			Program.Run("click Map/Panels/CoinsShopPanel/Pack1/Buy");
+		}
+		finally
+		{
+			System.Console.SetError(err);
+		}
+		Assert.Contains("Flurry: PURCHASE_FAIL {level=1, productID=coins_1}", log.ToString());
+		Assert.Contains("Analytics: PURCHASE_FAIL {level=1, productID=coins_1}", log.ToString());
+	}
+
+	[Fact]
+	public void TurningTheScreenSwitchesThePreloaderLayout()
+	{
+		EngineHost.Reset();
+		Program.Boot("Preloader");
+		Program.Run("frames 2");
+		Assert.Contains("Preloader/Portrait/progress", Screen());
+		EngineHost.screenWidth = 1920;
+		EngineHost.screenHeight = 1080;
+		Program.Run("frames 2");
+		Assert.Contains("Preloader/Landscape/progress", Screen());
+		Assert.DoesNotContain("Preloader/Portrait/progress", Screen());
+	}
+
+	[Fact]
+	public void ComicsAdvanceByTimerAndTapThenGoToTheMap()
+	{
+		EngineHost.Reset();
+		Program.Boot("ComicsStart");
+		var slides = Object.FindObjectOfType<ComicsInteractive>().GetComponentsInChildren<Animator>();
+		// slides[0] is the moving animator
+		Assert.False(slides[2].enabled);
+		Program.Run("wait 4.5");
+		Assert.True(slides[2].enabled);
+		Assert.False(slides[3].enabled);
+		// a tap ends the slide, the next tap moves on
+		Program.Run("click Comics/Tap");
+		Program.Run("click Comics/Tap");
+		Assert.True(slides[3].enabled);
+		Program.Run("wait 20");
+		Assert.Equal("ComicsStart", GameController.currentSceneName);
+		Program.Run("click Comics/Tap");
+		Program.Run("click Comics/Tap");
+		Program.Run("wait 3");
 		Assert.Equal("Map", GameController.currentSceneName);
 	}
 }

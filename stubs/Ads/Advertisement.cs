@@ -1,5 +1,4 @@
-// Stand-in for an ad network's SDK (Unity Ads shape): always has an ad ready; a shown ad plays for a short
-// while (real time) and then reports that it was watched to the end.
+// Stand-in for an ad network's SDK (Unity Ads shape): always has an ad, watched to the end after a short while.
 using UnityEngine;
 
 namespace Ads

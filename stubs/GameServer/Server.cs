@@ -1,5 +1,4 @@
-// Stand-in for the game's server (SweetHouseServer's backend), answered in-process: uploaded saves and
-// support/feedback mails are stored as files under Application.persistentDataPath/server; no level updates.
+// Stand-in for the game's server behind SweetHouseServer: saves and mails kept as files in the persistent data folder.
 using System;
 using System.IO;
 using UnityEngine;

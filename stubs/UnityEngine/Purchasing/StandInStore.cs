@@ -1,5 +1,4 @@
-// Stand-in for the app store behind Unity IAP: lists the catalog's products (Resources/InAppPurchase) with their
-// prices and answers every purchase as not paid, unless a test sets answerPaid.
+// Stand-in for the app store behind Unity IAP: the catalog's products with prices; every purchase is not paid.
 using System;
 using System.Collections.Generic;
 
