@@ -262,6 +262,13 @@ public static class Program
 	{
 		GameObject target = null;
 		GameField gf = null;
+		var bench = UnityEngine.Object.FindObjectOfType<Match3.TestMatch3>();
+		if (bench && Camera.main)
+		{
+			// the match-3 test bench is its own board
+			EngineHost.mousePosition = Camera.main.WorldToScreenPoint(bench.transform.TransformPoint(bench.IndexToWorldPoint(new Match3.Index(i, j))));
+			return InFrame(() => bench.OnMouseDown());
+		}
 		if (EditorField.inst && EditorField.inst.isActiveAndEnabled)
 		{
 			target = EditorField.inst.gameObject;

@@ -211,7 +211,7 @@ public static partial class Scenes
 		var go = Prefab(name);
 		var gr = Node("graphics", go.transform);
 		for (int i = 0; i < graphics; i++)
-			Node(i.ToString(), gr.transform);
+			Node(i.ToString(), gr.transform).AddComponent<SpriteRenderer>().sprite = Icon(name + "_" + i);
 		var bonus = Node("bonus", go.transform);
 		foreach (BonusType b in Enum.GetValues(typeof(BonusType)))
 			if (b != BonusType.None)

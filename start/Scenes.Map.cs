@@ -25,10 +25,13 @@ public static partial class Scenes
 		var panels = Node("Panels", root).transform;
 		var player = Add<UIPlayerPanel>(root, "PlayerPanel");
 		var mainPanel = Add<UIMapMainPanel>(root, "MainPanel");
-		var portrait = Node("Portrait", mainPanel.transform).transform;
-		mainPanel.Portrait = portrait.gameObject;
+		// ChangeOrientation hands it the orientation (at Start too); it then shows its LandscapeGO root
+		// (MobileLandscape) in either orientation, so the menu is there
+		mainPanel.gameObject.AddComponent<ChangeOrientation>();
+		mainPanel.Portrait = Node("Portrait", mainPanel.transform);
 		mainPanel.Landscape = Node("Landscape", mainPanel.transform);
-		mainPanel.MobileLandscape = Node("MobileLandscape", mainPanel.transform);
+		var menu = Node("MobileLandscape", mainPanel.transform).transform;
+		mainPanel.MobileLandscape = menu.gameObject;
 
 		var startPanel = StartLevelPanel(panels);
 		map.startLevelPanel = startPanel;
@@ -148,8 +151,8 @@ public static partial class Scenes
 		enterName.okBtn = Btn(enterName.transform, "Ok", enterName.OnClickBtnOk);
 		enterName.closeBtn = Close(enterName);
 
-		Confirm(panels, "DeleteUserConfirmPanel", "Delete the player?");
-		Confirm(panels, "ExitConfirmPanel", "Exit the game?");
+		Confirm(panels, "DeleteUserConfirmPanel", "confirm_delete_user");
+		Confirm(panels, "ExitConfirmPanel", "confirm_exit");
 
 		// rate, feedback, support, gift offer
 		var rate = Add<UIRatePanel>(panels, "RatePanel");
@@ -179,8 +182,8 @@ public static partial class Scenes
 
 		// messages
 		var msg = Add<UIMsgPanel>(panels, "MsgPanel");
-		msg._tileText = Txt(msg.transform, "Title");
-		msg._msgText = Txt(msg.transform, "Text");
+		msg._tileText = Term(msg.transform, "Title");
+		msg._msgText = Term(msg.transform, "Text");
 		Btn(msg.transform, "Ok", msg.Hide);
 
 		var choice = Add<UIChoiceVersionData>(panels, "ChoiceVersionDataPanel");
@@ -214,20 +217,20 @@ public static partial class Scenes
 		social.LoggedOutState = Btn(social.transform, "Login", player.OnClickLogin).gameObject;
 
 		// the map menu
-		var tasks = Btn(portrait, "Tasks", taskPanel.ShowQueue);
+		var tasks = Btn(menu, "Tasks", taskPanel.ShowQueue);
 		Add<UIGameTaskWarn>(tasks.transform, "Warn").warn = Node("Badge", tasks.transform);
-		MenuTimerBtn(portrait, "Chest", hunt.ShowQueue, false);
-		MenuTimerBtn(portrait, "Roulette", roulette.ShowQueue, true);
-		var offerState = Add<UIOfferState>(portrait, "Offer");
+		MenuTimerBtn(menu, "Chest", hunt.ShowQueue, false);
+		MenuTimerBtn(menu, "Roulette", roulette.ShowQueue, true);
+		var offerState = Add<UIOfferState>(menu, "Offer");
 		offerState.Content = Btn(offerState.transform, "Sale", coinsShop.ShowQueue).gameObject;
 		var offerTimer = Txt(offerState.Content.transform, "Timer").gameObject.AddComponent<UIOfferCoinsTimer>();
 		Set(offerTimer, "_group", offerState.Content);
-		Btn(portrait, "Settings", settings.ShowQueue);
-		Btn(portrait, "Profiles", changeUser.ShowQueue);
-		Btn(portrait, "Feedback", feedback.ShowQueue);
-		Btn(portrait, "Support", support.ShowQueue);
-		Btn(portrait, "Rate", rate.ShowQueue);
-		Btn(portrait, "Exit", player.OnClickExit);
+		Btn(menu, "Settings", settings.ShowQueue);
+		Btn(menu, "Profiles", changeUser.ShowQueue);
+		Btn(menu, "Feedback", feedback.ShowQueue);
+		Btn(menu, "Support", support.ShowQueue);
+		Btn(menu, "Rate", rate.ShowQueue);
+		Btn(menu, "Exit", player.OnClickExit);
 	}
 
 	/// <summary>A level button: locked, current and star states, the number and the friend avatar.</summary>
@@ -296,7 +299,7 @@ public static partial class Scenes
 		toggle.onValueChanged.AddListener(item.OnValueChanged);
 		item.layoutElement = item.gameObject.AddComponent<LayoutElement>();
 		item.icon = Add<Image>(t, "Icon");
-		item.description = Txt(t, "Description");
+		item.description = Term(t, "Description");
 		item.progress = Txt(t, "Progress");
 		item.levelNumText = Txt(t, "Level");
 		item.completeState = Node("Complete", t, false);
@@ -346,11 +349,13 @@ public static partial class Scenes
 		return panel;
 	}
 
-	static void Confirm(Transform parent, string name, string body)
+	/// <summary>A yes/no dialog whose body is a term (SetBody fills its {0}).</summary>
+	static void Confirm(Transform parent, string name, string term)
 	{
 		var panel = Add<UIConfirmPanel>(parent, name);
 		panel.textTile = Txt(panel.transform, "Title");
-		panel.textBody = Txt(panel.transform, "Body", body);
+		panel.textBody = Term(panel.transform, "Body");
+		panel.textBody.GetComponent<Localize>().Term = term;
 		Btn(panel.transform, "Ok", panel.OnOkClick);
 		Btn(panel.transform, "Cancel", panel.OnCancelClick);
 	}

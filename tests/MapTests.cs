@@ -42,7 +42,7 @@ public class MapTests
 		Assert.Equal("3", Btn(2).numLabel.text);
 		// the map opens on the current level
 		Assert.Equal(-Btn(2).transform.localPosition.y, MapUI.current.levels.localPosition.y);
-		Assert.True(UIMapMainPanel.inst.Portrait.activeSelf);
+		Assert.True(UIMapMainPanel.inst.LandscapeGO.activeSelf);
 	}
 
 	[Fact]

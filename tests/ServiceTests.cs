@@ -124,7 +124,7 @@ public class ServiceTests
 		Assert.Equal("coins_offer0", offers.GetCoinsOffer().name);
 
 		Program.Run("key back");
-		Program.Run("click Map/MainPanel/Portrait/Offer/Sale");
+		Program.Run("click Map/MainPanel/MobileLandscape/Offer/Sale");
 		Program.Run("frames 2");
 		string screen = Screen();
 		Assert.Contains("Map/Panels/CoinsShopPanel/Offer/Timer \"11:59:", screen);
@@ -162,7 +162,7 @@ public class ServiceTests
 		// the rate prompt of level 12 and later comes first
 		Program.Run("key back");
 		int wealth = Wealth();
-		Program.Run("click Map/MainPanel/Portrait/Roulette");
+		Program.Run("click Map/MainPanel/MobileLandscape/Roulette");
 		Program.Run("frames 2");
 		Program.Run("click Map/Panels/RoulettePanel/Spin");
 		Program.Run("frames 2");
@@ -175,10 +175,10 @@ public class ServiceTests
 		Assert.DoesNotContain("RoulettePanel/Spin [button]", Screen());
 		Program.Run("click Map/Panels/RoulettePanel/Close");
 		Program.Run("frames 2");
-		Assert.Contains("Map/MainPanel/Portrait/Roulette/Timer/Text \"23:59:", Screen());
+		Assert.Contains("Map/MainPanel/MobileLandscape/Roulette/Timer/Text \"23:59:", Screen());
 
 		// the chest: free, then paid while its timer runs
-		Program.Run("click Map/MainPanel/Portrait/Chest");
+		Program.Run("click Map/MainPanel/MobileLandscape/Chest");
 		Program.Run("frames 2");
 		wealth = Wealth();
 		Program.Run("click Map/Panels/BonusHuntPanel/Get");
@@ -194,7 +194,7 @@ public class ServiceTests
 	public void FeedbackAndSupportMailIsStoredByTheServer()
 	{
 		OpenMap();
-		Program.Run("click Map/MainPanel/Portrait/Feedback");
+		Program.Run("click Map/MainPanel/MobileLandscape/Feedback");
 		Program.Run("frames 2");
 		Program.Run("click Map/Panels/FeedbackPanel/StarButtons/Star4");
 		Program.Run("input Map/Panels/FeedbackPanel/Message Nice game");
@@ -203,7 +203,7 @@ public class ServiceTests
 		Assert.Contains("Map/Panels/MsgPanel/Text \"msg_sended\"", Screen());
 		Program.Run("click Map/Panels/MsgPanel/Ok");
 
-		Program.Run("click Map/MainPanel/Portrait/Support");
+		Program.Run("click Map/MainPanel/MobileLandscape/Support");
 		Program.Run("frames 2");
 		Program.Run("input Map/Panels/SupportPanel/Title Lost coins");
 		Program.Run("input Map/Panels/SupportPanel/Body Where are they?");
@@ -251,7 +251,7 @@ public class ServiceTests
 		OpenMap(6);
 		var badge = GameObject.Find("Badge");
 		Assert.True(badge.activeSelf);
-		Program.Run("click Map/MainPanel/Portrait/Tasks");
+		Program.Run("click Map/MainPanel/MobileLandscape/Tasks");
 		Program.Run("frames 2");
 		string screen = Screen();
 		Assert.Contains("Description \"task_roulette\"", screen);
@@ -282,7 +282,7 @@ public class ServiceTests
 	{
 		OpenMap(4);
 		string first = UsersController.currentUserName;
-		Program.Run("click Map/MainPanel/Portrait/Profiles");
+		Program.Run("click Map/MainPanel/MobileLandscape/Profiles");
 		Program.Run("frames 2");
 		Program.Run("click Map/Panels/ChangeUserPanel/Create");
 		Program.Run("frames 2");
@@ -296,7 +296,7 @@ public class ServiceTests
 		Assert.Equal(0, GameSave.inst.currentLevel);
 
 		// the first profile is deleted after the confirmation
-		Program.Run("click Map/MainPanel/Portrait/Profiles");
+		Program.Run("click Map/MainPanel/MobileLandscape/Profiles");
 		Program.Run("frames 2");
 		Program.Run("toggle Map/Panels/ChangeUserPanel/Scroll/Users/User/Toggle on");
 		Program.Run("click Map/Panels/ChangeUserPanel/Delete");
@@ -317,7 +317,7 @@ public class ServiceTests
 	public void SettingsToggleLanguageMusicSoundAndFullScreenAndShowTheVersion()
 	{
 		OpenMap();
-		Program.Run("click Map/MainPanel/Portrait/Settings");
+		Program.Run("click Map/MainPanel/MobileLandscape/Settings");
 		Program.Run("frames 2");
 		Assert.Contains("Map/Panels/SettingsPanel/Version \"ver. ", Screen());
 		Program.Run("toggle Map/Panels/SettingsPanel/Music off");
@@ -402,7 +402,7 @@ public class ServiceTests
 	}
 
 	[Fact]
-	public void TurningTheScreenSwitchesThePreloaderLayout()
+	public void TurningTheScreenSwitchesThePreloaderLayoutAndKeepsTheMapMenu()
 	{
 		EngineHost.Reset();
 		Program.Boot("Preloader");
@@ -413,6 +413,14 @@ public class ServiceTests
 		Program.Run("frames 2");
 		Assert.Contains("Preloader/Landscape/progress", Screen());
 		Assert.DoesNotContain("Preloader/Portrait/progress", Screen());
+
+		// the map panel shows its mobile root in either orientation
+		OpenMap();
+		EngineHost.screenWidth = 1920;
+		EngineHost.screenHeight = 1080;
+		Program.Run("frames 2");
+		Assert.Contains("Map/MainPanel/MobileLandscape/Settings [button]", Screen());
+		Assert.False(UIMapMainPanel.inst.Portrait.activeSelf);
 	}
 
 	[Fact]
