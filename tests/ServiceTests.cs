@@ -200,7 +200,7 @@ public class ServiceTests
 		Program.Run("input Map/Panels/FeedbackPanel/Message Nice game");
 		Program.Run("click Map/Panels/FeedbackPanel/Send");
 		Program.Run("frames 3");
-		Assert.Contains("Map/Panels/MsgPanel/Text \"msg_sended\"", Screen());
+		Assert.Contains("Map/Panels/MsgPanel/Text \"Your message has been sent. Thank you!\"", Screen());
 		Program.Run("click Map/Panels/MsgPanel/Ok");
 
 		Program.Run("click Map/MainPanel/MobileLandscape/Support");
@@ -209,7 +209,7 @@ public class ServiceTests
 		Program.Run("input Map/Panels/SupportPanel/Body Where are they?");
 		Program.Run("click Map/Panels/SupportPanel/Send");
 		Program.Run("wait 16");
-		Assert.Contains("Map/Panels/MsgPanel/Text \"msg_sended\"", Screen());
+		Assert.Contains("Map/Panels/MsgPanel/Text \"Your message has been sent. Thank you!\"", Screen());
 
 		var mail = Directory.GetFiles(Path.Combine(Application.persistentDataPath, "server", "mail"));
 		Assert.Equal(2, mail.Length);
@@ -254,8 +254,8 @@ public class ServiceTests
 		Program.Run("click Map/MainPanel/MobileLandscape/Tasks");
 		Program.Run("frames 2");
 		string screen = Screen();
-		Assert.Contains("Description \"task_roulette\"", screen);
-		Assert.Contains("Description \"task_fb_login\"", screen);
+		Assert.Contains("Description \"Spin the roulette\"", screen);
+		Assert.Contains("Description \"Log in with Facebook\"", screen);
 
 		// level 3 is done: its reward is claimed
 		Program.Run("click Map/Panels/GameTaskPanel/Tasks/Task(Clone)/Reward/Get");
@@ -265,7 +265,7 @@ public class ServiceTests
 
 		// the roulette task's action opens the roulette; a spin completes it
 		var items = Object.FindObjectsOfType<UIGameTaskItem>();
-		var roulette = System.Array.Find(items, it => it.description.text == "task_roulette");
+		var roulette = System.Array.Find(items, it => it.description.text == "Spin the roulette");
 		Assert.Equal("0/1", roulette.progress.text);
 		roulette.actionBtn.onClick.Invoke();
 		Program.Run("frames 2");

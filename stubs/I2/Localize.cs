@@ -17,7 +17,7 @@ namespace I2.Loc
 		public void SetTerm(string primary)
 		{
 			mTerm = primary;
-			OnLocalize();
+			OnLocalize(true);
 		}
 
 		void OnEnable()
@@ -25,11 +25,18 @@ namespace I2.Loc
 			OnLocalize();
 		}
 
-		// an inactive object is localized when it becomes active; an unknown term is shown as it is
-		public void OnLocalize()
+		// the language the text was last localized in
+		string _language;
+
+		// a set term is localized at once; otherwise an object is localized when it becomes active in another
+		// language than its text's; an unknown term is shown as it is
+		public void OnLocalize(bool force = false)
 		{
-			if (!enabled || !gameObject.activeInHierarchy || string.IsNullOrEmpty(mTerm))
+			if (!force && (!enabled || !gameObject.activeInHierarchy || _language == LocalizationManager.CurrentLanguage))
 				return;
+			if (string.IsNullOrEmpty(mTerm))
+				return;
+			_language = LocalizationManager.CurrentLanguage;
 			var text = GetComponent<Text>();
 			if (text)
 				text.text = LocalizationManager.GetTermTranslation(mTerm) ?? mTerm;
