@@ -73,6 +73,12 @@ public static class Program
 		}
 		if (!ran && !_quit)
 			EngineHost.Frame();
+		// Application.Quit (the exit confirmation): the application ends as after quit
+		if (EngineHost.quitRequested && !_quit)
+		{
+			EngineHost.Quit();
+			_quit = true;
+		}
 		return sb.ToString();
 	}
 

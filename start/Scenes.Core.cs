@@ -63,7 +63,11 @@ public static partial class Scenes
 		Add<TutorialMan>(tr, "TutorialMan");
 		Json(Add<GameStatistic>(tr, "GameStatistic"), "Statistics");
 		Add<Game.OffersManager>(tr, "OffersManager");
-		Json(Add<GameTaskManager>(tr, "GameTaskManager"), "Tasks");
+		var tasks = Json(Add<GameTaskManager>(tr, "GameTaskManager"), "Tasks");
+		foreach (var task in (List<GameTaskManager.TaskData>)Get(tasks, "_listTask"))
+			task.icon = Icon("task_" + task.name);
+		var levelTask = (GameTaskManager.TaskData)Get(tasks, "_levelTask");
+		levelTask.icon = Icon("task_" + levelTask.name);
 		var items = Json(Add<ItemManager>(tr, "ItemManager"), "Items");
 		foreach (var item in (List<ItemManager.ItemData>)Get(items, "_items"))
 			item.icon = Icon("item_" + item.type);

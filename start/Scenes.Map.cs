@@ -119,9 +119,10 @@ public static partial class Scenes
 
 		// settings and profiles
 		var settings = Add<UISettingsPanel>(panels, "SettingsPanel");
-		Tgl(settings.transform, "Music", true, v => GameSave.inst.musicMute = !v);
-		Tgl(settings.transform, "Sound", true, v => GameSave.inst.sfxMute = !v);
-		Tgl(settings.transform, "FullScreen", false, v => GameSave.inst.fullScreen = v);
+		// the toggles show the stored settings (GameSave keeps the mutes in PlayerPrefs)
+		Tgl(settings.transform, "Music", PlayerPrefs.GetInt("musicMute", 0) == 0, v => GameSave.inst.musicMute = !v);
+		Tgl(settings.transform, "Sound", PlayerPrefs.GetInt("sfxMute", 0) == 0, v => GameSave.inst.sfxMute = !v);
+		Tgl(settings.transform, "FullScreen", Screen.fullScreen, v => GameSave.inst.fullScreen = v);
 		var languages = Add<ToggleGroup>(settings.transform, "Languages");
 		foreach (var language in LocalizationManager.GetAllLanguages())
 		{
@@ -208,7 +209,7 @@ public static partial class Scenes
 		var lifes = Add<UILifeBinding>(player.transform, "Lifes");
 		lifes.life = Node("Life", lifes.transform);
 		Txt(lifes.life.transform, "Count").gameObject.AddComponent<UIPlayerDataText>().dataName = "life";
-		lifes.unlim = Node("Unlim", lifes.transform);
+		lifes.unlim = Add<Image>(lifes.transform, "Unlim").gameObject;
 		Txt(lifes.transform, "Timer").gameObject.AddComponent<UIGotLifeTime>();
 		player.lifePlusBtn = Btn(lifes.transform, "Plus", player.OnClickLifePlus).gameObject;
 		Txt(player.transform, "UserName").gameObject.AddComponent<UITextUserName>();
@@ -218,7 +219,7 @@ public static partial class Scenes
 
 		// the map menu
 		var tasks = Btn(menu, "Tasks", taskPanel.ShowQueue);
-		Add<UIGameTaskWarn>(tasks.transform, "Warn").warn = Node("Badge", tasks.transform);
+		Add<UIGameTaskWarn>(tasks.transform, "Warn").warn = Add<Image>(tasks.transform, "Badge").gameObject;
 		MenuTimerBtn(menu, "Chest", hunt.ShowQueue, false);
 		MenuTimerBtn(menu, "Roulette", roulette.ShowQueue, true);
 		var offerState = Add<UIOfferState>(menu, "Offer");
@@ -294,6 +295,11 @@ public static partial class Scenes
 		Txt(panel.Container, "Header");
 		var item = Add<UIGameTaskItem>(panel.Container, "Task");
 		var t = item.transform;
+		// its "complete" clip ends with the Anim_TaskComplete event, which takes the item away
+		item.gameObject.AddComponent<Animator>();
+		var clipEvent = item.gameObject.AddComponent<ClipEvent>();
+		clipEvent.state = "complete";
+		clipEvent.method = "Anim_TaskComplete";
 		var toggle = item.gameObject.AddComponent<Toggle>();
 		toggle.group = panel.Container.GetComponent<ToggleGroup>();
 		toggle.onValueChanged.AddListener(item.OnValueChanged);
@@ -317,7 +323,9 @@ public static partial class Scenes
 	static void MenuTimerBtn(Transform parent, string name, UnityAction onClick, bool isRoulette)
 	{
 		var btn = Btn(parent, name, onClick).transform;
+		// the lock image over the button until its level
 		var lockBtn = Add<UILockBtn>(btn, "Lock");
+		lockBtn.gameObject.AddComponent<Image>();
 		lockBtn.isRoulette = isRoulette;
 		lockBtn.isChest = !isRoulette;
 		var timer = Node("Timer", btn);
@@ -326,6 +334,19 @@ public static partial class Scenes
 		text.isRoulette = isRoulette;
 		Set(text, "text", Txt(timer.transform, "Text"));
 		Set(text, "container", timer);
+	}
+
+	/// <summary>An animation event at the end of one state's clip (the Animator stand-in ends every clip with OnAnimComplete).</summary>
+	public class ClipEvent : MonoBehaviour
+	{
+		public string state;
+		public string method;
+
+		void OnAnimComplete()
+		{
+			if (GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName(state))
+				SendMessage(method);
+		}
 	}
 
 	static Button Close(UIBasePanel panel, UnityAction onClick = null)
