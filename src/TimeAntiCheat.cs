@@ -3,6 +3,8 @@ using UnityEngine;
 
 /// <summary>
 /// The game's clock: every rule that depends on time (lives, offers, ads, saves) reads it here.
+/// It is the local time at start moved on by the time the game has run, so changing the device
+/// clock while playing does not move it.
 /// </summary>
 public class TimeAntiCheat
 {
@@ -16,8 +18,10 @@ public class TimeAntiCheat
 		}
 	}
 
+	DateTime _start = DateTime.Now;
+
 	public DateTime Now()
 	{
-		return DateTime.Now;
+		return _start.AddSeconds(Time.realtimeSinceStartup);
 	}
 }

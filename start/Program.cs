@@ -195,12 +195,14 @@ public static class Program
 	/// <summary>The object at PATH: a root object's name, then its children's names.</summary>
 	static GameObject Find(string path, StringBuilder sb)
 	{
-		string first = path.Split('/')[0];
+		var names = path.Split('/');
 		foreach (var root in EngineHost.GetRootObjects())
 		{
-			if (root.name != first)
+			if (root.name != names[0])
 				continue;
-			var tr = path.Length == first.Length ? root.transform : root.transform.Find(path.Substring(first.Length + 1));
+			var tr = root.transform;
+			for (int n = 1; n < names.Length && tr != null; n++)
+				tr = Child(tr, names[n]);
 			if (tr == null)
 				continue;
 			if (!tr.gameObject.activeInHierarchy)
@@ -212,6 +214,34 @@ public static class Program
 		}
 		sb.AppendLine("no object at " + path);
 		return null;
+	}
+
+	/// <summary>The child of that name; "Name#3" is the third child of that name, as `screen` prints it.</summary>
+	static Transform Child(Transform parent, string name)
+	{
+		int at = name.LastIndexOf('#'), k = 1;
+		if (at > 0 && int.TryParse(name.Substring(at + 1), out k))
+			name = name.Substring(0, at);
+		else
+			k = 1;
+		foreach (Transform child in parent)
+			if (child.name == name && --k == 0)
+				return child;
+		return null;
+	}
+
+	/// <summary>The child's name in a path: "Name#k" for the k-th child of the same name from the second on.</summary>
+	static string PathName(Transform child)
+	{
+		int k = 0;
+		foreach (Transform sibling in child.parent)
+		{
+			if (sibling.name == child.name)
+				k++;
+			if (sibling == child)
+				break;
+		}
+		return k > 1 ? child.name + "#" + k : child.name;
 	}
 
 	static T Find<T>(string path, StringBuilder sb) where T : Component
@@ -327,7 +357,7 @@ public static class Program
 		if (what.Length > 0)
 			sb.AppendLine(path + what);
 		foreach (Transform child in tr)
-			Walk(child, path + "/" + child.name, sb);
+			Walk(child, path + "/" + PathName(child), sb);
 	}
 
 	static string Describe(GameObject go)

@@ -336,15 +336,14 @@ public class ServiceTests
 	public void FacebookLoginShowsFriendsOnTheMapThenInviteShareAndLogout()
 	{
 		OpenMap(6);
-		// a friend's device has written the level reached
-		Firebase.Database.FirebaseDatabase.DefaultInstance.RootReference.UpdateChildrenAsync(new System.Collections.Generic.Dictionary<string, object> {
-			{ "/fb_users/100000000000002", new System.Collections.Generic.Dictionary<string, object> { { "score", 3 } } } });
 		Program.Run("click Map/PlayerPanel/Facebook/Login");
 		Program.Run("wait 2");
 		string screen = Screen();
 		Assert.Contains("Map/PlayerPanel/Facebook/Logout [button]", screen);
 		Assert.Contains("Map/Levels/Level4/Avatar/Photo", screen);
 		Assert.Contains("Map/Levels/Level7/Avatar/Photo", screen);
+		// the friends' levels come from the database
+		Assert.Contains("Map/Levels/Level8/Avatar/Photo", screen);
 		Assert.Equal(1f, GameStatistic.inst.GetStatValue("s_fbLogin"));
 
 		Program.Run("key back");

@@ -2,6 +2,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Newtonsoft.Json.Linq;
 
 namespace Firebase.Database
 {
@@ -11,13 +12,22 @@ namespace Firebase.Database
 
 		public static FirebaseDatabase DefaultInstance { get { return _default; } }
 
-		// tests start from an empty database
+		// tests start from the data file's database
 		public static void ResetForHost()
 		{
 			_default = new FirebaseDatabase();
 		}
 
-		Dictionary<string, object> _root = new Dictionary<string, object>();
+		// the tree starts with what the other players wrote: the data file FirebaseData in Resources
+		Dictionary<string, object> _root = Parse(JObject.Parse(UnityEngine.Resources.Load<UnityEngine.TextAsset>("FirebaseData").text));
+
+		static Dictionary<string, object> Parse(JObject json)
+		{
+			var map = new Dictionary<string, object>();
+			foreach (var p in json.Properties())
+				map[p.Name] = p.Value is JObject ? Parse((JObject)p.Value) : ((JValue)p.Value).Value;
+			return map;
+		}
 		List<KeyValuePair<Query, EventHandler<ValueChangedEventArgs>>> _listeners = new List<KeyValuePair<Query, EventHandler<ValueChangedEventArgs>>>();
 
 		public DatabaseReference RootReference { get { return new DatabaseReference(this, new string[0]); } }
