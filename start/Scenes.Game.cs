@@ -99,7 +99,7 @@ public static partial class Scenes
 		Set(win, "scoreText", score);
 		var stars = Node("Stars", win.transform).transform;
 		for (int i = 1; i <= 3; i++)
-			Node("Star" + i, stars);
+			Add<Image>(stars, "Star" + i);
 		Set(win, "stars", stars);
 		Set(win, "rewardCountText", Txt(Node("Reward", win.transform).transform, "Count"));
 		Btn(win.transform, "Close", summary.OnCloseClick);

@@ -296,10 +296,10 @@ namespace Match3
         IEnumerator _AddBonusByDelay(BonusType bonus, float delay, Vector3 fromWorldPos)
         {
             yield return new WaitForSeconds(delay);
-            // the board has to stand full, as at the start of a level
+            _numDelay--;
+            // the board has to stand full, as at the start of a level (it fills once the delay is over)
             while (haveFx || haveEmpty)
                 yield return null;
-            _numDelay--;
 
             int itr = GetRandomValidJewelItr(false);
             if (itr < 0)

@@ -1,0 +1,30 @@
+using System.Linq;
+using UnityEngine;
+using Match3;
+using Xunit;
+
+// Issue 7: the boosters picked on the level-start panel, played through the start.
+public class StartBoosterTests
+{
+    [Fact]
+    public void TwistAndFireworkFromTheStartPanelLandOnTheFilledBoard()
+    {
+        EngineHost.Reset();
+        Program.Boot("Map");
+        Program.Run("wait 2");
+        LevelManager.inst.selectLevel = 0;
+        ItemManager.inst.AddItem(ItemManager.ItemType.Twist, 1);
+        ItemManager.inst.AddItem(ItemManager.ItemType.Firework, 1);
+        ItemManager.inst.startItems.Add(ItemManager.ItemType.Twist);
+        ItemManager.inst.startItems.Add(ItemManager.ItemType.Firework);
+        GameController.GotoGame();
+        Program.Run("wait 5");
+
+        var field = Object.FindObjectOfType<GameField>().field;
+        var cells = Enumerable.Range(0, field.numCells).Select(field.GetCell).ToList();
+        Assert.DoesNotContain(cells, c => c.type < 0);
+        Assert.Contains(cells, c => c.bonus == BonusType.Super);
+        Assert.Contains(cells, c => c.bonus != BonusType.None && c.bonus != BonusType.Super);
+        Assert.Equal(0, ItemManager.inst.GetCount(ItemManager.ItemType.Twist));
+    }
+}
