@@ -246,13 +246,7 @@ public static partial class Scenes
 		Add<Camera>(root, "Main Camera").tag = "MainCamera";
 
 		// SweetHouseServer.Init asks here when the server's save differs from the local one
-		var choice = Add<UIChoiceVersionData>(root, "ChoiceVersionDataPanel");
-		choice.localLevelText = Txt(choice.transform, "LocalLevel");
-		choice.localDateText = Txt(choice.transform, "LocalDate");
-		choice.serverLevelText = Txt(choice.transform, "ServerLevel");
-		choice.serverDateText = Txt(choice.transform, "ServerDate");
-		Btn(choice.transform, "Local", choice.OnLocalClick);
-		Btn(choice.transform, "Server", choice.OnServerClick);
+		ChoiceVersion(root);
 	}
 
 	public static void BuildComicsStart()

@@ -37,8 +37,8 @@ public static partial class Scenes
 
 		var popup = Add<UIPopupGameText>(hud, "Popup");
 		popup.textObj = Node("Text", popup.transform);
-		Add<Text>(popup.textObj.transform, "Label");
-		JsonUtility.FromJsonOverwrite("{\"matchTexts\":[{\"count\":6,\"text\":\"Good!\"},{\"count\":9,\"text\":\"Great!\"},{\"count\":12,\"text\":\"Excellent!\"}]}", popup);
+		Term(popup.textObj.transform, "Label");
+		JsonUtility.FromJsonOverwrite("{\"matchTexts\":[{\"count\":6,\"text\":\"popup_good\"},{\"count\":9,\"text\":\"popup_great\"},{\"count\":12,\"text\":\"popup_excellent\"}]}", popup);
 		var reqFx = Add<UILevelReqCompleteFx>(hud, "GoalsCompleteFx");
 		Set(reqFx, "endFx", Node("EndFx", reqFx.transform));
 		Btn(hud, "Pause", () =>
@@ -129,8 +129,8 @@ public static partial class Scenes
 		Close(buyBonus);
 
 		var msg = Add<UIMsgPanel>(panels, "MsgPanel");
-		msg._tileText = Txt(msg.transform, "Title");
-		msg._msgText = Txt(msg.transform, "Text");
+		msg._tileText = Term(msg.transform, "Title");
+		msg._msgText = Term(msg.transform, "Text");
 		Btn(msg.transform, "Ok", msg.Hide);
 	}
 
@@ -241,21 +241,7 @@ public static partial class Scenes
 	static void GameCoinsShop(Transform panels)
 	{
 		var shop = Add<UICoinsShopPanel>(panels, "CoinsShopPanel");
-		var ad = Node("Ad", shop.transform);
-		Set(shop, "_adGroup", ad);
-		Btn(ad.transform, "WatchVideo", shop.OnWatchVideoClick);
-		Set(shop, "_coinsNumGroup", Node("CoinsNum", shop.transform));
-		for (int i = 1; i <= 4; i++)
-		{
-			var item = Add<UIPurchaseCoinsItem>(shop.transform, "Pack" + i);
-			item.purchaseID = "coins_" + i;
-			item.purchaseSaleID = "coins_" + i + "_sale";
-			item.textCoins = Txt(item.transform, "Coins");
-			item.groupSale = Node("Sale", item.transform);
-			item.textCoinsSale = Txt(item.groupSale.transform, "Coins");
-			item.textCoinsOld = Txt(item.groupSale.transform, "OldCoins");
-			item.textPrise = Txt(Btn(item.transform, "Buy", item.OnClickBuyBtn).transform, "Price");
-		}
+		CoinPacks(shop);
 		Close(shop);
 	}
 	#endregion

@@ -56,21 +56,7 @@ public static partial class Scenes
 		var offer = Node("Offer", coinsShop.transform);
 		Set(coinsShop, "_offerGroup", offer);
 		Set(coinsShop, "_offerTimerText", Txt(offer.transform, "Timer", "{0}"));
-		var ad = Node("Ad", coinsShop.transform);
-		Set(coinsShop, "_adGroup", ad);
-		Btn(ad.transform, "WatchVideo", coinsShop.OnWatchVideoClick);
-		Set(coinsShop, "_coinsNumGroup", Node("CoinsNum", coinsShop.transform));
-		for (int i = 1; i <= 4; i++)
-		{
-			var item = Add<UIPurchaseCoinsItem>(coinsShop.transform, "Pack" + i);
-			item.purchaseID = "coins_" + i;
-			item.purchaseSaleID = "coins_" + i + "_sale";
-			item.textCoins = Txt(item.transform, "Coins");
-			item.groupSale = Node("Sale", item.transform);
-			item.textCoinsSale = Txt(item.groupSale.transform, "Coins");
-			item.textCoinsOld = Txt(item.groupSale.transform, "OldCoins");
-			item.textPrise = Txt(Btn(item.transform, "Buy", item.OnClickBuyBtn).transform, "Price");
-		}
+		CoinPacks(coinsShop);
 		Close(coinsShop);
 		Close(Msg(panels, "MsgBuySeccessPanel", "msg_buy_success"));
 		Close(Msg(panels, "MsgBuyFailPanel", "msg_buy_fail"));
@@ -187,13 +173,7 @@ public static partial class Scenes
 		msg._msgText = Term(msg.transform, "Text");
 		Btn(msg.transform, "Ok", msg.Hide);
 
-		var choice = Add<UIChoiceVersionData>(panels, "ChoiceVersionDataPanel");
-		choice.localLevelText = Txt(choice.transform, "LocalLevel");
-		choice.localDateText = Txt(choice.transform, "LocalDate");
-		choice.serverLevelText = Txt(choice.transform, "ServerLevel");
-		choice.serverDateText = Txt(choice.transform, "ServerDate");
-		Btn(choice.transform, "Local", choice.OnLocalClick);
-		Btn(choice.transform, "Server", choice.OnServerClick);
+		ChoiceVersion(panels);
 
 		var notif = Add<UIMsgIOSConfirmNotifPanel>(panels, "MsgIOSConfirmNotifPanel");
 		Btn(notif.transform, "Ok", notif.Hide);
@@ -393,5 +373,37 @@ public static partial class Scenes
 			Btn(buttons, "Star" + (i + 1), () => onClick(star));
 		}
 		return stars;
+	}
+
+	/// <summary>The coins shop's video and the coin packs of the catalog, with their sale view.</summary>
+	static void CoinPacks(UICoinsShopPanel shop)
+	{
+		var ad = Node("Ad", shop.transform);
+		Set(shop, "_adGroup", ad);
+		Btn(ad.transform, "WatchVideo", shop.OnWatchVideoClick);
+		Set(shop, "_coinsNumGroup", Node("CoinsNum", shop.transform));
+		for (int i = 1; i <= 4; i++)
+		{
+			var item = Add<UIPurchaseCoinsItem>(shop.transform, "Pack" + i);
+			item.purchaseID = "coins_" + i;
+			item.purchaseSaleID = "coins_" + i + "_sale";
+			item.textCoins = Txt(item.transform, "Coins");
+			item.groupSale = Node("Sale", item.transform);
+			item.textCoinsSale = Txt(item.groupSale.transform, "Coins");
+			item.textCoinsOld = Txt(item.groupSale.transform, "OldCoins");
+			item.textPrise = Txt(Btn(item.transform, "Buy", item.OnClickBuyBtn).transform, "Price");
+		}
+	}
+
+	/// <summary>The choice between the local save and the server's, which SweetHouseServer.Init asks for.</summary>
+	static void ChoiceVersion(Transform parent)
+	{
+		var choice = Add<UIChoiceVersionData>(parent, "ChoiceVersionDataPanel");
+		choice.localLevelText = Txt(choice.transform, "LocalLevel");
+		choice.localDateText = Txt(choice.transform, "LocalDate");
+		choice.serverLevelText = Txt(choice.transform, "ServerLevel");
+		choice.serverDateText = Txt(choice.transform, "ServerDate");
+		Btn(choice.transform, "Local", choice.OnLocalClick);
+		Btn(choice.transform, "Server", choice.OnServerClick);
 	}
 }
