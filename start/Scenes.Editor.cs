@@ -94,24 +94,6 @@ public static partial class Scenes
 		analize.outText = Txt(analize.transform, "Text");
 	}
 
-	/// <summary>
-	/// The developer's panel of a level (UIEditGame, hidden at its start): speed, complexity, and
-	/// the way back to the editor or to the next, previous or same level. For the Game scene.
-	/// </summary>
-	public static UIEditGame EditGamePanel(Transform parent)
-	{
-		var edit = Add<UIEditGame>(parent, "EditGame");
-		var tr = edit.transform;
-		edit.numLevelText = Txt(tr, "Level");
-		Sld(tr, "Speed", 0.1f, 20f, 1f, edit.SliderValueChanged);
-		edit.sliderComplexity = Sld(tr, "Complexity", 0f, 1f, 0f, edit.DefSliderValueChanged);
-		Btn(tr, "Edit", edit.EditCurLevel, "Edit");
-		Btn(tr, "Prev", edit.EditPrevLevel, "<");
-		Btn(tr, "Next", edit.EditNextLevel, ">");
-		Btn(tr, "Replay", edit.EditReplayLevel, "Replay");
-		return edit;
-	}
-
 	static UISettingLevelPanel SettingLevelPanel(Transform root)
 	{
 		var panel = Add<UISettingLevelPanel>(root, "Settings");

@@ -107,31 +107,15 @@ public static partial class Scenes
 
 		// coins over the out-of-steps and booster panels, and the shops they open
 		var player = Add<UIPlayerPanel>(panels, "PlayerPanel");
-		Set(player, "_visible", true);
-		player.useFocus = false;
-		var coins = Node("Coins", player.transform).transform;
-		Node("icon", coins);
-		player.moneyText = Txt(coins, "Count");
-		player.moneyText.gameObject.AddComponent<UIPlayerDataText>().dataName = "prem";
-		player.moneyPlusBtn = Btn(coins, "Plus", player.OnClickPremPlus).gameObject;
+		PlayerCoins(player);
 
 		GameCoinsShop(panels);
 		Close(Msg(panels, "MsgBuySeccessPanel", "msg_buy_success"));
 		Close(Msg(panels, "MsgBuyFailPanel", "msg_buy_fail"));
 
-		var buyBonus = Add<UIBuyBonusPanel>(panels, "BuyBonusPanel");
-		buyBonus.textName = Term(buyBonus.transform, "Name");
-		buyBonus.textDesc = Term(buyBonus.transform, "Description");
-		buyBonus.textCount = Txt(buyBonus.transform, "Count");
-		buyBonus.icon = Add<Image>(buyBonus.transform, "Icon");
-		buyBonus.textPrice = Txt(Btn(buyBonus.transform, "Buy", buyBonus.OnClickBuy).transform, "Price");
-		Btn(buyBonus.transform, "Video", buyBonus.OnClickPlayVideo);
-		Close(buyBonus);
+		BuyBonusPanel(panels);
 
-		var msg = Add<UIMsgPanel>(panels, "MsgPanel");
-		msg._tileText = Term(msg.transform, "Title");
-		msg._msgText = Term(msg.transform, "Text");
-		Btn(msg.transform, "Ok", msg.Hide);
+		MsgPanel(panels);
 	}
 
 	/// <summary>

@@ -86,14 +86,7 @@ public static partial class Scenes
 		Txt(roulette.transform, "Spins").gameObject.AddComponent<UITextStat>().statName = "s_spinRoul";
 		Close(roulette);
 
-		var buyBonus = Add<UIBuyBonusPanel>(panels, "BuyBonusPanel");
-		buyBonus.textName = Term(buyBonus.transform, "Name");
-		buyBonus.textDesc = Term(buyBonus.transform, "Description");
-		buyBonus.textCount = Txt(buyBonus.transform, "Count");
-		buyBonus.icon = Add<Image>(buyBonus.transform, "Icon");
-		buyBonus.textPrice = Txt(Btn(buyBonus.transform, "Buy", buyBonus.OnClickBuy).transform, "Price");
-		Btn(buyBonus.transform, "Video", buyBonus.OnClickPlayVideo);
-		Close(buyBonus);
+		BuyBonusPanel(panels);
 
 		var unlockBonus = Add<UIUnlockBonusPanel>(panels, "UnlockBonusPanel");
 		unlockBonus.gameObject.AddComponent<Animator>();
@@ -168,10 +161,7 @@ public static partial class Scenes
 		Close(gift);
 
 		// messages
-		var msg = Add<UIMsgPanel>(panels, "MsgPanel");
-		msg._tileText = Term(msg.transform, "Title");
-		msg._msgText = Term(msg.transform, "Text");
-		Btn(msg.transform, "Ok", msg.Hide);
+		MsgPanel(panels);
 
 		ChoiceVersion(panels);
 
@@ -179,13 +169,7 @@ public static partial class Scenes
 		Btn(notif.transform, "Ok", notif.Hide);
 
 		// the player panel: coins, lives, name, social login
-		Set(player, "_visible", true);
-		player.useFocus = false;
-		var coins = Node("Coins", player.transform).transform;
-		Node("icon", coins);
-		player.moneyText = Txt(coins, "Count");
-		player.moneyText.gameObject.AddComponent<UIPlayerDataText>().dataName = "prem";
-		player.moneyPlusBtn = Btn(coins, "Plus", player.OnClickPremPlus).gameObject;
+		PlayerCoins(player);
 		var lifes = Add<UILifeBinding>(player.transform, "Lifes");
 		lifes.life = Node("Life", lifes.transform);
 		Txt(lifes.life.transform, "Count").gameObject.AddComponent<UIPlayerDataText>().dataName = "life";
@@ -348,6 +332,40 @@ public static partial class Scenes
 		var panel = Add<UIBasePanel>(parent, name);
 		Term(panel.transform, "Text").GetComponent<Localize>().Term = term;
 		return panel;
+	}
+
+	/// <summary>The player panel, always shown, with its coins and the plus that opens the coins shop.</summary>
+	static void PlayerCoins(UIPlayerPanel player)
+	{
+		Set(player, "_visible", true);
+		player.useFocus = false;
+		var coins = Node("Coins", player.transform).transform;
+		Node("icon", coins);
+		player.moneyText = Txt(coins, "Count");
+		player.moneyText.gameObject.AddComponent<UIPlayerDataText>().dataName = "prem";
+		player.moneyPlusBtn = Btn(coins, "Plus", player.OnClickPremPlus).gameObject;
+	}
+
+	/// <summary>The booster shop: a booster's name, description, count and price, bought with coins or a video.</summary>
+	static void BuyBonusPanel(Transform panels)
+	{
+		var buyBonus = Add<UIBuyBonusPanel>(panels, "BuyBonusPanel");
+		buyBonus.textName = Term(buyBonus.transform, "Name");
+		buyBonus.textDesc = Term(buyBonus.transform, "Description");
+		buyBonus.textCount = Txt(buyBonus.transform, "Count");
+		buyBonus.icon = Add<Image>(buyBonus.transform, "Icon");
+		buyBonus.textPrice = Txt(Btn(buyBonus.transform, "Buy", buyBonus.OnClickBuy).transform, "Price");
+		Btn(buyBonus.transform, "Video", buyBonus.OnClickPlayVideo);
+		Close(buyBonus);
+	}
+
+	/// <summary>The message that UIMsgPanel.Show fills with a title and a text.</summary>
+	static void MsgPanel(Transform panels)
+	{
+		var msg = Add<UIMsgPanel>(panels, "MsgPanel");
+		msg._tileText = Term(msg.transform, "Title");
+		msg._msgText = Term(msg.transform, "Text");
+		Btn(msg.transform, "Ok", msg.Hide);
 	}
 
 	/// <summary>A yes/no dialog whose body is a term (SetBody fills its {0}).</summary>

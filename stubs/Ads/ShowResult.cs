@@ -3,8 +3,6 @@ namespace Ads
 {
 	public enum ShowResult
 	{
-		Failed,
-		Skipped,
 		Finished
 	}
 }

@@ -6,8 +6,5 @@ namespace Firebase
 		static FirebaseApp _default = new FirebaseApp();
 
 		public static FirebaseApp DefaultInstance { get { return _default; } }
-
-		// set by SetEditorDatabaseUrl; never contacted
-		internal string databaseUrl;
 	}
 }

@@ -1,11 +1,10 @@
-// Stand-in for Firebase's editor extensions: the database URL is stored, never contacted.
+// Stand-in for Firebase's editor extensions: the database URL is never contacted.
 namespace Firebase.Unity.Editor
 {
 	public static class FirebaseEditorExtensions
 	{
 		public static void SetEditorDatabaseUrl(this FirebaseApp app, string url)
 		{
-			app.databaseUrl = url;
 		}
 	}
 }

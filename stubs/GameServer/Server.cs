@@ -1,5 +1,4 @@
 // Stand-in for the game's server behind SweetHouseServer: saves and mails kept as files in the persistent data folder.
-using System;
 using System.IO;
 using UnityEngine;
 

@@ -24,7 +24,7 @@ namespace I2.Loc
 				if (lines[i].Trim().Length == 0)
 					continue;
 				var fields = SplitCsv(lines[i]);
-				_terms[fields[0]] = new TermData { Term = fields[0], Languages = fields.GetRange(1, fields.Count - 1).ToArray() };
+				_terms[fields[0]] = new TermData { Languages = fields.GetRange(1, fields.Count - 1).ToArray() };
 			}
 		}
 

@@ -3,7 +3,6 @@ namespace I2.Loc
 {
 	public class TermData
 	{
-		public string Term;
 		public string[] Languages;
 	}
 }

@@ -36,7 +36,6 @@ namespace UnityEngine
 
 		float _time;
 		bool _completeSent;
-		Dictionary<string, bool> _bools = new Dictionary<string, bool>();
 
 		public Animator()
 		{
@@ -116,14 +115,6 @@ namespace UnityEngine
 
 		public void SetBool(string name, bool value)
 		{
-			_bools[name] = value;
-		}
-
-		public bool GetBool(string name)
-		{
-			bool value;
-			_bools.TryGetValue(name, out value);
-			return value;
 		}
 	}
 }

@@ -14,23 +14,19 @@ namespace UnityEngine
 	[AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
 	public class HeaderAttribute : PropertyAttribute
 	{
-		public readonly string header;
-		public HeaderAttribute(string header) { this.header = header; }
+		public HeaderAttribute(string header) { }
 	}
 
 	[AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
 	public class SpaceAttribute : PropertyAttribute
 	{
-		public readonly float height;
-		public SpaceAttribute(float height) { this.height = height; }
+		public SpaceAttribute(float height) { }
 	}
 
 	[AttributeUsage(AttributeTargets.Field)]
 	public sealed class RangeAttribute : PropertyAttribute
 	{
-		public readonly float min;
-		public readonly float max;
-		public RangeAttribute(float min, float max) { this.min = min; this.max = max; }
+		public RangeAttribute(float min, float max) { }
 	}
 
 	[AttributeUsage(AttributeTargets.Field)]

@@ -4,7 +4,6 @@ namespace UnityEngine
 	public class Camera : Behaviour
 	{
 		public float orthographicSize = 5f;
-		float? _aspect;
 
 		// the active camera tagged MainCamera, else the first active camera
 		public static Camera main
@@ -20,12 +19,6 @@ namespace UnityEngine
 				}
 				return first;
 			}
-		}
-
-		public float aspect
-		{
-			get { return _aspect ?? (float)Screen.width / Screen.height; }
-			set { _aspect = value; }
 		}
 
 		// world units per screen pixel

@@ -38,14 +38,6 @@ namespace UnityEngine
 		public void Reset() { }
 	}
 
-	// counts unscaled time
-	public class WaitForSecondsRealtime : CustomYieldInstruction
-	{
-		double _until;
-		public WaitForSecondsRealtime(float time) { _until = Time.m_UnscaledTime + time; }
-		public override bool keepWaiting { get { return Time.m_UnscaledTime < _until - 1e-6; } }
-	}
-
 	// a scene load: done when the EngineHost has loaded the scene
 	public class AsyncOperation : YieldInstruction
 	{

@@ -14,7 +14,6 @@ namespace UnityEngine
 		public static void LogFormat(string format, params object[] args) { Write("", string.Format(format, args)); }
 		public static void LogWarning(object message) { Write("Warning: ", message); }
 		public static void LogError(object message) { Write("Error: ", message); }
-		public static void LogErrorFormat(string format, params object[] args) { Write("Error: ", string.Format(format, args)); }
 		public static void LogException(Exception exception) { Write("Exception: ", exception); }
 	}
 }

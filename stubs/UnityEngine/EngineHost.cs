@@ -37,7 +37,6 @@ namespace UnityEngine
 			public MonoBehaviour target;
 			public string method;
 			public double due;
-			public float repeat;
 		}
 
 		#region Host API
@@ -60,12 +59,8 @@ namespace UnityEngine
 		// GetKeyDown is true for the key during the next frame only
 		public static void PressKey(KeyCode key) { Input.Press(key); }
 
-		// a click of the mouse button (0 left) in the next frame
-		public static void MouseDown(int button) { Input.Press(KeyCode.Mouse0 + button); }
-
 		public static void RegisterScene(string name, Action build)
 		{
-			if (!SceneManager.builders.ContainsKey(name)) SceneManager.buildOrder.Add(name);
 			SceneManager.builders[name] = build;
 		}
 
@@ -417,19 +412,14 @@ namespace UnityEngine
 		#endregion
 
 		#region Invoke
-		internal static void AddInvoke(MonoBehaviour mb, string method, float time, float repeat)
+		internal static void AddInvoke(MonoBehaviour mb, string method, float time)
 		{
-			_invokes.Add(new Invocation { target = mb, method = method, due = Time.m_Time + time, repeat = repeat });
+			_invokes.Add(new Invocation { target = mb, method = method, due = Time.m_Time + time });
 		}
 
 		internal static void CancelInvoke(MonoBehaviour mb, string method)
 		{
-			_invokes.RemoveAll(i => ReferenceEquals(i.target, mb) && (method == null || i.method == method));
-		}
-
-		internal static bool IsInvoking(MonoBehaviour mb, string method)
-		{
-			return _invokes.Exists(i => ReferenceEquals(i.target, mb) && (method == null || i.method == method));
+			_invokes.RemoveAll(i => ReferenceEquals(i.target, mb) && i.method == method);
 		}
 
 		// Invoke goes on while the object is inactive, as in Unity; it ends with the object
@@ -440,8 +430,7 @@ namespace UnityEngine
 				if (!_invokes.Contains(i)) continue;
 				if (i.target.m_Destroyed) { _invokes.Remove(i); continue; }
 				if (Time.m_Time < i.due - 1e-6) continue;
-				if (i.repeat > 0f) i.due += i.repeat;
-				else _invokes.Remove(i);
+				_invokes.Remove(i);
 				MethodInfo m = FindMethod(i.target.GetType(), i.method, 0);
 				if (m == null) Debug.LogError("Trying to Invoke method: " + i.target.GetType().Name + "." + i.method + " couldn't be called.");
 				else Invoke(m, i.target, null);

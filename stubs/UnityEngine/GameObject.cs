@@ -18,8 +18,6 @@ namespace UnityEngine
 		public string tag = "Untagged";
 		public int layer;
 
-		public GameObject() : this("New Game Object") { }
-
 		public GameObject(string name, params Type[] components)
 		{
 			this.name = name;
@@ -111,13 +109,6 @@ namespace UnityEngine
 			return null;
 		}
 
-		public T[] GetComponents<T>()
-		{
-			List<T> list = new List<T>();
-			GetComponents(list);
-			return list.ToArray();
-		}
-
 		public void GetComponents<T>(List<T> results)
 		{
 			results.Clear();
@@ -148,8 +139,6 @@ namespace UnityEngine
 			GetComponentsInChildren(includeInactive, list);
 			return list.ToArray();
 		}
-
-		public void GetComponentsInChildren<T>(List<T> results) { GetComponentsInChildren(false, results); }
 
 		public void GetComponentsInChildren<T>(bool includeInactive, List<T> results)
 		{
@@ -199,27 +188,10 @@ namespace UnityEngine
 				Debug.LogError("SendMessage " + methodName + " has no receiver!");
 		}
 
-		public void BroadcastMessage(string methodName) { BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-		public void BroadcastMessage(string methodName, object parameter) { BroadcastMessage(methodName, parameter, SendMessageOptions.RequireReceiver); }
-		public void BroadcastMessage(string methodName, SendMessageOptions options) { BroadcastMessage(methodName, null, options); }
-
 		public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options)
 		{
 			if (!Broadcast(methodName, parameter) && options == SendMessageOptions.RequireReceiver)
 				Debug.LogError("BroadcastMessage " + methodName + " has no receiver!");
-		}
-
-		public void SendMessageUpwards(string methodName) { SendMessageUpwards(methodName, null, SendMessageOptions.RequireReceiver); }
-		public void SendMessageUpwards(string methodName, object value) { SendMessageUpwards(methodName, value, SendMessageOptions.RequireReceiver); }
-		public void SendMessageUpwards(string methodName, SendMessageOptions options) { SendMessageUpwards(methodName, null, options); }
-
-		public void SendMessageUpwards(string methodName, object value, SendMessageOptions options)
-		{
-			bool received = false;
-			for (Transform t = transform; t != null; t = t.parent)
-				received |= t.gameObject.Send(methodName, value);
-			if (!received && options == SendMessageOptions.RequireReceiver)
-				Debug.LogError("SendMessage " + methodName + " has no receiver!");
 		}
 
 		bool Broadcast(string methodName, object value)
@@ -242,8 +214,6 @@ namespace UnityEngine
 		#endregion
 
 		#region Find
-		public bool CompareTag(string tag) { return this.tag == tag; }
-
 		// an active object by name, or by a path from a root such as "Map/Panels"
 		public static GameObject Find(string name)
 		{

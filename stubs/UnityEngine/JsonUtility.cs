@@ -3,10 +3,8 @@
 // nested types only when [Serializable], lists and arrays of them; enums as ints; UnityEngine.Object
 // fields are left out.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.IO;
-using System.Linq;
 using System.Reflection;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Serialization;

@@ -6,12 +6,8 @@ namespace UnityEngine
 	public class MonoBehaviour : Behaviour
 	{
 		#region Invoke
-		public void Invoke(string methodName, float time) { EngineHost.AddInvoke(this, methodName, time, -1f); }
-		public void InvokeRepeating(string methodName, float time, float repeatRate) { EngineHost.AddInvoke(this, methodName, time, repeatRate); }
-		public void CancelInvoke() { EngineHost.CancelInvoke(this, null); }
+		public void Invoke(string methodName, float time) { EngineHost.AddInvoke(this, methodName, time); }
 		public void CancelInvoke(string methodName) { EngineHost.CancelInvoke(this, methodName); }
-		public bool IsInvoking() { return EngineHost.IsInvoking(this, null); }
-		public bool IsInvoking(string methodName) { return EngineHost.IsInvoking(this, methodName); }
 		#endregion
 
 		#region Coroutines
@@ -26,11 +22,7 @@ namespace UnityEngine
 			return EngineHost.StartCoroutine(this, routine);
 		}
 
-		public void StopCoroutine(IEnumerator routine) { EngineHost.StopCoroutines(this, routine, null); }
 		public void StopCoroutine(Coroutine routine) { EngineHost.StopCoroutines(this, null, routine); }
-		public void StopAllCoroutines() { EngineHost.StopCoroutines(this, null, null); }
 		#endregion
-
-		public static void print(object message) { Debug.Log(message); }
 	}
 }

@@ -24,8 +24,6 @@ namespace UnityEngine
 			set { if (this is Component) ((Component)this).gameObject._name = value; else _name = value; }
 		}
 
-		public int GetInstanceID() { return _id; }
-
 		public override string ToString() { return name + " (" + GetType().FullName + ")"; }
 
 		#region Fake null
@@ -96,36 +94,23 @@ namespace UnityEngine
 			return list.ToArray();
 		}
 
-		public static Object[] FindObjectsOfType(Type type)
-		{
-			return new List<Object>(EngineHost.ActiveObjects(type)).ToArray();
-		}
 		#endregion
 
 		#region Instantiate
 		public static T Instantiate<T>(T original) where T : Object { return (T)Instantiate((Object)original); }
-		public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Instantiate((Object)original, parent, false); }
 		public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object { return (T)Instantiate((Object)original, parent, worldPositionStays); }
-		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object { return (T)Instantiate((Object)original, position, rotation); }
-		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object { return (T)Instantiate((Object)original, position, rotation, parent); }
 
 		// without a parent, or with worldPositionStays, the clone keeps the original's place in the world
 		public static Object Instantiate(Object original)
 		{
 			if (!(original is GameObject) && !(original is Component)) return CloneAsset(original);
-			return Clone(original, null, true, false, Vector3.zero, Quaternion.identity);
+			return Clone(original, null, true);
 		}
-
-		public static Object Instantiate(Object original, Transform parent) { return Instantiate(original, parent, false); }
 
 		public static Object Instantiate(Object original, Transform parent, bool worldPositionStays)
 		{
-			return Clone(original, parent, worldPositionStays, false, Vector3.zero, Quaternion.identity);
+			return Clone(original, parent, worldPositionStays);
 		}
-
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Clone(original, null, true, true, position, rotation); }
-
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent) { return Clone(original, parent, true, true, position, rotation); }
 
 		// textures, sprites, clips: a shallow copy with its own arrays (e.g. the pixels)
 		static Object CloneAsset(Object original)
@@ -141,7 +126,7 @@ namespace UnityEngine
 		}
 
 		// A deep copy of the hierarchy: references into the copied tree point to the copies.
-		static Object Clone(Object original, Transform parent, bool worldPositionStays, bool placed, Vector3 position, Quaternion rotation)
+		static Object Clone(Object original, Transform parent, bool worldPositionStays)
 		{
 			GameObject srcRoot = original is Component ? ((Component)original).gameObject : (GameObject)original;
 			Dictionary<object, object> map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
@@ -152,12 +137,7 @@ namespace UnityEngine
 					CopyFields((Component)pair.Key, (Component)pair.Value, map);
 
 			Transform t = root.transform, src = srcRoot.transform;
-			if (placed)
-			{
-				t.position = position;
-				t.rotation = rotation;
-			}
-			else if (worldPositionStays)
+			if (worldPositionStays)
 			{
 				t.position = src.position;
 				t.rotation = src.rotation;

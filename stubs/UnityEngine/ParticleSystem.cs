@@ -32,12 +32,6 @@ namespace UnityEngine
 			_playTime = Time.time;
 		}
 
-		public void Stop()
-		{
-			_started = true;
-			_playing = false;
-		}
-
 		public bool IsAlive(bool withChildren)
 		{
 			if (!withChildren)

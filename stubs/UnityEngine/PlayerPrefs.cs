@@ -10,7 +10,6 @@ namespace UnityEngine
 		class Data
 		{
 			public Dictionary<string, int> ints = new Dictionary<string, int>();
-			public Dictionary<string, float> floats = new Dictionary<string, float>();
 			public Dictionary<string, string> strings = new Dictionary<string, string>();
 		}
 
@@ -34,12 +33,10 @@ namespace UnityEngine
 		static void Remove(string key)
 		{
 			data.ints.Remove(key);
-			data.floats.Remove(key);
 			data.strings.Remove(key);
 		}
 
 		public static void SetInt(string key, int value) { Remove(key); data.ints[key] = value; Save(); }
-		public static void SetFloat(string key, float value) { Remove(key); data.floats[key] = value; Save(); }
 		public static void SetString(string key, string value) { Remove(key); data.strings[key] = value; Save(); }
 
 		public static int GetInt(string key, int defaultValue = 0)
@@ -48,19 +45,12 @@ namespace UnityEngine
 			return data.ints.TryGetValue(key, out v) ? v : defaultValue;
 		}
 
-		public static float GetFloat(string key, float defaultValue = 0f)
-		{
-			float v;
-			return data.floats.TryGetValue(key, out v) ? v : defaultValue;
-		}
-
 		public static string GetString(string key, string defaultValue = "")
 		{
 			string v;
 			return data.strings.TryGetValue(key, out v) ? v : defaultValue;
 		}
 
-		public static bool HasKey(string key) { return data.ints.ContainsKey(key) || data.floats.ContainsKey(key) || data.strings.ContainsKey(key); }
 		public static void DeleteKey(string key) { Remove(key); Save(); }
 		public static void DeleteAll() { _data = new Data(); Save(); }
 

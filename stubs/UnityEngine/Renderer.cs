@@ -8,7 +8,6 @@ namespace UnityEngine
 		// sorting layers by id, made as they are named
 		static List<string> _layers = new List<string> { "Default" };
 
-		public bool enabled = true;
 		public Material sharedMaterial;
 		public int sortingOrder;
 		public int sortingLayerID;

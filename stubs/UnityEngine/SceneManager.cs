@@ -7,8 +7,7 @@ namespace UnityEngine.SceneManagement
 {
 	public enum LoadSceneMode
 	{
-		Single = 0,
-		Additive = 1
+		Single = 0
 	}
 
 	public struct Scene
@@ -18,9 +17,7 @@ namespace UnityEngine.SceneManagement
 		internal Scene(SceneManager.SceneInfo info) { this.info = info; }
 
 		public string name { get { return info == null ? null : info.name; } }
-		public int buildIndex { get { return info == null ? -1 : info.buildIndex; } }
 		public int handle { get { return info == null ? 0 : info.handle; } }
-		public bool isLoaded { get { return info != null && info.loaded; } }
 
 		public GameObject[] GetRootGameObjects()
 		{
@@ -30,8 +27,6 @@ namespace UnityEngine.SceneManagement
 			return roots.ToArray();
 		}
 
-		public static bool operator ==(Scene a, Scene b) { return a.info == b.info; }
-		public static bool operator !=(Scene a, Scene b) { return a.info != b.info; }
 		public override bool Equals(object other) { return other is Scene && ((Scene)other).info == info; }
 		public override int GetHashCode() { return handle; }
 	}
@@ -42,13 +37,10 @@ namespace UnityEngine.SceneManagement
 		{
 			public string name;
 			public int handle;
-			public int buildIndex;
-			public bool loaded;
 		}
 
 		static int _nextHandle;
 		internal static readonly Dictionary<string, Action> builders = new Dictionary<string, Action>();
-		internal static readonly List<string> buildOrder = new List<string>();
 		internal static SceneInfo active;
 		internal static SceneInfo dontDestroyScene;
 		// a load asked for inside a frame happens at its end
@@ -93,8 +85,8 @@ namespace UnityEngine.SceneManagement
 
 		internal static void Reset()
 		{
-			active = new SceneInfo { name = "", handle = ++_nextHandle, buildIndex = -1, loaded = true };
-			dontDestroyScene = new SceneInfo { name = "DontDestroyOnLoad", handle = ++_nextHandle, buildIndex = -1, loaded = true };
+			active = new SceneInfo { name = "", handle = ++_nextHandle };
+			dontDestroyScene = new SceneInfo { name = "DontDestroyOnLoad", handle = ++_nextHandle };
 			pendingLoad = null;
 			asyncLoads.Clear();
 			sceneLoaded = null;
@@ -133,10 +125,9 @@ namespace UnityEngine.SceneManagement
 			foreach (GameObject go in EngineHost.SceneObjects())
 				if (go.transform.parent == null && go.m_Scene == old)
 					EngineHost.DestroyNow(go);
-			old.loaded = false;
 			if (sceneUnloaded != null) EngineHost.Guard(() => sceneUnloaded(new Scene(old)));
 
-			active = new SceneInfo { name = sceneName, handle = ++_nextHandle, buildIndex = buildOrder.IndexOf(sceneName), loaded = true };
+			active = new SceneInfo { name = sceneName, handle = ++_nextHandle };
 			EngineHost.building = true;
 			EngineHost.Guard(build);
 			EngineHost.building = false;

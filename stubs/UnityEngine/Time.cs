@@ -13,7 +13,6 @@ namespace UnityEngine
 		public static float unscaledDeltaTime { get { return m_UnscaledDeltaTime; } }
 		// the simulated clock: frames, not the wall clock
 		public static float realtimeSinceStartup { get { return (float)m_UnscaledTime; } }
-		public static int frameCount { get { return m_FrameCount; } }
 		public static float timeScale = 1f;
 		public static float maximumDeltaTime = 0.3333333f;
 

@@ -30,8 +30,6 @@ namespace UnityEngine
 
 		public IEnumerator GetEnumerator() { return new List<Transform>(children).GetEnumerator(); }
 
-		public void SetParent(Transform p) { SetParent(p, true); }
-
 		public void SetParent(Transform p, bool worldPositionStays)
 		{
 			if (p == _parent) return;

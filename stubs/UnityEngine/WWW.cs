@@ -1,7 +1,6 @@
 // Stand-in for UnityEngine's WWW (Unity is not available here): reads local files only; there is no network.
 using System;
 using System.IO;
-using System.Text;
 
 namespace UnityEngine
 {
@@ -10,8 +9,6 @@ namespace UnityEngine
 		public string url { get; private set; }
 		public byte[] bytes { get; private set; }
 		public string error { get; private set; }
-		public bool isDone { get { return true; } }
-		public float progress { get { return 1f; } }
 
 		// file:// URLs and plain paths are read at once; any other URL fails
 		public WWW(string url)
@@ -27,8 +24,6 @@ namespace UnityEngine
 				bytes = File.ReadAllBytes(path);
 			if (bytes == null) bytes = new byte[0];
 		}
-
-		public string text { get { return new UTF8Encoding(false).GetString(bytes).TrimStart('\uFEFF'); } }
 
 		// a new texture each time, as in Unity
 		public Texture2D texture

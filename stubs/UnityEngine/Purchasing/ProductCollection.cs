@@ -1,6 +1,4 @@
 // Stand-in for Unity IAP (UnityEngine.Purchasing): the products the store lists.
-using System.Collections.Generic;
-
 namespace UnityEngine.Purchasing
 {
 	public class ProductCollection
