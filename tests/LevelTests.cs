@@ -4,22 +4,18 @@ using Xunit;
 
 public class LevelTests
 {
-    // GameStatistic keeps one process-wide Statistic: the stats a test needs are added when missing.
+    // GameStatistic keeps one process-wide Statistic: made once from the shipped definitions, as the Preloader makes it.
     static void NeedStats(params string[] names)
     {
         if (GameStatistic.inst == null)
         {
             var go = new GameObject("GameStatistic");
             go.SetActive(false);
-            go.AddComponent<GameStatistic>().stats = new GameStatistic.StatDef[0];
+            Scenes.Json(go.AddComponent<GameStatistic>(), "Statistics");
             go.SetActive(true);
         }
-        var ids = new Dictionary<string, StatID> { { "t_steps", StatID.Steps }, { "t_score", StatID.Score }, { "t_stars", StatID.Stars }, { "t_moneyUsed", StatID.MoneyUsed } };
         foreach (var name in names)
-        {
-            if (GameStatistic.GetStat(name) == null)
-                GameStatistic.inst.AddStat(GameStatistic.StatIDToString(ids[name]), new Exp.Stat(name, Exp.Stat.Summ, true, 0));
-        }
+            Assert.NotNull(GameStatistic.GetStat(name));
         GameStatistic.inst.Reset();
     }
 
