@@ -134,6 +134,8 @@ public class GameTests
     public void TestMatch3SwapsClearsDropsAndRefillsOnTwoTaps()
     {
         EngineHost.Reset();
+        // the bench's board is drawn at random: this draw has a move
+        Random.InitState(1);
         Program.Boot("TestMatch3");
         Program.Run("wait 1");
         var bench = Object.FindObjectOfType<TestMatch3>();

@@ -159,6 +159,8 @@ public class ServiceTests
 	{
 		OpenMap(25);
 		GameSave.inst.RobLife();
+		// the prizes are drawn at random: this draw gives two that add to what the player has
+		UnityEngine.Random.InitState(1);
 		// the rate prompt of level 12 and later comes first
 		Program.Run("key back");
 		int wealth = Wealth();
