@@ -183,20 +183,22 @@ public class ModeTests
         }
     }
 
-    [Fact]
-    public void SoilBesideAMatchIsCleared()
+    /// <summary> Soil (level 9, on the three bottom rows) and brick (level 6) hold no jewel; a match beside them clears them </summary>
+    [Theory]
+    [InlineData(9, 1, CellFlag.Box, "t_box")]
+    [InlineData(6, 0, CellFlag.Brick, "t_brick")]
+    public void ObstacleBesideAMatchIsCleared(int level, int column, CellFlag flag, string stat)
     {
-        var gf = Board(9);
-        // soil on the three bottom rows
-        int soil = Itr(gf, 1, 4);
-        Assert.True(gf.field.IsState(soil, CellFlag.Box));
-        Assert.Null(gf.GetJewel(soil));
+        var gf = Board(level);
+        int cell = Itr(gf, column, 4);
+        Assert.True(gf.field.IsState(cell, flag));
+        Assert.Null(gf.GetJewel(cell));
 
-        MatchColumn(gf, 1, 1);
+        MatchColumn(gf, column, 1);
         EngineHost.Seconds(2);
-        Assert.Equal(1, Stat("t_box"));
-        Assert.False(gf.field.IsState(soil, CellFlag.Box));
-        Assert.NotNull(gf.GetJewel(soil));
+        Assert.Equal(1, Stat(stat));
+        Assert.False(gf.field.IsState(cell, flag));
+        Assert.NotNull(gf.GetJewel(cell));
     }
 
     [Fact]
@@ -257,21 +259,6 @@ public class ModeTests
         EngineHost.Seconds(2);
         Assert.Equal(3, Stat("t_freeze"));
         Assert.False(gf.field.IsState(Itr(gf, 2, 3), CellFlag.Freeze));
-    }
-
-    [Fact]
-    public void BrickBesideAMatchBreaks()
-    {
-        var gf = Board(6);
-        int brick = Itr(gf, 0, 4);
-        Assert.True(gf.field.IsState(brick, CellFlag.Brick));
-        Assert.Null(gf.GetJewel(brick));
-
-        MatchColumn(gf, 0, 1);
-        EngineHost.Seconds(2);
-        Assert.Equal(1, Stat("t_brick"));
-        Assert.False(gf.field.IsState(brick, CellFlag.Brick));
-        Assert.NotNull(gf.GetJewel(brick));
     }
 
     [Fact]
