@@ -169,7 +169,8 @@ public class MapUI : MonoBehaviour
 		GameSave.inst.newLevelIndex = -1;
 		if (level >= LevelManager.inst.countLevels)
 		{
-			GameController.GotoEndComics();
+			// once the map's own load is over (its end clears the load that starts now)
+			ProcessDelay.Cell(GameController.GotoEndComics, Params.inst.newLevelFxDelay);
 			return;
 		}
 		if (OnNewLevelTriger != null)

@@ -80,4 +80,14 @@ public class MapTests
 		Assert.True(Btn(3).enabledLevel && Btn(3).current.activeSelf);
 		Assert.Equal(3, MapUI.lastCurrentLevel);
 	}
+
+	[Fact]
+	public void WinningTheLastLevelOpensTheEndComicsOnceTheMapHasLoaded()
+	{
+		OpenMap();
+		GameSave.inst.newLevelIndex = LevelManager.inst.countLevels;
+		GameController.GotoMap();
+		EngineHost.Seconds(6f);
+		Assert.Equal("ComicsEnd", SceneManager.GetActiveScene().name);
+	}
 }
