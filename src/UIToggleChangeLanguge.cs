@@ -28,7 +28,7 @@ public class UIToggleChangeLanguge : MonoBehaviour
 			// toggle on.
 			if(slc && LocalizationManager.CurrentLanguage != slc._Language)
 			{
-				slc.ApplyLanguage();
+				GameSave.inst.currentLanguage = slc._Language;
 			}
 		}
 	}

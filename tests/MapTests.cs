@@ -90,4 +90,21 @@ public class MapTests
 		EngineHost.Seconds(6f);
 		Assert.Equal("ComicsEnd", SceneManager.GetActiveScene().name);
 	}
+
+	[Fact]
+	public void TheLanguageTurnedOnInSettingsIsShownAtTheNextLaunch()
+	{
+		EngineHost.Reset();
+		Program.Boot("Map");
+		Program.Run("click Map/MainPanel/MobileLandscape/Settings");
+		Program.Run("toggle Map/Panels/SettingsPanel/Languages/German on");
+		Program.Run("quit");
+
+		string folder = Application.persistentDataPath;
+		EngineHost.Reset();
+		EngineHost.persistentDataPath = folder;
+		Program.Boot("Map");
+		Program.Run("frames 2");
+		Assert.Equal("German", I2.Loc.LocalizationManager.CurrentLanguage);
+	}
 }

@@ -1,4 +1,4 @@
-// Stand-in for I2 Localization's SetLanguage component: switches to its language.
+// Stand-in for I2 Localization's SetLanguage component: names its language.
 using UnityEngine;
 
 namespace I2.Loc
@@ -6,10 +6,5 @@ namespace I2.Loc
 	public class SetLanguage : MonoBehaviour
 	{
 		public string _Language;
-
-		public void ApplyLanguage()
-		{
-			LocalizationManager.CurrentLanguage = _Language;
-		}
 	}
 }
