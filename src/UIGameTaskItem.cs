@@ -115,12 +115,11 @@ public class UIGameTaskItem : MonoBehaviour
         {
             if (_data.isStatTask)
             {
+                progress.gameObject.SetActive(true);
                 progress.text = string.Format("{0}/{1}", _data.curValue, _data.needValue);
             }
             else
             {
-                // Non-stat tasks hide progress, but it is never shown again here, so a reused item
-                // keeps it hidden.
                 progress.gameObject.SetActive(false);
             }
         }

@@ -19,7 +19,7 @@ public static partial class Scenes
 		Add<Camera>(root, "Main Camera");
 		map.levels = Node("Levels", root).transform;
 		map.levelPrefab = MapLevelPrefab();
-		map.taskLevelMark = Node("TaskLevelMark", root);
+		map.taskLevelMark = Add<Image>(root, "TaskLevelMark").gameObject;
 
 		// HUD and panels
 		var panels = Node("Panels", root).transform;

@@ -1,5 +1,6 @@
 using UnityEngine;
 using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 using Xunit;
 
 public class MapTests
@@ -106,5 +107,28 @@ public class MapTests
 		Program.Boot("Map");
 		Program.Run("frames 2");
 		Assert.Equal("German", I2.Loc.LocalizationManager.CurrentLanguage);
+	}
+
+	[Fact]
+	public void ReusedTaskItemsShowTheProgressOfStatTasksAndTheSelectedTaskMarksItsLevel()
+	{
+		OpenMap();
+		Program.Run("click Map/MainPanel/MobileLandscape/Tasks");
+		Program.Run("wait 1");
+		Program.Run("click Map/Panels/GameTaskPanel/Close");
+		Program.Run("wait 1");
+		// the social tasks come in after the login, into the items the first list used
+		Program.Run("click Map/PlayerPanel/Facebook/Login");
+		Program.Run("click Map/MainPanel/MobileLandscape/Tasks");
+		Program.Run("wait 1");
+		var tasks = GameTaskManager.inst.GetTaskList(GameSave.inst.currentLevel);
+		var items = UIGameTaskPanel.inst.Container;
+		Assert.Contains(tasks, t => t.isStatTask && !t.isComplete);
+		for (int i = 0; i < tasks.Count; i++)
+			Assert.Equal(tasks[i].isStatTask, items.GetChild(i + 1).GetComponent<UIGameTaskItem>().progress.gameObject.activeSelf);
+
+		int level = tasks.FindIndex(t => t.isLevelTask && !t.isComplete);
+		items.GetChild(level + 1).GetComponent<Toggle>().isOn = true;
+		Assert.Contains("/TaskLevelMark [image]", Program.Run("screen"));
 	}
 }
