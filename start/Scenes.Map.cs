@@ -229,10 +229,10 @@ public static partial class Scenes
 		Set(goals, "TaskPrefab", goal);
 
 		panel.bonuses = Node("Bonuses", panel.transform).GetComponent<RectTransform>();
-		foreach (var type in new[] { ItemManager.ItemType.Steps, ItemManager.ItemType.Twist, ItemManager.ItemType.Firework })
+		foreach (var type in new[] { ItemManager.ItemType.Steps, ItemManager.ItemType.Twist, ItemManager.ItemType.Firework, ItemManager.ItemType.Bomb })
 		{
-			var tip = Add<UIBonusTip>(panel.bonuses, type.ToString());
-			tip.gameObject.AddComponent<Toggle>();
+			// on (not taken), as the scene holds it; a change of a tip's choice shows the new price
+			var tip = Tgl(panel.bonuses, type.ToString(), true, v => panel.RefreshPrice()).gameObject.AddComponent<UIBonusTip>();
 			tip.itemType = type;
 			tip.count = Txt(tip.transform, "Count").gameObject;
 			tip.count.AddComponent<UIBonusText>().itemType = type;

@@ -27,4 +27,23 @@ public class StartBoosterTests
         Assert.Contains(cells, c => c.bonus != BonusType.None && c.bonus != BonusType.Super);
         Assert.Equal(0, ItemManager.inst.GetCount(ItemManager.ItemType.Twist));
     }
+
+    [Fact]
+    public void AnOwnedBombIsOfferedAndThePriceFollowsTheTips()
+    {
+        EngineHost.Reset();
+        Program.Boot("Map");
+        Program.Run("wait 2");
+        ItemManager.inst.AddItem(ItemManager.ItemType.Bomb, 1);
+        ItemManager.inst.AddItem(ItemManager.ItemType.Steps, 0);
+        Program.Run("click Map/Levels/Level1");
+        Program.Run("wait 1");
+        string screen = Program.Run("screen");
+        Assert.Contains("StartLevelPanel/Bonuses/Bomb [toggle off]", screen);
+        Assert.Contains("StartLevelPanel/Price \"" + ItemManager.inst.GetItemData(ItemManager.ItemType.Steps).priceAtOne + "\"", screen);
+
+        // Steps not taken: nothing to pay
+        Program.Run("toggle Map/Panels/StartLevelPanel/Bonuses/Steps on");
+        Assert.DoesNotContain("StartLevelPanel/Price", Program.Run("screen"));
+    }
 }
