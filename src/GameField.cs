@@ -340,7 +340,7 @@ public class GameField : MonoBehaviour
     void UseSelectItem(int itr)
     {
         var type = ItemManager.inst.selectItemType;
-        if (!GetJewel(itr) || field.GetCell(itr).isLock)
+        if (!GetJewel(itr) || field.GetCell(itr).isLock || !algorithm.CanDestroy(itr))
             return;
         if (type == ItemManager.ItemType.Broom)
             m3Logic.TurnJewelInBonus(itr, BonusType.HLine, false);

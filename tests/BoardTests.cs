@@ -229,4 +229,25 @@ public class BoardTests
         Assert.All(Enumerable.Range(0, field.numCells), itr => Assert.Equal(field.GetType(itr), gf.GetJewel(itr).type));
         Assert.False(logic.haveActions);
     }
+
+    [Fact]
+    public void TheHammerLeavesAPieceThatMustReachTheBottom()
+    {
+        EngineHost.Reset();
+        Scenes.Persistent();
+        LevelManager.inst.selectLevel = 11; // the pyramid level
+        ItemManager.inst.AddItem(ItemManager.ItemType.Del, 1);
+        Program.Boot("Game");
+        Program.Run("wait 3");
+        var gf = Object.FindObjectOfType<GameField>();
+        int itr = gf.field.GetIndexesByType(JewelDownLogic.downType).Single();
+        var piece = gf.GetJewel(itr);
+        var index = gf.field.ItrToIndex(itr);
+
+        Program.Run("click Game/HUD/Boosters/Del/Active/Use");
+        Program.Run("tap " + index.i + " " + index.j);
+        Program.Run("wait 2");
+        Assert.True(piece);
+        Assert.Equal(1, ItemManager.inst.GetCount(ItemManager.ItemType.Del));
+    }
 }

@@ -210,7 +210,7 @@ namespace Match3
         }
 
         #region Destroy
-        bool CanDestroy(int itr)
+        public bool CanDestroy(int itr)
         {
             // the down element leaves only at the bottom
             int type = field.GetType(itr);
