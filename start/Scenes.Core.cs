@@ -165,7 +165,7 @@ public static partial class Scenes
 			sprites.Add(stat.name);
 		foreach (var reward in Enum.GetNames(typeof(RewardType)))
 			sprites.Add(reward + "_icon");
-		for (int i = 0; i < 4; i++)
+		for (int i = 0; Algorithm.IsValidType(i); i++)
 			sprites.Add("BugIcon" + i);
 		foreach (var name in sprites)
 			assets.data.Add(new Assets.Data { name = name, sprite = Icon(name) });
