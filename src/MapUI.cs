@@ -169,7 +169,7 @@ public class MapUI : MonoBehaviour
 		GameSave.inst.newLevelIndex = -1;
 		if (level >= LevelManager.inst.countLevels)
 		{
-			// once the map's own load is over (its end clears the load that starts now)
+			// after the map's own load has ended, whose end would wipe a load started now
 			ProcessDelay.Cell(GameController.GotoEndComics, Params.inst.newLevelFxDelay);
 			return;
 		}
