@@ -150,6 +150,7 @@ public class LevelManager : MonoBehaviour
             level.index = _levels.Count;
             _levels.Add(level);
         }
+        LoadFromCash();
     }
 
     public LevelData GetLevelData(int index)

@@ -98,7 +98,6 @@ public class LevelTests
         Object.DestroyImmediate(lm.gameObject);
 
         lm = NewLevelManager();
-        Assert.NotEqual(99, lm.GetLevelData(2).requirements[0].need);
         lm.LoadFromCash();
         Assert.Equal(99, lm.GetLevelData(2).requirements[0].need);
         Assert.Equal(2, lm.GetLevelData(2).index);
