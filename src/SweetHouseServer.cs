@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.IO;
 using UnityEngine;
 
 /// <summary>
@@ -40,11 +41,14 @@ public class SweetHouseServer : MonoBehaviour
 	{
 		yield return null;
 		var updates = GameServer.Server.GetLevelUpdates(GameSave.BuildVersion);
-		Debug.Log("SweetHouseServer.LoadUpdate " + updates.Length);
+		// each level goes to the cache, where LevelManager.LoadFromCash reads it
+		foreach (var update in updates)
+			File.WriteAllText(FileUtils.GetFilePath(update.Key), update.Value);
+		Debug.Log("SweetHouseServer.LoadUpdate " + updates.Count);
 	}
 
 	/// <summary>
-	/// When the server's save of this profile differs from the local one the player chooses which to keep
+	/// When the server's save of this profile is at another level than the local one the player chooses which to keep
 	/// and the chosen one is loaded. Saves reach the server only after this, so that the server's save is
 	/// not overwritten before the choice.
 	/// </summary>
@@ -53,7 +57,7 @@ public class SweetHouseServer : MonoBehaviour
 		yield return null;
 		string serverStr = GameServer.Server.LoadSave(userId);
 		string localStr = FileData.LoadDataFromFile(UsersController.currentUserName);
-		if (!string.IsNullOrEmpty(serverStr) && serverStr != localStr)
+		if (!string.IsNullOrEmpty(serverStr) && Level(serverStr) != Level(localStr))
 		{
 			bool isLocal = false;
 			if (!string.IsNullOrEmpty(localStr))
@@ -72,6 +76,12 @@ public class SweetHouseServer : MonoBehaviour
 		_isInit = true;
 		// the server gets the save that was kept
 		SavePlayerDataToServer(FileData.LoadDataFromFile(UsersController.currentUserName));
+	}
+
+	// the level a save has reached, which the choice is about; -1 without a save
+	static int Level(string json)
+	{
+		return string.IsNullOrEmpty(json) ? -1 : JsonUtility.FromJson<GameSave.DataRoot>(json).cl;
 	}
 
 	public void SavePlayerDataToServer(string json)

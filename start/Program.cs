@@ -122,7 +122,7 @@ public static class Program
 			{
 				var f = Find<InputField>(Arg(words, 1), sb);
 				if (f == null) return false;
-				string text = Rest(line, 2);
+				string text = words.Count > 2 ? Rest(line, 2) : "";
 				return InFrame(() =>
 				{
 					f.text = text;
@@ -388,12 +388,13 @@ public static class Program
 	static void PrintField(StringBuilder sb)
 	{
 		var gf = UnityEngine.Object.FindObjectOfType<GameField>();
-		if (!gf)
+		var bench = UnityEngine.Object.FindObjectOfType<Match3.TestMatch3>();
+		if (!gf && !bench)
 		{
 			sb.AppendLine("field: no board in the open scenes");
 			return;
 		}
-		var f = gf.field;
+		var f = bench ? bench.field : gf.field;
 		sb.AppendLine("board " + f.cols + "x" + f.rows + " (bonus: h hline, v vline, x cross, b bomb, s super, B bomb2; * flags)");
 		var flags = new StringBuilder();
 		for (int j = 0; j < f.rows; j++)

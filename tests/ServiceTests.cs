@@ -12,10 +12,12 @@ using Object = UnityEngine.Object;
 public class ServiceTests
 {
 	// a fresh world (Facebook and the database too) with the persistent managers, the save at the given level,
-	// then the map
-	static void OpenMap(int level = 0)
+	// then the map; a folder given is the data folder of an earlier run
+	static void OpenMap(int level = 0, string folder = null)
 	{
 		EngineHost.Reset();
+		if (folder != null)
+			EngineHost.persistentDataPath = folder;
 		Facebook.Unity.FB.ResetForHost();
 		Firebase.Database.FirebaseDatabase.ResetForHost();
 		Scenes.RegisterAll();
@@ -221,6 +223,17 @@ public class ServiceTests
 		Assert.Contains("Subject: Lost coins", all);
 	}
 
+	// the device loses its local data (the server keeps its saves), then the preloader opens again
+	static void Reinstall()
+	{
+		string folder = Application.persistentDataPath;
+		EngineHost.Reset();
+		EngineHost.persistentDataPath = folder;
+		PlayerPrefs.DeleteAll();
+		Program.Boot("Preloader");
+		Program.Run("frames 5");
+	}
+
 	[Fact]
 	public void AfterAReinstallThePlayerTakesTheServersSaveAtThePreloader()
 	{
@@ -230,13 +243,7 @@ public class ServiceTests
 		GameSave.inst.Debug_SetCurrLevel(3);
 		GameSave.inst.Save();
 
-		// the device loses its local data; the server keeps the save
-		string folder = Application.persistentDataPath;
-		EngineHost.Reset();
-		EngineHost.persistentDataPath = folder;
-		PlayerPrefs.DeleteAll();
-		Program.Boot("Preloader");
-		Program.Run("frames 5");
+		Reinstall();
 		Assert.Equal(0, GameSave.inst.currentLevel);
 		string screen = Screen();
 		Assert.Contains("Preloader/ChoiceVersionDataPanel/LocalLevel \"Level: 1\"", screen);
@@ -245,6 +252,25 @@ public class ServiceTests
 		Program.Run("frames 2");
 		Assert.Equal(3, GameSave.inst.currentLevel);
 		Assert.Equal(3, JsonUtility.FromJson<GameSave.DataRoot>(FileData.LoadDataFromFile(UsersController.currentUserName)).cl);
+	}
+
+	[Fact]
+	public void ThePreloaderCachesTheServersLevelsAndAsksForNoChoiceAtTheSameLevel()
+	{
+		EngineHost.Reset();
+		// the server has level 1 with 33 steps
+		var level = JsonUtility.FromJson<LevelManager.LevelData>(Resources.Load<TextAsset>("Levels/level_1").text);
+		level.requirements.Find(r => r.stat == "t_steps").need = 33;
+		string levels = Directory.CreateDirectory(Path.Combine(Application.persistentDataPath, "server", "levels")).FullName;
+		File.WriteAllText(Path.Combine(levels, "level_1.json"), JsonUtility.ToJson(level));
+		Program.Boot("Preloader");
+		Program.Run("wait 3");
+		Assert.Equal(33, LevelManager.inst.GetLevelData(0).GetRequirementNeed("t_steps"));
+		Program.Run("click Preloader/Play");
+
+		// the server's save is at the same level, saved at another time
+		Reinstall();
+		Assert.DoesNotContain("ChoiceVersionDataPanel", Screen());
 	}
 
 	[Fact]
@@ -363,6 +389,20 @@ public class ServiceTests
 
 		Program.Run("click Map/PlayerPanel/Facebook/Logout");
 		Program.Run("frames 2");
+		Assert.Contains("Map/PlayerPanel/Facebook/Login [button]", Screen());
+	}
+
+	[Fact]
+	public void TheFacebookLoginIsKeptForTheNextRunsUntilLogout()
+	{
+		OpenMap();
+		Program.Run("click Map/PlayerPanel/Facebook/Login");
+		Program.Run("wait 2");
+		string folder = Application.persistentDataPath;
+		OpenMap(0, folder);
+		Assert.Contains("Map/PlayerPanel/Facebook/Logout [button]", Screen());
+		Program.Run("click Map/PlayerPanel/Facebook/Logout");
+		OpenMap(0, folder);
 		Assert.Contains("Map/PlayerPanel/Facebook/Login [button]", Screen());
 	}
 

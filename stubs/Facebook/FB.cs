@@ -1,5 +1,5 @@
-// Stand-in for the Facebook SDK: sign-in of one local user; the Graph API answers "/me" and "/me/friends"
-// from Resources/FacebookUser.json, with blank pictures written under the persistent data folder.
+// Stand-in for the Facebook SDK: sign-in of one local user, kept from run to run; the Graph API answers "/me" and
+// "/me/friends" from Resources/FacebookUser.json, with blank pictures (both under the persistent data folder).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -22,9 +22,14 @@ namespace Facebook.Unity
 			AccessToken.CurrentAccessToken = null;
 		}
 
+		// the login kept from an earlier run
+		static string loginFile { get { return Path.Combine(Application.persistentDataPath, "fb_login.txt"); } }
+
 		public static void Init(InitDelegate onInitComplete)
 		{
 			IsInitialized = true;
+			if (File.Exists(loginFile))
+				LogIn(File.ReadAllText(loginFile));
 			onInitComplete();
 		}
 
@@ -36,8 +41,8 @@ namespace Facebook.Unity
 		public static void LogInWithReadPermissions(IEnumerable<string> permissions, FacebookDelegate<ILoginResult> callback)
 		{
 			var me = User();
-			IsLoggedIn = true;
-			AccessToken.CurrentAccessToken = new AccessToken { UserId = (string)me["id"], TokenString = "local-token-" + me["id"] };
+			LogIn((string)me["id"]);
+			File.WriteAllText(loginFile, (string)me["id"]);
 			callback(new Result(new Dictionary<string, object> { { "user_id", me["id"] }, { "access_token", AccessToken.CurrentAccessToken.TokenString } }));
 		}
 
@@ -45,6 +50,13 @@ namespace Facebook.Unity
 		{
 			IsLoggedIn = false;
 			AccessToken.CurrentAccessToken = null;
+			File.Delete(loginFile);
+		}
+
+		static void LogIn(string userId)
+		{
+			IsLoggedIn = true;
+			AccessToken.CurrentAccessToken = new AccessToken { UserId = userId, TokenString = "local-token-" + userId };
 		}
 
 		// every friend of the data file is invited

@@ -1,4 +1,6 @@
-// Stand-in for the game's server behind SweetHouseServer: saves and mails kept as files in the persistent data folder.
+// Stand-in for the game's server behind SweetHouseServer: saves, mails and the level updates it serves kept as files
+// in the persistent data folder.
+using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
 
@@ -26,10 +28,13 @@ namespace GameServer
 			return true;
 		}
 
-		// the level files changed since the build; none
-		public static string[] GetLevelUpdates(string buildVersion)
+		// the level files changed since the build, by file name: those put in its levels folder
+		public static Dictionary<string, string> GetLevelUpdates(string buildVersion)
 		{
-			return new string[0];
+			var updates = new Dictionary<string, string>();
+			foreach (string file in Directory.GetFiles(Dir("levels"), "level_*.json"))
+				updates[Path.GetFileName(file)] = File.ReadAllText(file);
+			return updates;
 		}
 
 		// the user's last uploaded save, or an empty string

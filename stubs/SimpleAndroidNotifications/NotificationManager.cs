@@ -1,4 +1,4 @@
-// Stand-in for the Simple Android Notifications plug-in: scheduled notifications are kept in a list and logged.
+// Stand-in for the Simple Android Notifications plug-in: scheduled notifications are kept in a list; schedules and cancels are logged.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -17,6 +17,7 @@ namespace SimpleAndroidNotifications
 
 		public static void CancelAll()
 		{
+			Debug.Log("Notifications cancelled: " + scheduled.Count);
 			scheduled.Clear();
 		}
 	}

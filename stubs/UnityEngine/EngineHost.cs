@@ -147,7 +147,12 @@ namespace UnityEngine
 
 		public static void Pause(bool paused) { SendToAll("OnApplicationPause", paused); }
 		public static void Focus(bool focused) { SendToAll("OnApplicationFocus", focused); }
-		public static void Quit() { SendToAll("OnApplicationQuit", null); }
+		// OnApplicationQuit, then what is open is disabled and destroyed
+		public static void Quit()
+		{
+			SendToAll("OnApplicationQuit", null);
+			foreach (GameObject go in GetRootObjects()) DestroyNow(go);
+		}
 
 		// the root objects of the open scenes: the active scene's, then the DontDestroyOnLoad ones (see GameObject.scene)
 		public static List<GameObject> GetRootObjects()
