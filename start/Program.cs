@@ -13,7 +13,7 @@ using Match3;
 /// </summary>
 public static class Program
 {
-	const string help = "commands: frames N | wait SECONDS | click PATH | toggle PATH on|off | slider PATH VALUE | input PATH TEXT"
+	const string help = "commands: frames N | wait SECONDS | click PATH | toggle PATH on|off | slider PATH VALUE | input PATH [TEXT]"
 		+ " | dropdown PATH INDEX | tap I J | key back | pause | resume | screen | field | png PATH FILE | quit";
 
 	static readonly CultureInfo inv = CultureInfo.InvariantCulture;
@@ -45,6 +45,9 @@ public static class Program
 			Console.Write(Run(line));
 			Console.Out.Flush();
 		}
+		// the end of input ends the run as quit does
+		if (!_quit)
+			EngineHost.Quit();
 	}
 
 	/// <summary>Registers the scenes and opens the first one, as the player does at launch.</summary>
