@@ -79,8 +79,9 @@ public class LevelTests
             var data = lm.GetLevelData(i);
             Assert.Equal(i, data.index);
             int cells = data.field.cols * data.field.rows;
-            Assert.Equal(cells, data.field.types.Split(' ').Length);
-            Assert.Equal(cells, data.field.flags.Split(' ').Length);
+            // left out, the board is the loader's default: every cell empty, no flags
+            Assert.True(data.field.types == "" || cells == data.field.types.Split(' ').Length);
+            Assert.True(data.field.flags == "" || cells == data.field.flags.Split(' ').Length);
             Assert.True(data.GetRequirementNeed("t_steps") > 0);
         }
         lm.selectLevel = lm.countLevels + 5;
@@ -165,5 +166,38 @@ public class LevelTests
         }
         Assert.Equal(3, level.buyStepsCount);
         Assert.Equal(45, GameStatistic.inst.GetStatValue("t_moneyUsed"));
+    }
+
+    [Fact]
+    public void WinningLevel22TakesTheLocksOffTheChestAndRoulette()
+    {
+        EngineHost.Reset();
+        Random.InitState(1);
+        Program.Boot("Map");
+        Program.Run("wait 2");
+        // levels 1 to 21 won
+        GameSave.inst.Debug_SetCurrLevel(21);
+        LevelManager.inst.selectLevel = 21;
+        GameController.GotoGame();
+        Program.Run("wait 4");
+        var gf = Object.FindObjectOfType<GameField>();
+        for (int i = 0; i < 25 && !Level.current.isCompleteAllReq; i++)
+        {
+            gf.analize.Analize();
+            var from = gf.field.ItrToIndex(gf.analize.bestMove.from);
+            var to = gf.field.ItrToIndex(gf.analize.bestMove.to);
+            Program.Run("tap " + from.i + " " + from.j);
+            Program.Run("tap " + to.i + " " + to.j);
+            Program.Run("wait 3");
+        }
+        Program.Run("wait 2");
+        Program.Run("click Game/GameUI/WinPanel/Close");
+        Program.Run("wait 6");
+
+        Assert.Equal(22, GameSave.inst.currentLevel);
+        string screen = Program.Run("screen");
+        Assert.Contains("Map/MainPanel/MobileLandscape/Chest [button]", screen);
+        Assert.DoesNotContain("Chest/Lock", screen);
+        Assert.DoesNotContain("Roulette/Lock", screen);
     }
 }
