@@ -83,7 +83,8 @@ public class MapUI : MonoBehaviour
 		}
 		else if (GameSave.inst.newLevelIndex > 0)
 		{
-			CheckNewLevel();
+			// after every map script's Start, so that the unlock's listeners (UIMapCookiesFx) have subscribed
+			Invoke("CheckNewLevel", 0f);
 		}
 		else if (UIRatePanel.Check())
 		{
@@ -133,7 +134,8 @@ public class MapUI : MonoBehaviour
 		ep.ClearEffects();
 		if (!animate)
 		{
-			levels.localPosition = pos;
+			// at once, in the first update: the map scripts' Start sees the map as laid out (UIMapCookiesFx compares heights)
+			ep.AddEffect(new FxMoveTo(levels.gameObject, 0f) { to = pos, isLocal = true });
 			return;
 		}
 		if (delay)

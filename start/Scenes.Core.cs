@@ -53,7 +53,7 @@ public static partial class Scenes
 
 		// inactive while it is filled, so that no Awake runs before the fields are set
 		var root = Node("GameController", null, false);
-		UnityEngine.Object.DontDestroyOnLoad(root);
+		root.AddComponent<DontDestroyObject>();
 		var tr = root.transform;
 		root.AddComponent<GameController>();
 		Icons(root.AddComponent<Assets>());
@@ -174,7 +174,7 @@ public static partial class Scenes
 		for (int i = 0; i < 4; i++)
 			Add<Image>(bugIcons.transform, "Bug" + i);
 		assets.data.Add(new Assets.Data { name = "BugTaskIcons", prefab = bugIcons });
-		assets.data.Add(new Assets.Data { name = "NewLevelFx", prefab = Prefab("NewLevelFx") });
+		assets.data.Add(new Assets.Data { name = "NewLevelFx", prefab = Prefab("NewLevelFx", typeof(Image), typeof(Animator), typeof(DestoryByAnimComplete)) });
 		BoardPrefabs(assets);
 	}
 
@@ -220,6 +220,9 @@ public static partial class Scenes
 		foreach (BonusType b in Enum.GetValues(typeof(BonusType)))
 			if (b != BonusType.None)
 				Node(b.ToString(), bonus.transform);
+		// the bomb's graphic spins
+		var bomb = bonus.transform.Find("Bomb").gameObject.AddComponent<BombFx>();
+		bomb.gr = Node("gr", bomb.transform).transform;
 		var jewel = go.AddComponent<Jewel>();
 		Set(jewel, "graphics", gr);
 		Set(jewel, "bonusGr", bonus);
@@ -239,10 +242,13 @@ public static partial class Scenes
 		Sld(preloader.Landscape.transform, "progress", 0f, 1f, 0f);
 		preloader.Portrait = Node("Portrait", root);
 		Sld(preloader.Portrait.transform, "progress", 0f, 1f, 0f);
-		preloader.playBtn = Btn(root, "Play", preloader.OnClickPlayBtn, "Play").gameObject;
+		preloader.playBtn = Btn(root, "Play", preloader.OnClickPlayBtn, "play").gameObject;
+		preloader.playBtn.transform.Find("Text").gameObject.AddComponent<UILocalize>();
 		// the play button starts the game, and clears the start comics once they are seen
 		preloader.canWaitClick = true;
 		Add<Text>(root, "Version").gameObject.AddComponent<UIVersion>();
+		// the version shows in the QA builds
+		root.Find("Version").gameObject.AddComponent<QAVisible>().visible = true;
 		Add<Camera>(root, "Main Camera").tag = "MainCamera";
 
 		// SweetHouseServer.Init asks here when the server's save differs from the local one

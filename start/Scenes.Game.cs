@@ -116,6 +116,8 @@ public static partial class Scenes
 		BuyBonusPanel(panels);
 
 		MsgPanel(panels);
+
+		GameHelpers(root);
 	}
 
 	/// <summary>
@@ -227,6 +229,48 @@ public static partial class Scenes
 		var shop = Add<UICoinsShopPanel>(panels, "CoinsShopPanel");
 		CoinPacks(shop);
 		Close(shop);
+	}
+	#endregion
+
+	#region developer panel, orientation, effects
+	/// <summary>
+	/// The developer panel of a level played from the editor (hidden until its button shows it), the HUD's
+	/// holders and offsets for the orientation, the popup over the board, the goals' end fx and the flags of
+	/// the PC and editor builds.
+	/// </summary>
+	static void GameHelpers(Transform root)
+	{
+		var hud = root.Find("HUD");
+		var edit = Add<UIEditGame>(root.Find("GameUI"), "EditGame");
+		var t = edit.transform;
+		edit.numLevelText = Txt(t, "Level", "Level");
+		Btn(t, "Edit", edit.EditCurLevel, "Edit");
+		Btn(t, "Prev", edit.EditPrevLevel, "<");
+		Btn(t, "Next", edit.EditNextLevel, ">");
+		Btn(t, "Replay", edit.EditReplayLevel, "Replay");
+		var speed = Sld(t, "Speed", 0.1f, 5f, 1f, edit.SliderValueChanged);
+		var label = Txt(speed.transform, "Value").gameObject.AddComponent<UITestSyncSlider>();
+		label.text = label.GetComponent<Text>();
+		label.slider = speed;
+		edit.sliderComplexity = Sld(t, "Complexity", 0f, 1f, 0f, edit.DefSliderValueChanged);
+		Btn(hud, "Dev", () => edit.gameObject.SetActive(true), "Dev");
+
+		// the score goes under the holder of the orientation; the goals move aside and shrink in landscape
+		var swap = hud.gameObject.AddComponent<OrientationSwapObjects>();
+		swap.Portrait = Node("Portrait", hud).transform;
+		swap.Landscape = Node("Landscape", hud).transform;
+		swap.target = hud.Find("Score");
+		var goals = hud.Find("Goals").gameObject.AddComponent<OrientationChangeTransform>();
+		goals.Portrait = goals.iPadPortrait = new OrientationChangeTransform.Change();
+		goals.Landscape = goals.iPadLandscape = new OrientationChangeTransform.Change { offset = new Vector3(-700f, -200f, 0f), scale = Vector3.one * 0.8f };
+
+		hud.Find("Popup").gameObject.AddComponent<UIReposByField>();
+		var endFx = hud.Find("GoalsCompleteFx/EndFx").gameObject;
+		endFx.AddComponent<Image>();
+		endFx.AddComponent<DestroyDelay>().delay = 2f;
+
+		root.Find("GameUI/PausePanel/FullScreen").gameObject.AddComponent<PCVisible>().visible = true;
+		Txt(hud, "Debug", "debug").gameObject.AddComponent<EditorVisible>();
 	}
 	#endregion
 

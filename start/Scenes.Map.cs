@@ -196,6 +196,9 @@ public static partial class Scenes
 		Btn(menu, "Support", support.ShowQueue);
 		Btn(menu, "Rate", rate.ShowQueue);
 		Btn(menu, "Exit", player.OnClickExit);
+
+		MapScenery(map);
+		MapHelpers(root);
 	}
 
 	/// <summary>A level button: locked, current and star states, the number and the friend avatar.</summary>
@@ -424,4 +427,49 @@ public static partial class Scenes
 		Btn(choice.transform, "Local", choice.OnLocalClick);
 		Btn(choice.transform, "Server", choice.OnServerClick);
 	}
+
+	#region map scenery and helpers
+	/// <summary>
+	/// The map's art: a background drifting with the levels, its decoration turned off outside the camera
+	/// (a bush with variants, flowers), a castle from level 2 on, the road's mesh and the cookies under
+	/// the level buttons that fly off when their level unlocks.
+	/// </summary>
+	static void MapScenery(MapUI map)
+	{
+		var root = map.transform;
+		var back = Add<UIParallax>(root, "Background");
+		back.target = map.levels.GetComponent<RectTransform>();
+		var decor = Add<UIVisibleInCamera>(back.transform, "Decor");
+		decor.camera = root.Find("Main Camera").GetComponent<Camera>();
+		var bush = Add<SelectRandomChild>(decor.transform, "Bush");
+		for (int i = 1; i <= 3; i++)
+			Add<Image>(bush.transform, "Bush" + i);
+		Add<Image>(decor.transform, "Flowers").transform.localPosition = new Vector3(0f, 100f, 0f);
+		Add<Image>(back.transform, "Castle").gameObject.AddComponent<CurLevelBinding>().level = 1;
+
+		// left and right points along the road, up the first levels' zigzag
+		var road = Add<MeshBuilder>(root, "Road");
+		road.gameObject.AddComponent<MeshFilter>();
+		road._killChilds = true;
+		for (int i = 0; i < 8; i++)
+			Node("Point" + i, road.transform).transform.localPosition = new Vector3((i % 2 == 0 ? -40f : 40f) + (i / 2 % 4 == 1 ? 150f : i / 2 % 4 == 3 ? -150f : 0f), i / 2 * 200f, 0f);
+
+		// two cookies below each of levels 2 to 4
+		var cookies = Add<UIMapCookiesFx>(root, "Cookies");
+		cookies.levels = map.levels;
+		cookies.CoociPrefabPS = Prefab("CookiePS", typeof(ParticleSystem), typeof(DestroyByPSComplete)).transform;
+		for (int i = 1; i <= 6; i++)
+			Add<Image>(cookies.transform, "Cookie" + i).transform.localPosition = new Vector3(i % 2 == 0 ? 40f : -40f, i * 100f - 40f, 0f);
+	}
+
+	/// <summary>The sound toggle's click, the profiles list's scrollbar, and the mobile and release builds' flags.</summary>
+	static void MapHelpers(Transform root)
+	{
+		root.Find("Panels/SettingsPanel/Sound").gameObject.AddComponent<PlaySoundOnClick>();
+		Add<Scrollbar>(root.Find("Panels/ChangeUserPanel/Scroll"), "Scrollbar").gameObject.AddComponent<UICnangeScrollSize>();
+		// the store's rating is the mobile builds', the social login the release builds'
+		root.Find("MainPanel/MobileLandscape/Rate").gameObject.AddComponent<MobileVisible>().visible = true;
+		root.Find("PlayerPanel/Facebook").gameObject.AddComponent<ReleaseVisible>().visible = true;
+	}
+	#endregion
 }
