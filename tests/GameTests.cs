@@ -59,6 +59,8 @@ public class GameTests
         Assert.True(GameSave.inst.GetResultLevelData(0).st >= 1);
         Assert.Equal(coins + 15, GameSave.inst.numPrem);
         Assert.Equal(5, GameSave.inst.numLife);
+        // the map's scripts hear the unlock: the cookies below level 2 have flown off
+        Assert.Equal(0f, GameObject.Find("Cookie1").GetComponent<UnityEngine.UI.Image>().color.a);
     }
 
     [Fact]
