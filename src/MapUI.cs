@@ -134,8 +134,7 @@ public class MapUI : MonoBehaviour
 		ep.ClearEffects();
 		if (!animate)
 		{
-			// at once, in the first update: the map scripts' Start sees the map as laid out (UIMapCookiesFx compares heights)
-			ep.AddEffect(new FxMoveTo(levels.gameObject, 0f) { to = pos, isLocal = true });
+			levels.localPosition = pos;
 			return;
 		}
 		if (delay)

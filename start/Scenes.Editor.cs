@@ -22,6 +22,7 @@ public static partial class Scenes
 	static void BuildEditor()
 	{
 		Persistent();
+		levelFromEditor = true;
 		var root = Node("Editor").transform;
 		Add<Camera>(root, "Main Camera").gameObject.tag = "MainCamera";
 		var gf = MakeGameField(root);

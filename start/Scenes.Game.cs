@@ -233,6 +233,9 @@ public static partial class Scenes
 	#endregion
 
 	#region developer panel, orientation, effects
+	// the levels played from the editor (and their next, previous and replay) show the developer panel's button
+	static bool levelFromEditor;
+
 	/// <summary>
 	/// The developer panel of a level played from the editor (hidden until its button shows it), the HUD's
 	/// holders and offsets for the orientation, the popup over the board, the goals' end fx and the flags of
@@ -253,7 +256,7 @@ public static partial class Scenes
 		label.text = label.GetComponent<Text>();
 		label.slider = speed;
 		edit.sliderComplexity = Sld(t, "Complexity", 0f, 1f, 0f, edit.DefSliderValueChanged);
-		Btn(hud, "Dev", () => edit.gameObject.SetActive(true), "Dev");
+		Btn(hud, "Dev", () => edit.gameObject.SetActive(true), "Dev").gameObject.SetActive(levelFromEditor);
 
 		// the score goes under the holder of the orientation; the goals move aside and shrink in landscape
 		var swap = hud.gameObject.AddComponent<OrientationSwapObjects>();

@@ -13,6 +13,7 @@ public static partial class Scenes
 	static void BuildMap()
 	{
 		Persistent();
+		levelFromEditor = false;
 
 		var map = Add<MapUI>(null, "Map");
 		var root = map.transform;
@@ -454,8 +455,8 @@ public static partial class Scenes
 		for (int i = 0; i < 8; i++)
 			Node("Point" + i, road.transform).transform.localPosition = new Vector3((i % 2 == 0 ? -40f : 40f) + (i / 2 % 4 == 1 ? 150f : i / 2 % 4 == 3 ? -150f : 0f), i / 2 * 200f, 0f);
 
-		// two cookies below each of levels 2 to 4
-		var cookies = Add<UIMapCookiesFx>(root, "Cookies");
+		// two cookies below each of levels 2 to 4, in the levels' content so that they move with the map
+		var cookies = Add<UIMapCookiesFx>(map.levels, "Cookies");
 		cookies.levels = map.levels;
 		cookies.CoociPrefabPS = Prefab("CookiePS", typeof(ParticleSystem), typeof(DestroyByPSComplete)).transform;
 		for (int i = 1; i <= 6; i++)

@@ -35,7 +35,7 @@ public class MapTests
 	public void MapShowsAButtonPerLevelWithStarsAndTheCurrentLevel()
 	{
 		OpenMap();
-		Assert.Equal(LevelManager.inst.countLevels, MapUI.current.levels.childCount);
+		Assert.Equal(LevelManager.inst.countLevels, MapUI.current.levels.GetComponentsInChildren<UIMapLevel>().Length);
 		Assert.True(Btn(0).star3.activeSelf);
 		Assert.True(Btn(1).star1.activeSelf && !Btn(1).star3.activeSelf);
 		Assert.True(Btn(2).current.activeSelf && !Btn(2).disabled.activeSelf && Btn(2).enabledLevel);
