@@ -21,7 +21,7 @@ public class GameTests
     }
 
     // The best move of the board as it stands, as two taps, then the board settles.
-    static void PlayBestMove()
+    internal static void PlayBestMove()
     {
         var gf = Object.FindObjectOfType<GameField>();
         gf.analize.Analize();

@@ -179,16 +179,8 @@ public class LevelTests
         LevelManager.inst.selectLevel = 21;
         GameController.GotoGame();
         Program.Run("wait 4");
-        var gf = Object.FindObjectOfType<GameField>();
         for (int i = 0; i < 25 && !Level.current.isCompleteAllReq; i++)
-        {
-            gf.analize.Analize();
-            var from = gf.field.ItrToIndex(gf.analize.bestMove.from);
-            var to = gf.field.ItrToIndex(gf.analize.bestMove.to);
-            Program.Run("tap " + from.i + " " + from.j);
-            Program.Run("tap " + to.i + " " + to.j);
-            Program.Run("wait 3");
-        }
+            GameTests.PlayBestMove();
         Program.Run("wait 2");
         Program.Run("click Game/GameUI/WinPanel/Close");
         Program.Run("wait 6");
