@@ -133,11 +133,9 @@ public class GameField : MonoBehaviour
             digger.Init();
     }
 
-    /// <summary> The component of the level's mode, once; the down elements are there before it </summary>
+    /// <summary> The component of the level's mode, once </summary>
     void AddModeLogic(Match3LevelMode mode)
     {
-        if (m3Logic.jdLogic == null)
-            gameObject.AddComponent<JewelDownLogic>();
         switch (mode)
         {
             case Match3LevelMode.Pyramid:

@@ -8,19 +8,4 @@ public class UIBonus : MonoBehaviour
 {
     public ItemManager.ItemType itemType;
     public Toggle toggle;
-
-    void Awake()
-    {
-        toggle = GetComponent<Toggle>();
-        toggle.isOn = true;
-        toggle.onValueChanged.AddListener(OnSelect);
-    }
-
-    public void OnSelect(bool select)
-    {
-        if (!select)
-            ItemManager.inst.startItems.Add(itemType);
-        else
-            ItemManager.inst.startItems.Remove(itemType);
-    }
 }

@@ -33,12 +33,12 @@ public class GameTests
         Program.Run("wait 3");
     }
 
-    static void PlayOutOfSteps()
+    static void PlayOutOfSteps(int price = 10)
     {
         while (Level.current.stepsReq.leftVal > 0)
             PlayBestMove();
         Program.Run("wait 1");
-        Assert.Contains("Game/GameUI/OutStepsPanel/Buy/Price \"10\"", Program.Run("screen"));
+        Assert.Contains("Game/GameUI/OutStepsPanel/Buy/Price \"" + price + "\"", Program.Run("screen"));
     }
 
     [Fact]
@@ -75,8 +75,12 @@ public class GameTests
         Assert.Equal(coins - 10, GameSave.inst.numPrem);
         Assert.Equal(3, Level.current.stepsReq.leftVal);
         Assert.Contains("Game/HUD/Steps/Count \"3\"", Program.Run("screen"));
-        PlayBestMove();
-        Assert.Equal(2, Level.current.stepsReq.leftVal);
+        // the next steps cost more
+        PlayOutOfSteps(15);
+        Program.Run("click Game/GameUI/OutStepsPanel/Buy");
+        Program.Run("wait 1");
+        Assert.Equal(coins - 25, GameSave.inst.numPrem);
+        Assert.Equal(3, Level.current.stepsReq.leftVal);
     }
 
     [Fact]

@@ -130,44 +130,6 @@ public class LevelTests
     }
 
     [Fact]
-    public void BoughtStepsCostMoreEachTimeAndRaiseTheLimit()
-    {
-        EngineHost.Reset();
-        NeedStats("t_steps", "t_score", "t_stars", "t_moneyUsed");
-        NewLevelManager();
-        new GameObject("Params").AddComponent<Params>();
-        var sounds = new GameObject("Sounds", typeof(AudioSource));
-        sounds.SetActive(false);
-        // Its serialised lists, empty as the scene held them.
-        JsonUtility.FromJsonOverwrite("{\"groups\":[]}", Scenes.Set(sounds.AddComponent<Sounds>(), "audioClips", new AudioClip[0]));
-        sounds.SetActive(true);
-        new GameObject("GameSave").AddComponent<GameSave>();
-        new GameObject("ItemManager").AddComponent<ItemManager>();
-        // A still board: the field stays disabled, so nothing falls in.
-        var field = new GameObject("GameField");
-        field.AddComponent<GameField>().enabled = false;
-        field.AddComponent<Match3.Match3Analize>();
-        field.AddComponent<Match3.Match3Logic>();
-        var level = new GameObject("Level").AddComponent<Level>();
-        EngineHost.Frame();
-
-        int coins = GameSave.inst.numPrem;
-        float limit = level.stepsReq.needVal;
-        int[] prices = { 10, 15, 20 };
-        foreach (int price in prices)
-        {
-            Assert.Equal(price, level.priceSteps);
-            Assert.True(level.TryAddSteps());
-            coins -= price;
-            limit += Params.inst.stepsAddOfBuy;
-            Assert.Equal(coins, GameSave.inst.numPrem);
-            Assert.Equal(limit, level.stepsReq.needVal);
-        }
-        Assert.Equal(3, level.buyStepsCount);
-        Assert.Equal(45, GameStatistic.inst.GetStatValue("t_moneyUsed"));
-    }
-
-    [Fact]
     public void WinningLevel22TakesTheLocksOffTheChestAndRoulette()
     {
         EngineHost.Reset();

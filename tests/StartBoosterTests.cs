@@ -12,12 +12,15 @@ public class StartBoosterTests
         EngineHost.Reset();
         Program.Boot("Map");
         Program.Run("wait 2");
-        LevelManager.inst.selectLevel = 0;
         ItemManager.inst.AddItem(ItemManager.ItemType.Twist, 1);
         ItemManager.inst.AddItem(ItemManager.ItemType.Firework, 1);
-        ItemManager.inst.startItems.Add(ItemManager.ItemType.Twist);
-        ItemManager.inst.startItems.Add(ItemManager.ItemType.Firework);
-        GameController.GotoGame();
+        Program.Run("click Map/Levels/Level1");
+        Program.Run("wait 1");
+        // the owned boosters are offered taken
+        string screen = Program.Run("screen");
+        Assert.Contains("StartLevelPanel/Bonuses/Twist [toggle off]", screen);
+        Assert.Contains("StartLevelPanel/Bonuses/Firework [toggle off]", screen);
+        Program.Run("click Map/Panels/StartLevelPanel/Play");
         Program.Run("wait 5");
 
         var field = Object.FindObjectOfType<GameField>().field;

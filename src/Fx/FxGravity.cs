@@ -3,28 +3,15 @@ using UnityEngine;
 namespace Fx
 {
     /// <summary>
-    /// Throws the target with the starting velocity `force` and lets it fall under gravity.
+    /// UIGravityFx with the starting velocity `force`, falling under the earth's gravity.
     /// </summary>
-    public class FxGravity : Effect
+    public class FxGravity : UIGravityFx
     {
-        public Vector2 force;
-
-        private static readonly Vector2 gravity = new Vector2(0f, -9.81f);
-        private Vector3 _start;
+        public Vector2 force { set { velocity = value; } }
 
         public FxGravity(GameObject target, float time) : base(target, time)
         {
-        }
-
-        protected override void OnStart()
-        {
-            _start = target.transform.position;
-        }
-
-        protected override void OnUpdate(float t)
-        {
-            float s = t * time;
-            target.transform.position = _start + (Vector3)(force * s + gravity * (0.5f * s * s));
+            gravity = new Vector2(0f, -9.81f);
         }
     }
 }

@@ -146,7 +146,6 @@ namespace UnityEngine
 		}
 
 		public static void Pause(bool paused) { SendToAll("OnApplicationPause", paused); }
-		public static void Focus(bool focused) { SendToAll("OnApplicationFocus", focused); }
 		// OnApplicationQuit, then what is open is disabled and destroyed
 		public static void Quit()
 		{

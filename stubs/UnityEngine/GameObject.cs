@@ -109,13 +109,6 @@ namespace UnityEngine
 			return null;
 		}
 
-		public void GetComponents<T>(List<T> results)
-		{
-			results.Clear();
-			foreach (Component c in components)
-				if (c is T) results.Add((T)(object)c);
-		}
-
 		public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
 
 		public T GetComponentInChildren<T>(bool includeInactive)
@@ -154,27 +147,6 @@ namespace UnityEngine
 			foreach (Transform child in transform)
 				child.gameObject.CollectInChildren(includeInactive, results);
 		}
-
-		public T GetComponentInParent<T>()
-		{
-			for (Transform t = transform; t != null; t = t.parent)
-			{
-				if (!t.gameObject.activeInHierarchy) continue;
-				T found = t.gameObject.GetComponent<T>();
-				if (found != null) return found;
-			}
-			return default(T);
-		}
-
-		public T[] GetComponentsInParent<T>(bool includeInactive = false)
-		{
-			List<T> list = new List<T>();
-			for (Transform t = transform; t != null; t = t.parent)
-				if (includeInactive || t.gameObject.activeInHierarchy)
-					foreach (Component c in t.gameObject.components)
-						if (c is T) list.Add((T)(object)c);
-			return list.ToArray();
-		}
 		#endregion
 
 		#region Messages
@@ -186,20 +158,6 @@ namespace UnityEngine
 		{
 			if (!Send(methodName, value) && options == SendMessageOptions.RequireReceiver)
 				Debug.LogError("SendMessage " + methodName + " has no receiver!");
-		}
-
-		public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options)
-		{
-			if (!Broadcast(methodName, parameter) && options == SendMessageOptions.RequireReceiver)
-				Debug.LogError("BroadcastMessage " + methodName + " has no receiver!");
-		}
-
-		bool Broadcast(string methodName, object value)
-		{
-			bool received = Send(methodName, value);
-			foreach (Transform child in transform)
-				received |= child.gameObject.Broadcast(methodName, value);
-			return received;
 		}
 
 		// calls the method of that name on every script of the object

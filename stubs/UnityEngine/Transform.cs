@@ -128,12 +128,6 @@ namespace UnityEngine
 			set { localRotation = _parent == null ? value : Mul(Inverse(_parent.rotation), value); }
 		}
 
-		public Vector3 eulerAngles
-		{
-			get { return _parent == null ? _localEuler : rotation.eulerAngles; }
-			set { rotation = Quaternion.Euler(value); }
-		}
-
 		public Vector3 lossyScale
 		{
 			get

@@ -4,7 +4,7 @@ using System.IO;
 
 namespace UnityEngine
 {
-	public class WWW : CustomYieldInstruction, IDisposable
+	public class WWW : CustomYieldInstruction
 	{
 		public string url { get; private set; }
 		public byte[] bytes { get; private set; }
@@ -37,7 +37,5 @@ namespace UnityEngine
 		}
 
 		public override bool keepWaiting { get { return false; } }
-
-		public void Dispose() { }
 	}
 }
