@@ -6,18 +6,24 @@ using Xunit;
 // Issue 7: the boosters picked on the level-start panel, played through the start.
 public class StartBoosterTests
 {
-    [Fact]
-    public void TwistAndFireworkFromTheStartPanelLandOnTheFilledBoard()
+    // From the map with these boosters owned, Level1's start panel as the screen shows it.
+    static string OpenStartPanel(ItemManager.ItemType first, int firstCount, ItemManager.ItemType second, int secondCount)
     {
         EngineHost.Reset();
         Program.Boot("Map");
         Program.Run("wait 2");
-        ItemManager.inst.AddItem(ItemManager.ItemType.Twist, 1);
-        ItemManager.inst.AddItem(ItemManager.ItemType.Firework, 1);
+        ItemManager.inst.AddItem(first, firstCount);
+        ItemManager.inst.AddItem(second, secondCount);
         Program.Run("click Map/Levels/Level1");
         Program.Run("wait 1");
+        return Program.Run("screen");
+    }
+
+    [Fact]
+    public void TwistAndFireworkFromTheStartPanelLandOnTheFilledBoard()
+    {
         // the owned boosters are offered taken
-        string screen = Program.Run("screen");
+        string screen = OpenStartPanel(ItemManager.ItemType.Twist, 1, ItemManager.ItemType.Firework, 1);
         Assert.Contains("StartLevelPanel/Bonuses/Twist [toggle off]", screen);
         Assert.Contains("StartLevelPanel/Bonuses/Firework [toggle off]", screen);
         Program.Run("click Map/Panels/StartLevelPanel/Play");
@@ -34,14 +40,7 @@ public class StartBoosterTests
     [Fact]
     public void AnOwnedBombIsOfferedAndThePriceFollowsTheTips()
     {
-        EngineHost.Reset();
-        Program.Boot("Map");
-        Program.Run("wait 2");
-        ItemManager.inst.AddItem(ItemManager.ItemType.Bomb, 1);
-        ItemManager.inst.AddItem(ItemManager.ItemType.Steps, 0);
-        Program.Run("click Map/Levels/Level1");
-        Program.Run("wait 1");
-        string screen = Program.Run("screen");
+        string screen = OpenStartPanel(ItemManager.ItemType.Bomb, 1, ItemManager.ItemType.Steps, 0);
         Assert.Contains("StartLevelPanel/Bonuses/Bomb [toggle off]", screen);
         Assert.Contains("StartLevelPanel/Price \"" + ItemManager.inst.GetItemData(ItemManager.ItemType.Steps).priceAtOne + "\"", screen);
 
