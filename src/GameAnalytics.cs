@@ -196,9 +196,7 @@ public class GameAnalytics : MonoBehaviour {
 	}
 
 	public static void SendRewardSteps(int levelNum, int loseStep, int totalMoney) {
-		// Shares the event name REWARDED_COIN with SendRewardCoins, so only the parameter keys
-		// tell the two apart.
-		SendEvent("REWARDED_COIN", new Dictionary<string, object> {
+		SendEvent("REWARDED_STEPS", new Dictionary<string, object> {
 			{ "Level", levelNum },
 			{ "LoseStep", loseStep },
 			{ "TotalMoney", totalMoney }

@@ -58,8 +58,9 @@ public class GameController : MonoBehaviour {
     #endregion
 
     void Awake() {
-        // Only the first instance subscribes to SceneManager, so each scene event is raised once.
-        if (inst != null) return;
+        // Only the first instance subscribes to SceneManager, so each scene event is raised once;
+        // a later copy is removed so its focus, pause, quit and back-key callbacks never run.
+        if (inst != null) { Destroy(this); return; }
         inst = GetComponent<GameController>();
         // Caps the frame rate at 60 for the whole app.
         Application.targetFrameRate = 60;

@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System;
+using System.Globalization;
 using UnityEngine.Audio;
 
 public class GameSave : MonoBehaviour
@@ -115,9 +116,8 @@ public class GameSave : MonoBehaviour
 		private set
 		{
 			_unlimTimeLife = value;
-			// Stored with the culture-dependent ToString and read back with DateTime.Parse in
-			// Load, so both must use the same culture.
-			_root.utl = _unlimTimeLife.ToString();
+			// Stored and read back in Load with the invariant culture, so any device culture reads it.
+			_root.utl = _unlimTimeLife.ToString(CultureInfo.InvariantCulture);
 			_dirtSave = true;
 		}
 	}
@@ -327,12 +327,10 @@ public class GameSave : MonoBehaviour
 			if (time > timeNextLife)
 			{
 				// Example: timeNextLife passed 45 minutes ago, so 2,700,000 ms gives addLife = 1 +
-				// 2 = 3 and the timer moves 60 minutes later. The int cast limits the gap to about
-				// 24 days.
-				int milliseconds = (int)(time - timeNextLife);
-				int addLife = 1 + milliseconds / timeGotLife;
-				// Capped at 5 here, separately from maxLife, before the numLife setter clamps.
-				numLife = Mathf.Min(numLife + addLife, 5);
+				// 2 = 3 and the timer moves 60 minutes later.
+				long milliseconds = time - timeNextLife;
+				int addLife = 1 + (int)(milliseconds / timeGotLife);
+				numLife = Mathf.Min(numLife + addLife, maxLife);
 				if (!isFullLife)
 					timeNextLife += addLife * timeGotLife;
 				else
@@ -495,8 +493,8 @@ public class GameSave : MonoBehaviour
 
 		data.i = index;
 		data.s = Mathf.Max(score, data.s);
-		// Starts at 0 when the entry was created, so Min keeps 0 until it is reset.
-		data.t = Mathf.Min(time, data.t);
+		// The first completion sets the time; later ones keep the best.
+		data.t = data.cc == 0 ? time : Mathf.Min(time, data.t);
 		data.st = Mathf.Max(stars, data.st);
 		// Try count resets on success; it counts failures since the last completion.
 		data.tc = 0;
@@ -652,7 +650,7 @@ public class GameSave : MonoBehaviour
 
 			if (!string.IsNullOrEmpty(_root.utl))
 			{
-				_unlimTimeLife = DateTime.Parse(_root.utl);
+				_unlimTimeLife = DateTime.Parse(_root.utl, CultureInfo.InvariantCulture);
 			}
 		} else {
 			SetDefault();
@@ -692,7 +690,7 @@ public class GameSave : MonoBehaviour
 			return;
 		
 		// Culture-dependent timestamp of the last save.
-		_root.t = GameController.timeNow.ToString();
+		_root.t = GameController.timeNow.ToString(CultureInfo.InvariantCulture);
 		string dataStr = GetSaveByString();
 
 		SaveToLocal(dataStr);
@@ -748,6 +746,7 @@ public class GameSave : MonoBehaviour
 	{
 		Exp.PlayerData.Clear();
 		_dataStr.Clear();
+		_unlimTimeLife = DateTime.MinValue;
 
 		if (TutorialMan.inst)
 		{

@@ -24,8 +24,8 @@ public class ItemManager : MonoBehaviour {
     public int buyCount = 3;
 
     public bool IsLock(int level) {
-      // Returns true when level is above needLevel.
-      return level > needLevel;
+      // Locked until level reaches needLevel.
+      return level < needLevel;
     }
   }
 
@@ -192,12 +192,12 @@ public class ItemManager : MonoBehaviour {
     int curPrem = GameSave.inst.numPrem;
     int availableCount = 0;
     foreach (var type in types) {
-      if (IsLock(type)) {
+      if (IsLock(type) || (GetCount(type) <= 0 && curPrem < GetItemData(type).priceAtOne)) {
         continue;
       }
       availableCount++;
     }
-    // Counts unlocked start boosters only, regardless of how many are owned or the coin balance.
+    // Counts unlocked start boosters that are owned or that the coins can buy.
     return availableCount >= 2;
   }
 }

@@ -115,7 +115,7 @@ public class Notificator : MonoBehaviour
 		if (!string.IsNullOrEmpty(saveStr))
 		{
 			// Saved values are parsed with DateTime.Parse; unparsable text throws.
-			AddScheduleWithTranslate(DateTime.Parse(saveStr), messge);
+			AddScheduleWithTranslate(DateTime.Parse(saveStr, System.Globalization.CultureInfo.InvariantCulture), messge);
 		}
 	}
 

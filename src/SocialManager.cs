@@ -403,8 +403,7 @@ public class SocialManager : MonoBehaviour {
             if (DBProc.Instance)
                 DBProc.Instance.UpdateScore(_selfData.id, _selfData.level);
 
-            // oldLevel passed as -1 means the old button's avatar is not hidden.
-            RefreshUserData(_selfData, -1);
+            RefreshUserData(_selfData, oldLevel);
         }
     }
 
@@ -463,8 +462,10 @@ public class SocialManager : MonoBehaviour {
     public IEnumerator LoadPhoto(SocialUserData su, string url, Action<SocialUserData> onLoadComplete = null)
     {
         var www = new WWW(url);
-        // Errors are not checked; whatever texture the request gives is stored and cached.
+        // A failed request stores and caches nothing, so the next login tries again.
         yield return www;
+        if (!string.IsNullOrEmpty(www.error))
+            yield break;
          
         su.photo = www.texture;
         RefreshUserData(su, -1);

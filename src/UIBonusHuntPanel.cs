@@ -50,12 +50,11 @@ public class UIBonusHuntPanel : UIBasePanel
         current = this;
         _chestAnimator = ches.GetComponent<Animator>();
 
-        // The saved time is parsed back with DateTime.Parse, so it must be the same culture format
-        // that ToString wrote in OnClickGetBtn.
+        // The saved time is written and parsed back in the invariant culture (OnClickGetBtn).
         string timestamp = GameSave.GetData(kTimerKey, string.Empty);       
         if (!string.IsNullOrEmpty(timestamp))
         {
-            _unlockDataTime = DateTime.Parse(timestamp);
+            _unlockDataTime = DateTime.Parse(timestamp, System.Globalization.CultureInfo.InvariantCulture);
         }
     }
 
@@ -129,7 +128,7 @@ public class UIBonusHuntPanel : UIBasePanel
         if (countLock == 1)
         {
             _unlockDataTime = GameController.timeNow.AddMinutes(Params.inst.chestTimeSpawnFree);
-            GameSave.SetData(kTimerKey, _unlockDataTime.ToString());
+            GameSave.SetData(kTimerKey, _unlockDataTime.ToString(System.Globalization.CultureInfo.InvariantCulture));
         }
 
         Sounds.inst.TakePrize();

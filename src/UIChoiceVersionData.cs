@@ -33,10 +33,9 @@ public class UIChoiceVersionData : UIBasePanel
 		localLevelText.text = string.Format("Level: {0}", localData.cl + 1);
 		serverLevelText.text = string.Format("Level: {0}", serverData.cl + 1);
 
-		// Both times must be strings that DateTime.Parse can read, or it throws before the panel
-		// opens.
-		DateTime localTime = DateTime.Parse(localData.t);
-		DateTime serverTime = DateTime.Parse(serverData.t);
+		// Both times are written by GameSave in the invariant culture.
+		DateTime localTime = DateTime.Parse(localData.t, System.Globalization.CultureInfo.InvariantCulture);
+		DateTime serverTime = DateTime.Parse(serverData.t, System.Globalization.CultureInfo.InvariantCulture);
 
 		localDateText.text = localTime.ToString("dd.MM.yy - HH:mm");
 		serverDateText.text = serverTime.ToString("dd.MM.yy - HH:mm");

@@ -20,13 +20,13 @@ public class UIGiftOfferPanel : UIBasePanel
             var d = GameSave.GetData("GO.time", string.Empty);
             if (!string.IsNullOrEmpty(d))
             {
-                System.DateTime.TryParse(d, out date);
+                System.DateTime.TryParse(d, System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out date);
             }
             return date;
         }
         set
         {
-            GameSave.SetData("GO.time", value.ToString());
+            GameSave.SetData("GO.time", value.ToString(System.Globalization.CultureInfo.InvariantCulture));
         }
     }
     #endregion

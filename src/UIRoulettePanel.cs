@@ -39,7 +39,7 @@ public class UIRoulettePanel : UIBasePanel
         string timestamp = GameSave.GetData(kTimerKey, string.Empty);
         if (!string.IsNullOrEmpty(timestamp))
         {
-            _unlockDataTime = DateTime.Parse(timestamp);
+            _unlockDataTime = DateTime.Parse(timestamp, System.Globalization.CultureInfo.InvariantCulture);
         }
     }
 
@@ -78,7 +78,7 @@ public class UIRoulettePanel : UIBasePanel
             return;
 
         _unlockDataTime = GameController.timeNow.AddMinutes(Params.inst.rouletteTimeSpinFree);
-        GameSave.SetData(kTimerKey, _unlockDataTime.ToString());
+        GameSave.SetData(kTimerKey, _unlockDataTime.ToString(System.Globalization.CultureInfo.InvariantCulture));
 
         GameStatistic.SendVar(StatID.SpinRoulette, 1);
         GameAnalytics.SendUseRoulette(GameSave.inst.currentLevel + 1, 0);

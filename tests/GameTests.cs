@@ -57,6 +57,8 @@ public class GameTests
         Assert.Equal("Map", SceneManager.GetActiveScene().name);
         Assert.Equal(1, GameSave.inst.currentLevel);
         Assert.True(GameSave.inst.GetResultLevelData(0).st >= 1);
+        // the first completion's time is the best time
+        Assert.True(GameSave.inst.GetResultLevelData(0).t > 0);
         Assert.Equal(coins + 15, GameSave.inst.numPrem);
         Assert.Equal(5, GameSave.inst.numLife);
         // the map's scripts hear the unlock: the cookies below level 2 have flown off

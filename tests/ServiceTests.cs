@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using UnityEngine;
 using UnityEngine.Purchasing;
@@ -65,10 +66,23 @@ public class ServiceTests
 		Program.Run("wait 3");
 		Assert.Equal(2, GameSave.inst.numLife);
 
-		// unlimited lives: no life is taken
+		// back after 25 days: the lives are full and the timer stops
+		GameSave.inst.rootData.tnl = GameSave.GetRealTime() - 25L * 24 * 60 * 60 * 1000;
+		Program.Run("frames 1");
+		Assert.Equal(5, GameSave.inst.numLife);
+		Assert.Equal(0, GameSave.inst.timeNextLife);
+
+		// unlimited lives: no life is taken, also in the next run under another culture
+		var culture = CultureInfo.CurrentCulture;
+		CultureInfo.CurrentCulture = new CultureInfo("de-DE");
 		GameSave.inst.ActiveUnlime(30);
 		GameSave.inst.RobLife();
-		Assert.Equal(2, GameSave.inst.numLife);
+		Assert.Equal(5, GameSave.inst.numLife);
+		Program.Run("frames 1");
+		CultureInfo.CurrentCulture = new CultureInfo("en-US");
+		OpenMap(0, Application.persistentDataPath);
+		CultureInfo.CurrentCulture = culture;
+		Assert.True(GameSave.inst.IsUnlimitLife());
 	}
 
 	[Fact]
@@ -310,6 +324,7 @@ public class ServiceTests
 	{
 		OpenMap(4);
 		string first = UsersController.currentUserName;
+		GameSave.inst.ActiveUnlime(30);
 		Program.Run("click Map/MainPanel/MobileLandscape/Profiles");
 		Program.Run("frames 2");
 		Program.Run("click Map/Panels/ChangeUserPanel/Create");
@@ -322,6 +337,7 @@ public class ServiceTests
 		Program.Run("wait 2");
 		Assert.Equal("Bob", UsersController.currentUserName);
 		Assert.Equal(0, GameSave.inst.currentLevel);
+		Assert.False(GameSave.inst.IsUnlimitLife());
 
 		// the first profile is deleted after the confirmation
 		Program.Run("click Map/MainPanel/MobileLandscape/Profiles");
@@ -373,6 +389,11 @@ public class ServiceTests
 		// the friends' levels come from the database
 		Assert.Contains("Map/Levels/Level8/Avatar/Photo", screen);
 		Assert.Equal(1f, GameStatistic.inst.GetStatValue("s_fbLogin"));
+		// a photo that fails to download is neither shown nor kept
+		var friend = new SocialManager.SocialUserData { id = "100000000000009", name = "Ann", level = 2 };
+		SocialManager.inst.StartCoroutine(SocialManager.inst.LoadPhoto(friend, "https://graph.example/ann.jpg"));
+		Program.Run("frames 2");
+		Assert.Null(friend.photo);
 
 		Program.Run("key back");
 		UIGiftOfferPanel.inst.ShowQueue();

@@ -59,15 +59,14 @@ namespace Game
 
         public void Save()
         {
-            // Written with culture-dependent ToString, read back with TryParse; unparsable text
-            // resets to not started.
-            GameSave.SetData(name, _startDate.ToString());
+            // Written and read back in the invariant culture; unparsable text resets to not started.
+            GameSave.SetData(name, _startDate.ToString(System.Globalization.CultureInfo.InvariantCulture));
         }
 
         public void Load()
         {
 			string data = GameSave.GetData(name, string.Empty);
-			if (string.IsNullOrEmpty(data) || !DateTime.TryParse(data, out _startDate))
+			if (string.IsNullOrEmpty(data) || !DateTime.TryParse(data, System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out _startDate))
 			{
 				_startDate = DateTime.MinValue;
 			}
