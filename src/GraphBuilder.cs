@@ -33,6 +33,7 @@ public class GraphBuilder : MonoBehaviour {
 	private float _maxAxisYRight = 0f;
 	private int _axisCountY = 0;
 	private List<Curve> _curves = new List<Curve>();
+	private Texture2D _texture;
 
 	private int startCLX = 40;
 	private int startCLY = 100;
@@ -56,7 +57,13 @@ public class GraphBuilder : MonoBehaviour {
 		Image image = GetComponent<Image>();
 		int width = (int)image.rectTransform.rect.width;
 		int height = (int)image.rectTransform.rect.height;
+		// The texture and sprite of the last Clear (and of DrawCurve since) are released.
+		if (_texture != null) {
+			Destroy(image.sprite);
+			Destroy(_texture);
+		}
 		Texture2D texture = new Texture2D(width, height);
+		_texture = texture;
 		FillQuad(texture, Color.white, 0, 0, texture.width, texture.height);
 		// Example: a rect 800 wide minus 2*40 margins gives 720 px, so dimX 80 gives 9 px per
 		// level.
@@ -77,6 +84,10 @@ public class GraphBuilder : MonoBehaviour {
 	/// </summary>
 	public void DrawCurve(Color color, List<float> dataList, int startAxisX = 1) {
 		Curve curve = Curve.CreateCurve(dataList);
+		// An empty series has no curve and is neither recorded nor drawn.
+		if (curve == null) {
+			return;
+		}
 		_curves.Add(curve);
 		// An all-zero series is still recorded but nothing is drawn, which also keeps 1/max from
 		// dividing by zero.
@@ -139,6 +150,7 @@ public class GraphBuilder : MonoBehaviour {
 			}
 		}
 		destinationTex.Apply();
+		Destroy(image.sprite);
 		image.sprite = Sprite.Create(destinationTex, new Rect(Vector2.zero, new Vector2(destinationTex.width, destinationTex.height)), new Vector2(0.5f, 0.5f));
 	}
 

@@ -6,7 +6,7 @@ public class PCVisible : MonoBehaviour
 
 	void Awake()
 	{		
-		// Active when visible is false.
-		gameObject.SetActive( !visible );
+		// Active when visible is true.
+		gameObject.SetActive( visible );
 	}
 }

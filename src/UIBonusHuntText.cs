@@ -34,9 +34,8 @@ public class UIBonusHuntText : MonoBehaviour
 
     private void Refresh()
     {
-        // Operator precedence groups this as (isRoulette && roulette missing) || bonus panel
-        // missing, so a missing bonus panel hides the text even in roulette mode.
-        if (isRoulette && (UIRoulettePanel.current == null) || 
+        // Only the panel of the chosen timer is needed.
+        if (isRoulette ? (UIRoulettePanel.current == null) : 
             (UIBonusHuntPanel.current == null))
         {
             if (container != null)

@@ -64,9 +64,11 @@ public class UIBotGraph : MonoBehaviour {
 			ver.delVer.onClick.AddListener( () => {
 				OnClickVerDellBtn(ver);
 			});
-			ver.withStepsToggele.onValueChanged.AddListener((value) => {
-				Build();
-			});
+			if ( ver.withStepsToggele != null ) {
+				ver.withStepsToggele.onValueChanged.AddListener((value) => {
+					Build();
+				});
+			}
 		}
 		// Options are built before Load so the saved indices land on existing entries. _canBuild
 		// stays false until then, so the value changes during setup do not each trigger a Build.
@@ -316,7 +318,7 @@ public class UIBotGraph : MonoBehaviour {
 	void Save() {
 		for (int i = 0; i < _metrics.Count; i++) {
 			MetricVerData ver = _metrics[i];
-			PlayerPrefs.SetInt("mc_" + i + "_isSteps_", ver.withStepsToggele.isOn ? 1 : 0);
+			PlayerPrefs.SetInt("mc_" + i + "_isSteps_", ver.IsSteps ? 1 : 0);
 			PlayerPrefs.SetInt("mc_" + i + "_slectVer_", ver.selectVer.value);
 			for (int j = 0; j < ver.metricsVer.Count; j++) {
 				Dropdown m = ver.metricsVer[j];
@@ -328,7 +330,9 @@ public class UIBotGraph : MonoBehaviour {
 	void Load() {
 		for (int i = 0; i < _metrics.Count; i++) {
 			MetricVerData ver = _metrics[i];
-			ver.withStepsToggele.isOn = (PlayerPrefs.GetInt("mc_" + i + "_isSteps_") == 1);
+			if ( ver.withStepsToggele != null ) {
+				ver.withStepsToggele.isOn = (PlayerPrefs.GetInt("mc_" + i + "_isSteps_") == 1);
+			}
 			ver.selectVer.value = PlayerPrefs.GetInt("mc_" + i + "_slectVer_");
 			for (int j = 0; j < ver.metricsVer.Count; j++) {
 				Dropdown m = ver.metricsVer[j];

@@ -176,9 +176,9 @@ public class UIChangeUserPanel : UIBasePanel
 				}
 				else
 				{
-					// Lower rows scroll by their share of the list: row 5 of 10 gives 1 - 6/10 =
-					// 0.4.
-					scroll.verticalNormalizedPosition = 1 - ((float)i + 1) / users.childCount;
+					// Lower rows scroll by their share of the shown rows: row 5 of 10 gives
+					// 1 - 6/10 = 0.4.
+					scroll.verticalNormalizedPosition = 1 - ((float)i + 1) / UsersController.GetUsersList().Count;
 				}
 				break;
 			}

@@ -30,7 +30,7 @@ public class UIMigrateRewardPanel : MonoBehaviour
 
     void Awake()
     {
-        if(_inst != null)
+        if(_inst != null && _inst != this)
         {
             return;
         }

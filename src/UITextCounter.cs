@@ -8,7 +8,7 @@ using UnityEngine.UI;
 public class UITextCounter : MonoBehaviour
 {
 	private Text label = null;
-	private int curValue = 0;
+	private int curValue = -1;
 
 	public string statName;
 	public float timeFx = 0.2f;
@@ -65,9 +65,9 @@ public class UITextCounter : MonoBehaviour
 
 	void Update()
 	{
-		// Only a positive value starts a counter effect, and it replaces any running one. A value
-		// of zero or less leaves the label as it is.
-		if(curValue > 0)
+		// A new value of zero or more starts a counter effect, and it replaces any running one.
+		// -1 means no new value.
+		if(curValue >= 0)
 		{
 			effects.ClearEffects();
 
@@ -76,7 +76,7 @@ public class UITextCounter : MonoBehaviour
 
 			effects.AddEffect(eff);
 
-			curValue = 0;
+			curValue = -1;
 		}
 	}
 

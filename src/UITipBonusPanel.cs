@@ -80,7 +80,6 @@ public class UITipBonusPanel : UIBasePanel
 			while(btList.Count > 3)
 			{
 				int ind = Random.Range(0, btList.Count);
-				_bonusesList.Add(btList[ind]);
 				btList.RemoveAt(ind);
 			}
 			Random.state = state;

@@ -106,6 +106,7 @@ public class GameTests
         OpenLevel(0);
         PlayBestMove();
         Program.Run("click Game/HUD/Pause");
+        Assert.Contains("Game/GameUI/PausePanel/FullScreen [toggle", Program.Run("screen"));
         var gf = Object.FindObjectOfType<GameField>();
         var move = gf.analize.bestMove;
         Assert.False(gf.m3Logic.SwapJewels(move.from, move.to));

@@ -48,4 +48,26 @@ public class StartBoosterTests
         Program.Run("toggle Map/Panels/StartLevelPanel/Bonuses/Steps on");
         Assert.DoesNotContain("StartLevelPanel/Price", Program.Run("screen"));
     }
+
+    [Fact]
+    public void FourBoostersOfferTheSameThreeAgainAfterTheCoinShop()
+    {
+        EngineHost.Reset();
+        Program.Boot("Map");
+        Program.Run("wait 2");
+        foreach (var type in new[] { ItemManager.ItemType.Steps, ItemManager.ItemType.Twist, ItemManager.ItemType.Firework, ItemManager.ItemType.Bomb })
+            ItemManager.inst.AddItem(type, 0);
+        GameSave.SetData("prem", 0);
+        Program.Run("click Map/Levels/Level1");
+        Program.Run("wait 1");
+        string first = Program.Run("screen");
+        // too few coins: the coin shop covers the start panel, which shows again when it closes
+        Program.Run("click Map/Panels/StartLevelPanel/Play");
+        Program.Run("wait 1");
+        Program.Run("click Map/Panels/CoinsShopPanel/Close");
+        Program.Run("wait 1");
+        string again = Program.Run("screen");
+        Assert.Equal(3, first.Split('\n').Count(l => l.StartsWith("Map/Panels/StartLevelPanel/Bonuses/") && l.EndsWith("[toggle off]")));
+        Assert.Equal(first.Split('\n').Where(l => l.StartsWith("Map/Panels/StartLevelPanel/")), again.Split('\n').Where(l => l.StartsWith("Map/Panels/StartLevelPanel/")));
+    }
 }
