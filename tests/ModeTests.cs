@@ -125,6 +125,34 @@ public class ModeTests
         Assert.True(laser);
     }
 
+    [Fact]
+    public void TotemStepThatBringsTheLastKeyEndsTheTurn()
+    {
+        var gf = Board(17);
+        var ui = UnityEngine.Object.FindObjectOfType<UITotemLogic>();
+        DropDownElement(gf);
+        DropDownElement(gf);
+
+        // the last key stops three rows above the bottom; a step matches the three cells under it
+        int last = gf.field.rows - 1;
+        var key = gf.field.ItrToIndex(gf.field.GetIndexesByType(7).Single());
+        for (int j = key.j + 1; j < last - 2; j++)
+            gf.m3Logic.DestroyJewel(Itr(gf, key.i, j), 0);
+        EngineHost.Seconds(4);
+        int i = gf.field.ItrToIndex(gf.field.GetIndexesByType(7).Single()).i;
+        int n = i + 1 < gf.field.cols ? i + 1 : i - 1;
+        Paint(gf, Itr(gf, i, last - 1), Itr(gf, i, last), Itr(gf, n, last - 2));
+        Program.Run("frames 2");
+        Program.Run("tap " + n + " " + (last - 2));
+        Program.Run("tap " + i + " " + (last - 2));
+        EngineHost.Seconds(4);
+
+        Assert.Equal(3, Stat("t_downElem"));
+        Assert.All(ui.totems, t => Assert.False(t.activeSelf));
+        // with no totem left none strikes, and the turn ends
+        Assert.False(gf.m3Logic.haveActions);
+    }
+
     [Theory]
     [InlineData(13)]
     [InlineData(18)]

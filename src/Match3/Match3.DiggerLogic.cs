@@ -146,6 +146,7 @@ namespace Match3
                 tex = gf.GenerateFieldTexture(locks, field.cols, field.rows, 84, diggerFrame, textureOrigin, 4);
                 gf._tempTextuteFieldDigger = tex;
             }
+            Object.Destroy(textureOrigin);
             textureOrigin = tex;
 
             sprite.sprite = Sprite.Create(textureOrigin, new Rect(Vector2.zero, new Vector2(textureOrigin.width, textureOrigin.height)), new Vector2(0.5f, 0.5f));
@@ -455,7 +456,7 @@ namespace Match3
             ep.AddEffect(new FxChangeSortingLayerChilds(instance, 0, "Fx") { isNext = true });
             ep.AddEffect(new FxRotateTo(instance, time) { to = Vector3.forward * Random.Range(-180f, 180f), isNext = true });
             ep.AddEffect(new FxGravity(instance, time) { force = new Vector2(Random.Range(-1f, 1), Random.Range(1f, 2)) });
-            ep.AddEffect(new FxDestroy(instance, 0));
+            ep.AddEffect(new FxDestroy(instance, 0) { onComplete = () => { Object.Destroy(part.sprite); Object.Destroy(part.material); } });
 
             // 1 - grass
             if (alphaPart == 1)

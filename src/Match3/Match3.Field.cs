@@ -68,8 +68,8 @@ namespace Match3
         }
 
         /// <summary>
-        /// Compares i to cols and j to rows, which is the opposite pairing from FromItr's i = itr /
-        /// cols.
+        /// Compares i to cols and j to rows: the field passes rows to FromItr and ToItr, so i is the
+        /// column.
         /// </summary>
         public bool IsValid(int rows, int cols)
         {

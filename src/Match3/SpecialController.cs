@@ -55,13 +55,13 @@ namespace Match3
         public int Generate()
         {
             int result = -1;
-            // r is in [0, total). The `w >= r` test lets r equal w at each step, so the first
-            // entry gets one extra value. With weights 100/100, type 0 gets 101 of 200 draws.
+            // r is in [0, total); each entry takes the next w values of it, so a zero weight is
+            // never picked.
             int r = Random.Range(0, _chanceAll);
             foreach (var chanceData in _chanceTypes)
             {
                 int w = chanceData.chance;
-                if (w >= r)
+                if (w > r)
                 {
                     result = chanceData.type;
                     break;

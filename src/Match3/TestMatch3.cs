@@ -161,8 +161,10 @@ namespace Match3
            
             public void ApplyTypeCount(InputField input)
             {
-                // int.Parse throws on empty or non-numeric text.
-                algorithm.typeGenerator.SetDefault(int.Parse(input.text));
+                // Empty or non-numeric text is ignored.
+                int count;
+                if (int.TryParse(input.text, out count))
+                    algorithm.typeGenerator.SetDefault(count);
             }
 
             public void FillField()

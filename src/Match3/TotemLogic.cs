@@ -19,7 +19,7 @@ namespace Match3
             ChangeIcon();
             logic = GetComponent<Match3Logic>();
             // One action object is reused for every strike; it holds the turn open until Damage
-            // marks it complete.
+            // marks it complete, or at once when no totem is left.
             stepAction = new CompleteAction(null);
         }
 
@@ -83,7 +83,7 @@ namespace Match3
                 // The argument is true when there was exactly one combo.
                 selectItr = logic.GetRandomValidJewelItr(logic.gf.analize.comboCount == 1);
                 curTotem = ui.GetRandomEyes();
-                // When no totem is available, the added action is never completed here.
+                // When no totem is available, there is no strike and the action is completed at once.
                 if (curTotem != -1)
                 {
                     var sp = ui.GetEyesPosition(curTotem);
@@ -91,6 +91,8 @@ namespace Match3
                     Fx.FxManager.TotemLaser(curTotem, sp, sc, Damage);
                     GameSfx.TotemStep();
                 }
+                else
+                    stepAction.isComplete = true;
 
                 _canStep = false;
             }
