@@ -689,7 +689,7 @@ public class GameSave : MonoBehaviour
 		if (_root == null)
 			return;
 		
-		// Culture-dependent timestamp of the last save.
+		// Timestamp of the last save, in the invariant culture.
 		_root.t = GameController.timeNow.ToString(CultureInfo.InvariantCulture);
 		string dataStr = GetSaveByString();
 

@@ -9,7 +9,7 @@ public class UIGiftOfferPanel : UIBasePanel
 
     #region params
     /// <summary>
-    /// Stored as a culture-dependent string; if missing or unparseable, MinValue is used, so the
+    /// Stored as an invariant-culture string; if missing or unparseable, MinValue is used, so the
     /// offer counts as due.
     /// </summary>
     private System.DateTime _lastOfferTime

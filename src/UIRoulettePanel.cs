@@ -35,7 +35,7 @@ public class UIRoulettePanel : UIBasePanel
         current = this;
         _wheelAnimator = wheel.GetComponent<Animator>();
 
-        // Written with the culture-dependent ToString in OnClickSpinBtn.
+        // Written in the invariant culture in OnClickSpinBtn.
         string timestamp = GameSave.GetData(kTimerKey, string.Empty);
         if (!string.IsNullOrEmpty(timestamp))
         {
