@@ -192,7 +192,7 @@ public class ItemManager : MonoBehaviour {
     int curPrem = GameSave.inst.numPrem;
     int availableCount = 0;
     foreach (var type in types) {
-      if (IsLock(type) || (GetCount(type) <= 0 && curPrem < GetItemData(type).priceAtOne)) {
+      if (IsLock(type) || (!CanUse(type) && curPrem < GetItemData(type).priceAtOne)) {
         continue;
       }
       availableCount++;

@@ -7,13 +7,13 @@ using Xunit;
 public class StartBoosterTests
 {
     // From the map with these boosters owned, Level1's start panel as the screen shows it.
-    static string OpenStartPanel(ItemManager.ItemType first, int firstCount, ItemManager.ItemType second, int secondCount)
+    static string OpenStartPanel(params (ItemManager.ItemType type, int count)[] items)
     {
         EngineHost.Reset();
         Program.Boot("Map");
         Program.Run("wait 2");
-        ItemManager.inst.AddItem(first, firstCount);
-        ItemManager.inst.AddItem(second, secondCount);
+        foreach (var item in items)
+            ItemManager.inst.AddItem(item.type, item.count);
         Program.Run("click Map/Levels/Level1");
         Program.Run("wait 1");
         return Program.Run("screen");
@@ -23,7 +23,7 @@ public class StartBoosterTests
     public void TwistAndFireworkFromTheStartPanelLandOnTheFilledBoard()
     {
         // the owned boosters are offered taken
-        string screen = OpenStartPanel(ItemManager.ItemType.Twist, 1, ItemManager.ItemType.Firework, 1);
+        string screen = OpenStartPanel((ItemManager.ItemType.Twist, 1), (ItemManager.ItemType.Firework, 1));
         Assert.Contains("StartLevelPanel/Bonuses/Twist [toggle off]", screen);
         Assert.Contains("StartLevelPanel/Bonuses/Firework [toggle off]", screen);
         Program.Run("click Map/Panels/StartLevelPanel/Play");
@@ -40,7 +40,7 @@ public class StartBoosterTests
     [Fact]
     public void AnOwnedBombIsOfferedAndThePriceFollowsTheTips()
     {
-        string screen = OpenStartPanel(ItemManager.ItemType.Bomb, 1, ItemManager.ItemType.Steps, 0);
+        string screen = OpenStartPanel((ItemManager.ItemType.Bomb, 1), (ItemManager.ItemType.Steps, 0));
         Assert.Contains("StartLevelPanel/Bonuses/Bomb [toggle off]", screen);
         Assert.Contains("StartLevelPanel/Price \"" + ItemManager.inst.GetItemData(ItemManager.ItemType.Steps).priceAtOne + "\"", screen);
 
@@ -52,15 +52,8 @@ public class StartBoosterTests
     [Fact]
     public void FourBoostersOfferTheSameThreeAgainAfterTheCoinShop()
     {
-        EngineHost.Reset();
-        Program.Boot("Map");
-        Program.Run("wait 2");
-        foreach (var type in new[] { ItemManager.ItemType.Steps, ItemManager.ItemType.Twist, ItemManager.ItemType.Firework, ItemManager.ItemType.Bomb })
-            ItemManager.inst.AddItem(type, 0);
+        string first = OpenStartPanel((ItemManager.ItemType.Steps, 0), (ItemManager.ItemType.Twist, 0), (ItemManager.ItemType.Firework, 0), (ItemManager.ItemType.Bomb, 0));
         GameSave.SetData("prem", 0);
-        Program.Run("click Map/Levels/Level1");
-        Program.Run("wait 1");
-        string first = Program.Run("screen");
         // too few coins: the coin shop covers the start panel, which shows again when it closes
         Program.Run("click Map/Panels/StartLevelPanel/Play");
         Program.Run("wait 1");
