@@ -214,7 +214,7 @@ namespace Match3
         {
             // the down element leaves only at the bottom
             int type = field.GetType(itr);
-            return type >= 0 && type != 7;
+            return type >= 0 && type != JewelDownLogic.downType;
         }
 
         static void AddUnique(List<int> list, int itr)

@@ -57,7 +57,7 @@ namespace Match3
             GameField f = GetComponent<GameField>();
             // Setup runs only when exactly one type-7 jewel exists; otherwise rock stays null and
             // Update does nothing.
-            var vitr = f.@field.GetIndexesByType(7);
+            var vitr = f.@field.GetIndexesByType(JewelDownLogic.downType);
             if (vitr.Count == 1)
             {
                 rock = f.GetJewel(vitr[0]).transform;
@@ -73,7 +73,7 @@ namespace Match3
         void OnFallJewelHandler(int itr)
         {
             var jw = logic.gf.GetJewel(itr);
-            if (jw && jw.type == 7)
+            if (jw && jw.type == JewelDownLogic.downType)
             {
                 GameSfx.RopeSqueak();
             }

@@ -55,7 +55,7 @@ namespace Match3
             logic.jdLogic.isActive = false;
             GameField f = GetComponent<GameField>();
             // Setup runs only with exactly one type-7 jewel.
-            var vitr = f.field.GetIndexesByType(7);
+            var vitr = f.field.GetIndexesByType(JewelDownLogic.downType);
             if (vitr.Count == 1)
             {
                 rock = f.GetJewel(vitr[0]).transform;
@@ -71,7 +71,7 @@ namespace Match3
         void OnFallJewelHandler(int itr)
         {
             var jw = logic.gf.GetJewel(itr);
-            if (jw && jw.type == 7)
+            if (jw && jw.type == JewelDownLogic.downType)
             {
                 GameSfx.RopeSqueak();
             }
