@@ -62,7 +62,7 @@ namespace Match3
         {
             // Hooked with order value 20; the snake shifts only after a player step and once no
             // actions are pending.
-            m3Logic.PreCompleteAllActionEvent.AddListener(OnCompleteAllActionHandler, 20);
+            m3Logic.PreCompleteAllActionEvent.AddListener(OnCompleteAllActionHandler, (int)PriorityStep.Snake);
             m3Logic.OnStepEvent += OnStepHandler;
             m3Logic.isDynamic = false;
         }
