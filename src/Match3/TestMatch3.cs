@@ -99,10 +99,9 @@ namespace Match3
             public Element ElementPrefab;            
             public const float quadSize = 0.765f;
             /// <summary>
-            /// Half a cell, so an element sits at its cell's centre rather than its corner. Keep it
-            /// in step with quadSize.
+            /// Half a cell, so an element sits at its cell's centre rather than its corner.
             /// </summary>
-            Vector2 quadOffset = new Vector2(0.765f * 0.5f, -0.765f * 0.5f);
+            Vector2 quadOffset = new Vector2(quadSize * 0.5f, -quadSize * 0.5f);
             Vector2 worldOffset = Vector2.zero;
             Vector2 fieldOffset = Vector2.zero;
             float fieldScale = 1;
