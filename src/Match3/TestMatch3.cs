@@ -142,7 +142,7 @@ namespace Match3
                 // rely on that.
                 for (int itr = 0; itr < elems.Length; itr++)
                 {
-                    Element obj = (Element)Element.Instantiate(ElementPrefab);
+                    Element obj = Element.Instantiate(ElementPrefab);
                     obj.transform.SetParent(transform, false);
                     obj.transform.localPosition = IndexToWorldPoint(field.ItrToIndex(itr));
                     elems[itr] = obj;
@@ -217,7 +217,7 @@ namespace Match3
 
             public Vector2 GetMousePosition()
             {
-                Vector2 pos = (Vector2)Camera.main.ScreenToWorldPoint(Input.mousePosition);
+                Vector2 pos = Camera.main.ScreenToWorldPoint(Input.mousePosition);
                 pos -= fieldOffset;
                 return pos / fieldScale;
             }
