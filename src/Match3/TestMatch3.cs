@@ -142,10 +142,10 @@ namespace Match3
                 // rely on that.
                 for (int itr = 0; itr < elems.Length; itr++)
                 {
-                    Element obj = Element.Instantiate(ElementPrefab);
-                    obj.transform.SetParent(transform, false);
-                    obj.transform.localPosition = IndexToWorldPoint(field.ItrToIndex(itr));
-                    elems[itr] = obj;
+                    Element element = Element.Instantiate(ElementPrefab);
+                    element.transform.SetParent(transform, false);
+                    element.transform.localPosition = IndexToWorldPoint(field.ItrToIndex(itr));
+                    elems[itr] = element;
                 }
                 FillField();
 
@@ -186,7 +186,7 @@ namespace Match3
                 algorithm.Step();
                 RefreshGr();
                 // Restarts the per-column stacking of new tiles for the next step.
-                tempIndex.i = -1;
+                newIndex.i = -1;
                 matchResults = algorithm.SearchMatchAll();
                 textAnalize.text = "combo: " + matchResults.Count;
             }
@@ -209,9 +209,9 @@ namespace Match3
             {
                 for (int itr = 0; itr < field.numCells; itr++)
                 {
-                    Element ge = elems[itr];
-                    ge.type = field.GetType(itr);
-                    ge.bonusType = field.GetBonus(itr);
+                    Element element = elems[itr];
+                    element.type = field.GetType(itr);
+                    element.bonusType = field.GetBonus(itr);
                 }
             }
 
@@ -289,7 +289,7 @@ namespace Match3
             /// Holds the column of the last new tile and how far above the board the next one
             /// starts.
             /// </summary>
-            Index tempIndex = new Index { i = -1 };
+            Index newIndex = new Index { i = -1 };
             /// <summary>
             /// New tiles in one column start stacked above the board: the first at row -1, the next
             /// at -2, and so on. This expects a column's new tiles to arrive one after another. If
@@ -298,12 +298,12 @@ namespace Match3
             private void OnNewElement(int itr)
             {
                 Index idx = field.ItrToIndex(itr);
-                if (tempIndex.i != idx.i)
+                if (newIndex.i != idx.i)
                 {
-                    tempIndex.i = idx.i;
-                    tempIndex.j = 0;
+                    newIndex.i = idx.i;
+                    newIndex.j = 0;
                 }               
-                idx.j = --tempIndex.j;
+                idx.j = --newIndex.j;
                 Vector2 from = IndexToWorldPoint(idx); 
                 Vector2 to = IndexToWorldPoint(field.ItrToIndex(itr));
                 FallElentFx(itr, from, to);
