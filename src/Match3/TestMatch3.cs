@@ -249,12 +249,12 @@ namespace Match3
 
             }    
 
-            float GetSpeed(Vector2 from, Vector2 to)
+            float GetMoveTime(Vector2 from, Vector2 to)
             {
                 // 0.2 per world unit, so one cell (0.765) gives 0.153 and the value grows with
                 // distance.
-                float speed = 0.2f;
-                return Vector2.Distance(from, to) * speed;
+                float timePerUnit = 0.2f;
+                return Vector2.Distance(from, to) * timePerUnit;
             }
 
              private void OnSwapElement(int itrFrom, int itrTo)
@@ -262,10 +262,10 @@ namespace Match3
                 // RefreshGr runs first, so each element already shows what the field holds at its
                 // cell, then slides in from the other cell.
                 RefreshGr();
-                float speed = 0.2f;
+                float time = 0.2f;
                 GameObject go = elems[itrTo].gameObject;
                 EffectProc fx = FxManager.GetEffectProc(go);
-                fx.AddEffect(new FxMove(go, speed)
+                fx.AddEffect(new FxMove(go, time)
                 {
                     from = IndexToWorldPoint(field.ItrToIndex(itrFrom)),
                     to = IndexToWorldPoint(field.ItrToIndex(itrTo)),
@@ -276,7 +276,7 @@ namespace Match3
 
                 go = elems[itrFrom].gameObject;
                 fx = FxManager.GetEffectProc(go);                
-                fx.AddEffect(new FxMove(go, speed)
+                fx.AddEffect(new FxMove(go, time)
                 {
                     from = IndexToWorldPoint(field.ItrToIndex(itrTo)),
                     to = IndexToWorldPoint(field.ItrToIndex(itrFrom)),
@@ -312,7 +312,7 @@ namespace Match3
             {
                 GameObject go = elems[itr].gameObject;
                 EffectProc fx = FxManager.GetEffectProc(go);
-                fx.AddEffect(new FxMove(go, GetSpeed(from, to))
+                fx.AddEffect(new FxMove(go, GetMoveTime(from, to))
                 {
                     from = from,
                     to = to,
