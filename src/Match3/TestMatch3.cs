@@ -118,21 +118,21 @@ namespace Match3
 
             void Awake()
             {
-                List<int> ss = new List<int>();
-                ss.Add(0);
-                ss.Add(1);
-                ss.Add(2);
-                ss.Add(3);
-                ss.Add(4);
-                ss.Add(5);
-                ss.Add(6);
-                ss.Sort((a, b) =>
+                List<int> types = new List<int>();
+                types.Add(0);
+                types.Add(1);
+                types.Add(2);
+                types.Add(3);
+                types.Add(4);
+                types.Add(5);
+                types.Add(6);
+                types.Sort((a, b) =>
                 {
                     return 1 - 2 * UnityEngine.Random.Range(0, 2);
                 });
-                Debug.Log(ss.ToString());
-                foreach (int s in ss)
-                    Debug.Log(s);
+                Debug.Log(types.ToString());
+                foreach (int type in types)
+                    Debug.Log(type);
                 algorithm.field.Init(9, 9);
                 // Half the board size, subtracted so the board is centred on this transform. For 9
                 // columns: 9 * 0.765 * 0.5 = 3.4425.
