@@ -57,11 +57,11 @@ namespace Match3
             GameField f = GetComponent<GameField>();
             // Setup runs only when exactly one type-7 jewel exists; otherwise rock stays null and
             // Update does nothing.
-            var vitr = f.@field.GetIndexesByType(JewelDownLogic.downType);
+            var vitr = f.field.GetIndexesByType(JewelDownLogic.downType);
             if (vitr.Count == 1)
             {
                 rock = f.GetJewel(vitr[0]).transform;
-                var j = f.@field.ItrToIndex(vitr[0]);
+                var j = f.field.ItrToIndex(vitr[0]);
                 // top and down are taken from the rock's column: its top cell and its bottom cell.
                 j = f.algorithm.GetTopCell(j.i);
                 top = f.IndexToWorldPoint(j).y;
