@@ -57,16 +57,16 @@ namespace Match3
             GameField f = GetComponent<GameField>();
             // Setup runs only when exactly one type-7 jewel exists; otherwise rock stays null and
             // Update does nothing.
-            var vitr = f.field.GetIndexesByType(JewelDownLogic.downType);
-            if (vitr.Count == 1)
+            var rockItrs = f.field.GetIndexesByType(JewelDownLogic.downType);
+            if (rockItrs.Count == 1)
             {
-                rock = f.GetJewel(vitr[0]).transform;
-                var j = f.field.ItrToIndex(vitr[0]);
+                rock = f.GetJewel(rockItrs[0]).transform;
+                var index = f.field.ItrToIndex(rockItrs[0]);
                 // top and down are taken from the rock's column: its top cell and its bottom cell.
-                j = f.algorithm.GetTopCell(j.i);
-                top = f.IndexToWorldPoint(j).y;
-                j = f.algorithm.GetBottomCell(j.i);
-                down = f.IndexToWorldPoint(j).y;
+                index = f.algorithm.GetTopCell(index.i);
+                top = f.IndexToWorldPoint(index).y;
+                index = f.algorithm.GetBottomCell(index.i);
+                down = f.IndexToWorldPoint(index).y;
             }
         }
 
@@ -85,22 +85,22 @@ namespace Match3
             {
                 // The rope is attached slightly above the rock's centre; the offset is 0.76 × 0.45
                 // ≈ 0.342 units.
-                Vector3 p1 = rock.position + (Vector3.up * 0.76f * 0.45f);
-                Vector3 p0 = ui.rope.position - p1;
+                Vector3 attachPoint = rock.position + (Vector3.up * 0.76f * 0.45f);
+                Vector3 toAnchor = ui.rope.position - attachPoint;
                 var r = ui.rope.localEulerAngles;
                 // Atan2 gives the angle from the x axis; subtracting 90 aligns the rope's up axis
                 // with the direction.
-                r.z = Mathf.Atan2(p0.y, p0.x) * Mathf.Rad2Deg - 90f;
+                r.z = Mathf.Atan2(toAnchor.y, toAnchor.x) * Mathf.Rad2Deg - 90f;
                 ui.rope.localEulerAngles = r;
 
-                var v0 = RectTransformUtility.WorldToScreenPoint(Camera.main, p1);
-                Vector2 v1;
-                if (RectTransformUtility.ScreenPointToLocalPointInRectangle(ui.transform as RectTransform, v0, Camera.main, out v1))
+                var screenPoint = RectTransformUtility.WorldToScreenPoint(Camera.main, attachPoint);
+                Vector2 localPoint;
+                if (RectTransformUtility.ScreenPointToLocalPointInRectangle(ui.transform as RectTransform, screenPoint, Camera.main, out localPoint))
                 {
-                    Vector2 v_ = v1 - ui.rope.anchoredPosition;
+                    Vector2 ropeVector = localPoint - ui.rope.anchoredPosition;
                     // The rope length is the UI-space distance from its anchor to the attach
                     // point.
-                    ui.rope.sizeDelta = new Vector2(ui.rope.sizeDelta.x, v_.magnitude);
+                    ui.rope.sizeDelta = new Vector2(ui.rope.sizeDelta.x, ropeVector.magnitude);
                 }
 
                 // Gives 0 at the top and 1 at the bottom. The ratio divides by zero if top equals

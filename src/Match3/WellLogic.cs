@@ -55,16 +55,16 @@ namespace Match3
             logic.jdLogic.isActive = false;
             GameField f = GetComponent<GameField>();
             // Setup runs only with exactly one type-7 jewel.
-            var vitr = f.field.GetIndexesByType(JewelDownLogic.downType);
-            if (vitr.Count == 1)
+            var rockItrs = f.field.GetIndexesByType(JewelDownLogic.downType);
+            if (rockItrs.Count == 1)
             {
-                rock = f.GetJewel(vitr[0]).transform;
-                var j = f.field.ItrToIndex(vitr[0]);
+                rock = f.GetJewel(rockItrs[0]).transform;
+                var index = f.field.ItrToIndex(rockItrs[0]);
                 // top is the rock's start cell; down is the row just past the field (j = rows),
                 // one cell below the last row.
-                top = f.IndexToWorldPoint(j).y;
-                j.j = f.field.rows;
-                down = f.IndexToWorldPoint(j).y;
+                top = f.IndexToWorldPoint(index).y;
+                index.j = f.field.rows;
+                down = f.IndexToWorldPoint(index).y;
             }
         }
 
@@ -82,21 +82,21 @@ namespace Match3
             if (rock)
             {
                 // The rope is attached 0.342 units above the rock.
-                Vector3 p1 = rock.position + (Vector3.up * 0.76f * 0.45f);
-                Vector3 p0 = ui.rope.position - p1;
+                Vector3 attachPoint = rock.position + (Vector3.up * 0.76f * 0.45f);
+                Vector3 toAnchor = ui.rope.position - attachPoint;
                 var r = ui.rope.localEulerAngles;
                 // Rotates the rope to point from the attach point toward its anchor.
-                r.z = Mathf.Atan2(p0.y, p0.x) * Mathf.Rad2Deg - 90f;
+                r.z = Mathf.Atan2(toAnchor.y, toAnchor.x) * Mathf.Rad2Deg - 90f;
                 ui.rope.localEulerAngles = r;
 
-                var v0 = RectTransformUtility.WorldToScreenPoint(Camera.main, p1);
-                Vector2 v1;
-                if (RectTransformUtility.ScreenPointToLocalPointInRectangle(ui.transform as RectTransform, v0, Camera.main, out v1))
+                var screenPoint = RectTransformUtility.WorldToScreenPoint(Camera.main, attachPoint);
+                Vector2 localPoint;
+                if (RectTransformUtility.ScreenPointToLocalPointInRectangle(ui.transform as RectTransform, screenPoint, Camera.main, out localPoint))
                 {
-                    Vector2 v_ = v1 - ui.rope.anchoredPosition;
+                    Vector2 ropeVector = localPoint - ui.rope.anchoredPosition;
                     // The rope is stretched to the UI distance between its anchor and the attach
                     // point.
-                    ui.rope.sizeDelta = new Vector2(ui.rope.sizeDelta.x, v_.magnitude);
+                    ui.rope.sizeDelta = new Vector2(ui.rope.sizeDelta.x, ropeVector.magnitude);
                 }
                 // The fraction is 0 at the start; it is 1 one row below the field, so the bottom
                 // cell reads a little under 1.
