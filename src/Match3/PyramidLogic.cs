@@ -5,7 +5,7 @@ namespace Match3
 {
     public class PyramidLogic : MonoBehaviour
     {
-        UIPyramid UIPyramid;
+        UIPyramid ui;
         Match3.Match3Logic logic;
         public float part = 1f;
 
@@ -37,8 +37,8 @@ namespace Match3
 
         void Start()
         {
-            UIPyramid = FindObjectOfType<UIPyramid>();
-            UIPyramid.Init(logic.jdLogic.maxNumSpawn,part);
+            ui = FindObjectOfType<UIPyramid>();
+            ui.Init(logic.jdLogic.maxNumSpawn,part);
         }
 
         void OnSpawnJewel(Jewel jewel)
@@ -56,11 +56,11 @@ namespace Match3
             // The last piece gets its own UI reveal; the others fly their current sprite.
             if (jewel.GetComponent<PyramidPart>().isLast)
             {
-                UIPyramid.ShowLast(jewel.transform.position);
+                ui.ShowLast(jewel.transform.position);
             }
             else
             {
-                UIPyramid.ShowNext(jewel.transform.position, jewel.GetComponentInChildren<SpriteRenderer>().sprite);
+                ui.ShowNext(jewel.transform.position, jewel.GetComponentInChildren<SpriteRenderer>().sprite);
             }
         }
 

@@ -5,7 +5,7 @@ namespace Match3
 {
     public class SfinksLogic : MonoBehaviour
     {
-        UISfinksLogic UILogic;
+        UISfinksLogic ui;
 
         private void Awake()
         {
@@ -20,7 +20,7 @@ namespace Match3
 
         private void Start()
         {
-            UILogic = FindObjectOfType<UISfinksLogic>();
+            ui = FindObjectOfType<UISfinksLogic>();
         }
 
         void ChangeIcon()
@@ -40,7 +40,7 @@ namespace Match3
         void OnDownJewel(Jewel jewel)
         {
             // The UI shows the piece by the graphics index that this part chose.
-            UILogic.ShowNext( jewel.transform.position , jewel.GetComponent<SfinksPart>().activeIndex);
+            ui.ShowNext( jewel.transform.position , jewel.GetComponent<SfinksPart>().activeIndex);
         }
 
     }
