@@ -86,9 +86,9 @@ namespace Match3
                 // When no totem is available, there is no strike and the action is completed at once.
                 if (curTotem != -1)
                 {
-                    var sp = ui.GetEyesPosition(curTotem);
-                    var sc = logic.gf.GetJewel(selectItr).transform.position;
-                    Fx.FxManager.TotemLaser(curTotem, sp, sc, Damage);
+                    var eyesPosition = ui.GetEyesPosition(curTotem);
+                    var jewelPosition = logic.gf.GetJewel(selectItr).transform.position;
+                    Fx.FxManager.TotemLaser(curTotem, eyesPosition, jewelPosition, Damage);
                     GameSfx.TotemStep();
                 }
                 else
