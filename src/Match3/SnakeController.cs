@@ -31,12 +31,12 @@ namespace Match3
                 {
                     _itersSet.Add(itr);
                     _itersList.Add(itr);
-                    int temp = FindNext(itr);
-                    if (temp == itr)
+                    int next = FindNext(itr);
+                    if (next == itr)
                     {
                         break;
                     }
-                    itr = temp;
+                    itr = next;
                 }
                 // The path must have more than one cell and its ends must touch, forming a ring;
                 // otherwise the component removes itself.
@@ -88,29 +88,29 @@ namespace Match3
         void OnCompleteAllActionHandler()
         {
             if (!_canStep || m3Logic.haveActions) return;
-            int lastItr;
+            int nextItr;
             int itr = _itersList[0];
-            Jewel j;
+            Jewel jewel;
             // The first cell is emptied first. Each jewel then moves one cell forward, and the
             // last jewel lands back in the first cell through the repeated entry.
-            Jewel lastJewel = gf.GetJewel(itr);
+            Jewel carriedJewel = gf.GetJewel(itr);
             gf.SetJewel(itr, null);
             for (int i = 0; i < _itersList.Count - 1; i++)
             {
                 itr = _itersList[i];
-                lastItr = _itersList[i + 1];
-                j = lastJewel;
-                lastJewel = gf.GetJewel(lastItr);
-                gf.SetJewel(lastItr, j);
-                if (j != null)
+                nextItr = _itersList[i + 1];
+                jewel = carriedJewel;
+                carriedJewel = gf.GetJewel(nextItr);
+                gf.SetJewel(nextItr, jewel);
+                if (jewel != null)
                 {
                     // Effects already running on the jewel are finished before the 0.4s move
                     // starts, and the cell stays locked for the same time.
-                    var efx = FxManager.GetEffectProc(j.gameObject);
+                    var efx = FxManager.GetEffectProc(jewel.gameObject);
                     efx.DoneEffects();
-                    var p = (Vector3)gf.IndexToWorldPoint(field.ItrToIndex(lastItr));
-                    efx.AddEffect(new FxMoveTo(j.gameObject, 0.4f) { isLocal = true, to = p, transitionFunction = Transitions.easeInOut });
-                    m3Logic.LockJewel(lastItr, 0.4f);
+                    var p = (Vector3)gf.IndexToWorldPoint(field.ItrToIndex(nextItr));
+                    efx.AddEffect(new FxMoveTo(jewel.gameObject, 0.4f) { isLocal = true, to = p, transitionFunction = Transitions.easeInOut });
+                    m3Logic.LockJewel(nextItr, 0.4f);
                 }
             }
             // Fires the fall event for every cell, with the first cell twice.
@@ -123,22 +123,22 @@ namespace Match3
 
         int FindNext(int itr)
         {
-            Index temp = field.ItrToIndex(itr);
-            Index j = new Index();
+            Index index = field.ItrToIndex(itr);
+            Index neighbour = new Index();
             // Neighbours are tried in the order +j, +i, -j, -i; a branching path follows the first
             // match.
-            temp.CopyTo(j, 0, 1);
-            if (field.IsState(j, CellFlag.Snake) && !_itersSet.Contains(field.IndexToItr(j)))
-                return field.IndexToItr(j);
-            temp.CopyTo(j, 1, 0);
-            if (field.IsState(j, CellFlag.Snake) && !_itersSet.Contains(field.IndexToItr(j)))
-                return field.IndexToItr(j);
-            temp.CopyTo(j, 0, -1);
-            if (field.IsState(j, CellFlag.Snake) && !_itersSet.Contains(field.IndexToItr(j)))
-                return field.IndexToItr(j);
-            temp.CopyTo(j, -1, 0);
-            if (field.IsState(j, CellFlag.Snake) && !_itersSet.Contains(field.IndexToItr(j)))
-                return field.IndexToItr(j);
+            index.CopyTo(neighbour, 0, 1);
+            if (field.IsState(neighbour, CellFlag.Snake) && !_itersSet.Contains(field.IndexToItr(neighbour)))
+                return field.IndexToItr(neighbour);
+            index.CopyTo(neighbour, 1, 0);
+            if (field.IsState(neighbour, CellFlag.Snake) && !_itersSet.Contains(field.IndexToItr(neighbour)))
+                return field.IndexToItr(neighbour);
+            index.CopyTo(neighbour, 0, -1);
+            if (field.IsState(neighbour, CellFlag.Snake) && !_itersSet.Contains(field.IndexToItr(neighbour)))
+                return field.IndexToItr(neighbour);
+            index.CopyTo(neighbour, -1, 0);
+            if (field.IsState(neighbour, CellFlag.Snake) && !_itersSet.Contains(field.IndexToItr(neighbour)))
+                return field.IndexToItr(neighbour);
             return itr;
         }
         
