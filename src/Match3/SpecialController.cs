@@ -96,7 +96,7 @@ namespace Match3
         public void Init(GameField gf, LevelManager.LevelData level)
         {
             this.gf = gf;
-            int needSpecial = 0;
+            int placedSpecials = 0;
             // specials holds cell numbers separated by spaces; each is parsed with int.Parse,
             // which throws on a bad token.
             if (level.field.specials != string.Empty)
@@ -106,12 +106,12 @@ namespace Match3
                 {
                     SetSpecial(int.Parse(split), false);
                 }
-                needSpecial = splits.Length;
+                placedSpecials = splits.Length;
             }
             numSpawnSpecial = level.GetRequirementNeed("t_special");
             // Specials placed on the field count toward the requirement, so fewer are left to
             // spawn.
-            numSpawnSpecial -= needSpecial;
+            numSpawnSpecial -= placedSpecials;
             specialChance = level.special.chance;
         }
 
