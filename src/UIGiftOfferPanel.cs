@@ -50,17 +50,17 @@ public class UIGiftOfferPanel : UIBasePanel
     {
         if (GameStatistic.inst.GetStatValue("s_fbLogin") == 0)
         {
-            return 0;
+            return Type.FB_ACC;
         }
 
         if (GameStatistic.inst.GetStatValue("s_fbinvite") == 0)
         {
-            return 1;
+            return Type.INVITE_FB;
         }
 
         if (GameStatistic.inst.GetStatValue("s_fbshare") == 0)
         {
-            return 2;
+            return Type.SHARE_FB;
         }
 
         return int.MaxValue;
@@ -79,7 +79,7 @@ public class UIGiftOfferPanel : UIBasePanel
         // logged-in user.
         if (GameSave.inst.currentLevel >= 20 && type < _offersGroup.Count)
         {
-            if (type > 0 && !SocialManager.inst.IsLoggedIn) { return false; }
+            if (type > Type.FB_ACC && !SocialManager.inst.IsLoggedIn) { return false; }
             if (_lastOfferTime.AddDays(1) < GameController.timeNow) { return true; }
         }
         return false;
