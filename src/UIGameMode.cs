@@ -12,10 +12,10 @@ public class UIGameMode : MonoBehaviour
         } else {
             levelMode = LevelManager.inst.selectLevelData.mode;
         }
-        // Mode 8 shares the indicator object of mode 2; any other mode with no matching entry in
+        // Pyramid2 shares the indicator object of Pyramid; any other mode with no matching entry in
         // mods shows nothing.
-        if (levelMode == 8) {
-            levelMode = 2;
+        if (levelMode == (int)Match3LevelMode.Pyramid2) {
+            levelMode = (int)Match3LevelMode.Pyramid;
         }
         // Exactly one indicator is active, chosen by array index; null entries are skipped.
         for (int i = 0; i < mods.Length; ++i) {
