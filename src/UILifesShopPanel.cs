@@ -66,7 +66,7 @@ public class UILifesShopPanel : UIBasePanel
             {
                 Hide();
                 // Refill tops lives up to 5; with 2 lives it adds 3.
-                var inc = 5 - GameSave.inst.numLife;
+                var inc = GameSave.inst.maxLife - GameSave.inst.numLife;
                 GameSave.inst.AddLife(inc);
                 GameAnalytics.SendBuyLifes(GameSave.inst.currentLevel + 1, inc, price, false);
             }

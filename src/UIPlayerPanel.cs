@@ -39,7 +39,7 @@ public class UIPlayerPanel : UIBasePanel
         {
             // The plus button shows only below 5 lives, and it is refreshed through the "life"
             // player-data callback.
-            lifePlusBtn.SetActive(numLife < 5);
+            lifePlusBtn.SetActive(numLife < GameSave.inst.maxLife);
         }
 	}
 
