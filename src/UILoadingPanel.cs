@@ -51,7 +51,7 @@ public class UILoadingPanel : MonoBehaviour
         RefreshProgress(0f);
 
         // show complete panel
-        ShowLoadFx(new System.Action(OnShowCompletePanel));
+        ShowLoadFx(OnShowCompletePanel);
     }
 
     /// <summary>

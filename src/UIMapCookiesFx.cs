@@ -23,7 +23,7 @@ public class UIMapCookiesFx : MonoBehaviour
 	// Use this for initialization
 	void Start () 
     {
-        MapUI.current.OnNewLevelTriger += new System.Action<int>(this.OnNewLevel);
+        MapUI.current.OnNewLevelTriger += OnNewLevel;
         Image[] images = GetComponentsInChildren<Image>();
 
         // Each image is claimed by the first child of levels it lies below, so child order decides

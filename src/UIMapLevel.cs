@@ -223,7 +223,7 @@ public class UIMapLevel : MonoBehaviour
         if(justEnabled)
         {
             // Only the newly unlocked button listens, and it ignores other levels.
-            MapUI.current.OnNewLevelTriger += new System.Action<int>(this.OnNewLevel);
+            MapUI.current.OnNewLevelTriger += OnNewLevel;
         }
     }
 
@@ -244,7 +244,7 @@ public class UIMapLevel : MonoBehaviour
             ProcessDelay.Cell<SocialManager.SocialUserData>(lastLevel.TryShowAvatar, d+0.5f, 
                 SocialManager.inst.GetFriendsData(level - 1));                
         }
-        ProcessDelay.Cell(new System.Action(ShowFxUnlock), Params.inst.newLevelFxDelay);
+        ProcessDelay.Cell(ShowFxUnlock, Params.inst.newLevelFxDelay);
     }
 
     private void ShowFxUnlock()
@@ -268,7 +268,7 @@ public class UIMapLevel : MonoBehaviour
             ani.Update(0f);
             time = ani.GetCurrentAnimatorStateInfo(0).length;
         }
-        ProcessDelay.Cell(new System.Action(OnCompleteFxUnlock), time);
+        ProcessDelay.Cell(OnCompleteFxUnlock, time);
     }
 
     private void OnCompleteFxUnlock()

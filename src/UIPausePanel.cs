@@ -55,7 +55,7 @@ public class UIPausePanel : UIBasePanel
 	{
 		if (GameStatistic.inst.GetStatValue("t_steps") > 0)
 		{
-			GameUI.current.LosLifePanel.ShowConfirm(new System.Action(ExitMap));
+			GameUI.current.LosLifePanel.ShowConfirm(ExitMap);
 		}
 		else 
 		{
@@ -96,7 +96,7 @@ public class UIPausePanel : UIBasePanel
 	{
 		if (GameStatistic.inst.GetStatValue("t_steps") > 0)
 		{			
-            GameUI.current.LosLifePanel.ShowConfirm(new System.Action(Replay));
+            GameUI.current.LosLifePanel.ShowConfirm(Replay);
 		}
 		else 
 		{
