@@ -81,14 +81,13 @@ public class UIPlayerPanel : UIBasePanel
                 transitionFunction = Fx.Transitions.sin00 });
             proc.AddEffect (new Fx.Effect (null, 0.2f));
         }
-		proc.AddEffect (new Fx.FxMoveTo (spritePref.gameObject, 1f) { to = (Vector3)dstPos, transitionFunction = Fx.Transitions.easeInOut });
+		proc.AddEffect (new Fx.FxMoveTo (spritePref.gameObject, 1f) { to = dstPos, transitionFunction = Fx.Transitions.easeInOut });
 		// The clone is destroyed after the move finishes.
 		proc.AddEffect(new Fx.FxDestroy(spritePref.gameObject, 0f));
 		proc.UpdateEffects (0);
-        int prevMoney = GameSave.inst.numPrem;
         // The counter starts from the balance before the reward. For example, with 120 coins after
         // a 20-coin reward, it shows 100, waits 1, then counts to 120.
-        prevMoney = GameSave.inst.numPrem - money;
+        int prevMoney = GameSave.inst.numPrem - money;
 
         proc = Fx.FxManager.GetEffectProc (moneyText.gameObject);
 		proc.AddEffect (new Fx.UICounterFx (moneyText, 0, prevMoney));
