@@ -53,12 +53,12 @@ public class UIPlayerPanel : UIBasePanel
 		Vector3 srcPos = isScreen ? Camera.main.ScreenToWorldPoint (from.position) : from.position;
 		Vector3 dstPos = moneyPlusBtn.transform.parent.position;
 
-		Transform spritePref = GameObject.Instantiate (from, this.gameObject.transform, true);			
-		spritePref.position = srcPos;
-		Canvas canvas = spritePref.GetComponent<Canvas>();
+		Transform clone = GameObject.Instantiate (from, this.gameObject.transform, true);			
+		clone.position = srcPos;
+		Canvas canvas = clone.GetComponent<Canvas>();
 		if (canvas == null) 
 		{
-			canvas = spritePref.gameObject.AddComponent<Canvas>();
+			canvas = clone.gameObject.AddComponent<Canvas>();
 		}
 		// The clone gets its own canvas with override sorting, so it draws on the "UI_over" layer
 		// above the panel.
@@ -66,24 +66,24 @@ public class UIPlayerPanel : UIBasePanel
 		canvas.sortingLayerName = "UI_over";
 		canvas.sortingOrder = 2;
 
-		Fx.EffectProc proc = Fx.FxManager.GetEffectProc (spritePref.gameObject);
+		Fx.EffectProc proc = Fx.FxManager.GetEffectProc (clone.gameObject);
         if (isScreen) 
         {
-            spritePref.localPosition = new Vector3(spritePref.localPosition.x, spritePref.localPosition.y, 0);
-            spritePref.localScale = Vector3.one * 0.78f;
+            clone.localPosition = new Vector3(clone.localPosition.x, clone.localPosition.y, 0);
+            clone.localScale = Vector3.one * 0.78f;
         } 
         else 
         {
             // Off-screen sources pulse to 1.3 times their scale, then pause for 0.2 before the
             // move.
-            proc.AddEffect (new Fx.FxScale (spritePref.gameObject, 0.5f) { isNext = true, 
-                from = spritePref.localScale, to = spritePref.localScale * 1.3f, 
+            proc.AddEffect (new Fx.FxScale (clone.gameObject, 0.5f) { isNext = true, 
+                from = clone.localScale, to = clone.localScale * 1.3f, 
                 transitionFunction = Fx.Transitions.sin00 });
             proc.AddEffect (new Fx.Effect (null, 0.2f));
         }
-		proc.AddEffect (new Fx.FxMoveTo (spritePref.gameObject, 1f) { to = dstPos, transitionFunction = Fx.Transitions.easeInOut });
+		proc.AddEffect (new Fx.FxMoveTo (clone.gameObject, 1f) { to = dstPos, transitionFunction = Fx.Transitions.easeInOut });
 		// The clone is destroyed after the move finishes.
-		proc.AddEffect(new Fx.FxDestroy(spritePref.gameObject, 0f));
+		proc.AddEffect(new Fx.FxDestroy(clone.gameObject, 0f));
 		proc.UpdateEffects (0);
         // The counter starts from the balance before the reward. For example, with 120 coins after
         // a 20-coin reward, it shows 100, waits 1, then counts to 120.
