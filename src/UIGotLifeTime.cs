@@ -31,17 +31,17 @@ public class UIGotLifeTime : MonoBehaviour
     }
 
     /// <summary>
-    /// Despite its name, ms is seconds. Hours wrap at 24: 3,725,000 ms gives "1:02:05".
+    /// Hours wrap at 24: 3,725,000 ms gives "1:02:05".
     /// </summary>
     public static string msToTime(int duration)
     {
-        var ms = (duration / 1000) % 60;
+        var secs = (duration / 1000) % 60;
         var mins = (duration / 60000) % 60;
         var hours = (duration / 3600000) % 24;
         if (hours > 0)
         {
-            return string.Format("{0}:{1:d2}:{2:d2}", hours, mins, ms);
+            return string.Format("{0}:{1:d2}:{2:d2}", hours, mins, secs);
         }
-        return string.Format("{0:d2}:{1:d2}", mins, ms);
+        return string.Format("{0:d2}:{1:d2}", mins, secs);
     }
 }
