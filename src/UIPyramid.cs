@@ -28,10 +28,10 @@ public class UIPyramid : MonoBehaviour
 		// shows none.
 		int numActive = (int)(container.childCount * coef);
 
-		int numDisabled = numActive - count;
+		int numShown = numActive - count;
         for (int i = 0; i < container.childCount; i++)
 		{
-			container.GetChild(i).gameObject.SetActive (i < numDisabled);
+			container.GetChild(i).gameObject.SetActive (i < numShown);
 		}
 	}
 
