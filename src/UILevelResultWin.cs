@@ -16,9 +16,9 @@ public class UILevelResultWin : UIBasePanel
     {
         base.OnShow();
         var data = GameSave.inst.GetResultLevelData(LevelManager.inst.selectLevel);
-        // The reward tile index is one less than data.cc.
-        var rewardTile = data.cc - 1;
-        int rewardCount = LevelManager.inst.selectLevelData.GetFirstRewardCount(rewardTile);
+        // The reward index is one less than data.cc.
+        var rewardIndex = data.cc - 1;
+        int rewardCount = LevelManager.inst.selectLevelData.GetFirstRewardCount(rewardIndex);
 
         if (rewardCountText)
         {
