@@ -118,32 +118,32 @@ public class UIMapLevel : MonoBehaviour
         // The avatar flips to the side facing the map centre; a button right of zero puts it on
         // the left.
         Transform tr = playerAvatar.transform.parent;
-        Vector2 v2 = tr.localPosition;
+        Vector2 avatarPos = tr.localPosition;
         if(transform.localPosition.x > 0f)
         {
-            v2.x = -Mathf.Abs(v2.x);
+            avatarPos.x = -Mathf.Abs(avatarPos.x);
         }
         else
         {
-            v2.x = Mathf.Abs(v2.x);
+            avatarPos.x = Mathf.Abs(avatarPos.x);
         }
-        tr.localPosition = v2;
+        tr.localPosition = avatarPos;
         AvatarVisible = false;
 
         if(SocialManager.inst && SocialManager.inst.IsLoggedIn)
         {
-            SocialManager.SocialUserData selfData = null;
+            SocialManager.SocialUserData userData = null;
 
             // With checkNew, the player's own avatar shows one level behind its saved level until
             // the unlock plays.
             if(SocialManager.inst.selfData.level == (checkNew?indexLevel+1:indexLevel))
-                selfData = SocialManager.inst.selfData;
+                userData = SocialManager.inst.selfData;
             // Friends are looked up for this level unless it is the player's own level.
-            if(selfData == null && indexLevel != SocialManager.inst.selfData.level)
-                selfData = SocialManager.inst.GetFriendsData(indexLevel);
-            if(selfData!=null && selfData.isValid)
+            if(userData == null && indexLevel != SocialManager.inst.selfData.level)
+                userData = SocialManager.inst.GetFriendsData(indexLevel);
+            if(userData!=null && userData.isValid)
             {
-                _playerData = selfData;
+                _playerData = userData;
                 SetAvatar(_playerData.photo);
             } 
         }
@@ -235,13 +235,13 @@ public class UIMapLevel : MonoBehaviour
         MapUI.current.RePosByCurLevel(indexLevel, true, false);
         if(SocialManager.inst.IsLoggedIn)
         {
-            float d = Params.inst.newLevelFxDelay;
+            float delay = Params.inst.newLevelFxDelay;
             // The player's avatar moves from the previous button to this one, and the friend at
             // that level takes the free spot.
             UIMapLevel lastLevel = MapUI.current.GetLevelBtn(level - 1);
-            ProcessDelay.Cell(lastLevel.HideAvatarFx, d);
-            ProcessDelay.Cell<SocialManager.SocialUserData>(TryShowAvatar, d+0.3f, SocialManager.inst.selfData);
-            ProcessDelay.Cell<SocialManager.SocialUserData>(lastLevel.TryShowAvatar, d+0.5f, 
+            ProcessDelay.Cell(lastLevel.HideAvatarFx, delay);
+            ProcessDelay.Cell<SocialManager.SocialUserData>(TryShowAvatar, delay+0.3f, SocialManager.inst.selfData);
+            ProcessDelay.Cell<SocialManager.SocialUserData>(lastLevel.TryShowAvatar, delay+0.5f, 
                 SocialManager.inst.GetFriendsData(level - 1));                
         }
         ProcessDelay.Cell(ShowFxUnlock, Params.inst.newLevelFxDelay);
