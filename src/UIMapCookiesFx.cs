@@ -31,7 +31,7 @@ public class UIMapCookiesFx : MonoBehaviour
         for(int i=0;i<levels.childCount;i++)
         {
             List<GameObject> arrCookies = new List<GameObject>();
-            Transform l = levels.GetChild(i);
+            Transform levelBtn = levels.GetChild(i);
 
             for(int j=0;j<images.Length;j++)
             {
@@ -40,7 +40,7 @@ public class UIMapCookiesFx : MonoBehaviour
                     continue;
                 
                 Transform t = img.transform;
-                if(t.position.y < l.position.y)
+                if(t.position.y < levelBtn.position.y)
                 {
                     // Nulling the entry stops a later level from claiming the same image.
                     images[j] = null;
@@ -58,10 +58,10 @@ public class UIMapCookiesFx : MonoBehaviour
             {
                 LevelCooki lc = new LevelCooki();
                 lc.cookies = arrCookies;
-                lc.levelBtn = l;
+                lc.levelBtn = levelBtn;
                 // The key is the level index minus one, so it matches OnNewLevel's level-1 lookup.
                 // Two buttons with the same index would throw on Add.
-                dicLevels.Add(l.GetComponent<UIMapLevel>().indexLevel-1, lc);
+                dicLevels.Add(levelBtn.GetComponent<UIMapLevel>().indexLevel-1, lc);
             }
         }
         foreach(KeyValuePair<int, LevelCooki> pair in dicLevels)
