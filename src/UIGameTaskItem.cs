@@ -198,11 +198,11 @@ public class UIGameTaskItem : MonoBehaviour
             // current 5 selects 10, current 25 selects 20, and current 15 stays 15.
             if(_data.levelEnd >= 0)
             {
-                int l = GameSave.inst.currentLevel;
-                if(_data.level >= l) { l = _data.level; }
-                else if(_data.levelEnd < l) { l = _data.levelEnd; }
+                int level = GameSave.inst.currentLevel;
+                if(_data.level >= level) { level = _data.level; }
+                else if(_data.levelEnd < level) { level = _data.levelEnd; }
 
-                MapUI.current.TaskSelectLevel(l);
+                MapUI.current.TaskSelectLevel(level);
             }
             else
             {
