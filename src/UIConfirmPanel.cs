@@ -46,7 +46,7 @@ public class UIConfirmPanel : UIBasePanel
 		}
 	}
 
-	public void SetBody(params object[] obj)
+	public void SetBody(params object[] args)
 	{
 		if (textBody)
 		{
@@ -55,7 +55,7 @@ public class UIConfirmPanel : UIBasePanel
 			{
 				// The body's localized term is used as a format string, so its placeholders must
 				// match the arguments given.
-				textBody.text = string.Format(I2.Loc.ScriptLocalization.Get(local.Term), obj);
+				textBody.text = string.Format(I2.Loc.ScriptLocalization.Get(local.Term), args);
 			}
 		}
 	}
