@@ -158,8 +158,8 @@ public class UIBonusHuntPanel : UIBasePanel
             itemName.GetComponent<I2.Loc.Localize>().Term = prizeData.name;
         }
         
-        GameObject objPrefab = Instantiate(prizeData.Prefab);
-        objPrefab.transform.SetParent(prizeContainer, false);
+        GameObject prizeObj = Instantiate(prizeData.Prefab);
+        prizeObj.transform.SetParent(prizeContainer, false);
 
         _chestAnimator.Play("open");
         getBtn.SetActive(false);

@@ -95,8 +95,8 @@ public class UIRoulettePanel : UIBasePanel
         itemDescription.GetComponent<I2.Loc.Localize>().Term = prizeData.desc;
         itemName.GetComponent<I2.Loc.Localize>().Term = prizeData.name;
 
-        GameObject objPrefab = Instantiate(prizeData.Prefab);
-        objPrefab.transform.SetParent(prizeContainer, false);
+        GameObject prizeObj = Instantiate(prizeData.Prefab);
+        prizeObj.transform.SetParent(prizeContainer, false);
 
         _wheelAnimator.Play("spin");
         spinBtn.SetActive(false);
