@@ -94,7 +94,7 @@ public class UITaskBar : MonoBehaviour
 		}
 	}
 
-	System.Collections.IEnumerator Govnokod() {
+	System.Collections.IEnumerator ShiftThirdItem() {
 		yield return new WaitForEndOfFrame();
 		if (container.childCount == 3) {
 			var grid = container.GetComponent<UnityEngine.UI.GridLayoutGroup>();
