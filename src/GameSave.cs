@@ -411,7 +411,7 @@ public class GameSave : MonoBehaviour
 	{
 		long time = GameController.timeNow.Ticks;
 		// 10,000 ticks per millisecond turns ticks into milliseconds.
-		long msTime = time / 10000; /*TimeSpan.TicksPerMillisecond = 10000*/;
+		long msTime = time / TimeSpan.TicksPerMillisecond;
 		return msTime;
 	}
 
