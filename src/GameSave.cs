@@ -409,10 +409,8 @@ public class GameSave : MonoBehaviour
 
 	public static long GetRealTime()
 	{
-		long time = GameController.timeNow.Ticks;
 		// 10,000 ticks per millisecond turns ticks into milliseconds.
-		long msTime = time / TimeSpan.TicksPerMillisecond;
-		return msTime;
+		return GameController.timeNow.Ticks / TimeSpan.TicksPerMillisecond;
 	}
 
 	public LevelResultData GetResultLevelData(int index)
