@@ -358,13 +358,13 @@ public class GameSave : MonoBehaviour
 	/// </summary>
 	public bool TrySpendPrem(int count)
 	{
-		int num = numPrem;
-		if (num >= count)
+		int balance = numPrem;
+		if (balance >= count)
 		{
 			GameStatistic.SendVar(StatID.MoneyUsed, count);
 			Sounds.inst.BuySuccess();
-			num -= count;
-			numPrem = num;
+			balance -= count;
+			numPrem = balance;
 			return true;
 		}
 
@@ -884,11 +884,11 @@ public class GameSave : MonoBehaviour
 	}
 	public static void SetData(string key, string val)
 	{
-		string val2;
+		string oldVal;
 		// Storing an unchanged value returns early without marking the save dirty.
-		if (_dataStr.TryGetValue(key, out val2))
+		if (_dataStr.TryGetValue(key, out oldVal))
 		{
-			if (val2 != val)
+			if (oldVal != val)
 				_dataStr[key] = val;
 			else
 				return;
