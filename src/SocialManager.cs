@@ -148,16 +148,16 @@ public class SocialManager : MonoBehaviour {
             {
                 try
                 {
-                    var obj = result.ResultDictionary["to"];
-                    if (obj is string)
+                    var invitees = result.ResultDictionary["to"];
+                    if (invitees is string)
                     {
-                        string str = obj as string;
+                        string str = invitees as string;
                         string[] arr = str.Split(',');
                         num_invites = arr.Length;
                     }                        
-                    else if (obj is List<object>)
+                    else if (invitees is List<object>)
                     {
-                        List<object> arr = obj as List<object>;
+                        List<object> arr = invitees as List<object>;
                         num_invites = arr.Count;
                     }
                 }
