@@ -302,7 +302,6 @@ public class SocialManager : MonoBehaviour {
             AccessToken aToken = Facebook.Unity.AccessToken.CurrentAccessToken;
             // The id is set at once so later calls can use it before the profile request returns.
             _selfData.id = aToken.UserId;
-            string accessToken = aToken.TokenString;
             FB_GetMyInfo();
             FB_GetFritends();
 
