@@ -10,8 +10,8 @@ public class ComicsInteractive: MonoBehaviour
 {
     public Animator _animatorMove;
 
-    private List<Animator> _sliders;
-    private int _currSlider = 0;
+    private List<Animator> _slides;
+    private int _currSlide = 0;
 
     private float _timer = 0F;
 
@@ -25,19 +25,19 @@ public class ComicsInteractive: MonoBehaviour
         if( _animatorMove == null )
             _animatorMove = GetComponent<Animator>();
 
-        _sliders = new List<Animator>();
+        _slides = new List<Animator>();
 
-        GetComponentsInChildren<Animator>( false, _sliders );
+        GetComponentsInChildren<Animator>( false, _slides );
 
         // The moving animator sits on this object too, so it is taken out of the slide list.
         if( _animatorMove )                 
-            _sliders.Remove( _animatorMove );
+            _slides.Remove( _animatorMove );
 
-        foreach( var animator in _sliders )           
+        foreach( var animator in _slides )           
             animator.enabled = false;                            
         
-        if( _sliders.Count > 0 )
-            _sliders[ _currSlider ].enabled = true;            
+        if( _slides.Count > 0 )
+            _slides[ _currSlide ].enabled = true;            
     }
 
     void OnDestroy()
@@ -48,9 +48,9 @@ public class ComicsInteractive: MonoBehaviour
     void LateUpdate()
     {
         // The last slide never advances by itself; only a tap after it finishes leaves the comic.
-        if( _currSlider >= 0 && _currSlider < _sliders.Count - 1 )
+        if( _currSlide >= 0 && _currSlide < _slides.Count - 1 )
         {
-            var anim = _sliders[ _currSlider ];
+            var anim = _slides[ _currSlide ];
 
             // normalizedTime of 1 or more means the slide animation has played through once.
             if( anim.GetCurrentAnimatorStateInfo( 0 ).normalizedTime >= 1 )
@@ -67,23 +67,23 @@ public class ComicsInteractive: MonoBehaviour
 
     public void OnClick()
     {
-        if( !gameObject.activeSelf || !_animatorMove || _currSlider < 0 || _currSlider >= _sliders.Count )
+        if( !gameObject.activeSelf || !_animatorMove || _currSlide < 0 || _currSlide >= _slides.Count )
             return;
         
         _timer = 0;
 
-        var anim = _sliders[ _currSlider ];
+        var anim = _slides[ _currSlide ];
 
-        var i = anim.GetCurrentAnimatorStateInfo( 0 );
+        var state = anim.GetCurrentAnimatorStateInfo( 0 );
 
-        if( i.normalizedTime >= 1 )
+        if( state.normalizedTime >= 1 )
         {
-            if( ++_currSlider >= _sliders.Count )
+            if( ++_currSlide >= _slides.Count )
             {                
                 GotoNextScene();
                 return;
             }
-            else _sliders[ _currSlider ].enabled = true;
+            else _slides[ _currSlide ].enabled = true;
             
             if( _animatorMove )
             {                
@@ -99,9 +99,9 @@ public class ComicsInteractive: MonoBehaviour
                 // Steps the animator forward in the largest allowed frame steps until the slide
                 // reaches its end, all within this call.
                 anim.Update( Time.maximumDeltaTime );
-                i = anim.GetCurrentAnimatorStateInfo( 0 );
+                state = anim.GetCurrentAnimatorStateInfo( 0 );
 
-            }while( i.normalizedTime < 1 );
+            }while( state.normalizedTime < 1 );
             
             Sounds.inst.ComicsNext();
 
