@@ -67,7 +67,7 @@ public class GraphBuilder : MonoBehaviour {
 		FillQuad(texture, Color.white, 0, 0, texture.width, texture.height);
 		// Example: a rect 800 wide minus 2*40 margins gives 720 px, so dimX 80 gives 9 px per
 		// level.
-		_pixPerDimX = (float)GetGraphWidth() / (float)dimX;
+		_pixPerDimX = (float)GetGraphWidth() / dimX;
 		// A long, labelled tick falls on every eighth of the range. The value is at least 1, so
 		// the modulo in DrawCoordLines never divides by zero.
 		int   bigMarkerX = Mathf.Max(dimX / 8, 1);
@@ -170,7 +170,7 @@ public class GraphBuilder : MonoBehaviour {
 
 
 	void DrawAxisY(Texture2D tex, Color color, int dimY, int bigMarkerY, bool left) {
-		float pixPer = (float)GetGraphHeight() / (float)dimY;
+		float pixPer = (float)GetGraphHeight() / dimY;
 		int x1 = left ? startCLX : tex.width - startCLX;
 		int x2, y1;
 		DrawLine(tex, color, x1, startCLY, x1, tex.height - deadZone);
