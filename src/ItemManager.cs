@@ -152,7 +152,7 @@ public class ItemManager : MonoBehaviour {
   }
 
   public bool IsLock(ItemType type) {
-    return GetCount(type) == -1; ;
+    return GetCount(type) == -1;
   }
 
   public void IncSelectBonus() {
