@@ -45,18 +45,18 @@ public class PlayerData {
   public static void Register(string key, Action<float> callback) {
     // Uses -1 as the default, so registering on an unknown key creates it with value -1 and the
     // warning branch never runs.
-    DataCallback vals = SafeGetData(key, -1);
-    if (vals != null) {
-      vals.onChannge += callback;
+    DataCallback val = SafeGetData(key, -1);
+    if (val != null) {
+      val.onChannge += callback;
     } else {
       Debug.LogWarning("PlayerData key: " + key + " not found!");
     }
   }
 
   public static void Unregister(string key, Action<float> callback) {
-    DataCallback db = SafeGetData(key, -1);
-    if (db != null) {
-      db.onChannge -= callback;
+    DataCallback val = SafeGetData(key, -1);
+    if (val != null) {
+      val.onChannge -= callback;
     }
   }
 
