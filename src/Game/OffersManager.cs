@@ -143,10 +143,10 @@ namespace Game
             return null;
         }
 
-        public OfferData GetOffer(string str)
+        public OfferData GetOffer(string offerName)
         {
             OfferData offerData = null;
-            if (_offers.TryGetValue(str, out offerData))
+            if (_offers.TryGetValue(offerName, out offerData))
             {
                 return offerData;
             }
