@@ -358,13 +358,13 @@ public class GameSave : MonoBehaviour
 	/// </summary>
 	public bool TrySpendPrem(int count)
 	{
-		int num = numPrem;
-		if (num >= count)
+		int balance = numPrem;
+		if (balance >= count)
 		{
 			GameStatistic.SendVar(StatID.MoneyUsed, count);
 			Sounds.inst.BuySuccess();
-			num -= count;
-			numPrem = num;
+			balance -= count;
+			numPrem = balance;
 			return true;
 		}
 
@@ -409,10 +409,8 @@ public class GameSave : MonoBehaviour
 
 	public static long GetRealTime()
 	{
-		long time = GameController.timeNow.Ticks;
 		// 10,000 ticks per millisecond turns ticks into milliseconds.
-		long msTime = time / 10000; /*TimeSpan.TicksPerMillisecond = 10000*/;
-		return msTime;
+		return GameController.timeNow.Ticks / TimeSpan.TicksPerMillisecond;
 	}
 
 	public LevelResultData GetResultLevelData(int index)
@@ -886,11 +884,11 @@ public class GameSave : MonoBehaviour
 	}
 	public static void SetData(string key, string val)
 	{
-		string val2;
+		string oldVal;
 		// Storing an unchanged value returns early without marking the save dirty.
-		if (_dataStr.TryGetValue(key, out val2))
+		if (_dataStr.TryGetValue(key, out oldVal))
 		{
-			if (val2 != val)
+			if (oldVal != val)
 				_dataStr[key] = val;
 			else
 				return;
